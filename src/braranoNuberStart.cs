@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class braranoNuberStart : MonoBehaviour
+{
+    public bool isTotalPage;
+    public braranoPage2 braranoPage2;
+
+    void Start()
+    {
+        NumberDisplay numberDisplay = this.GetComponent<NumberDisplay>();
+        // Shows the saved page as one-based; with isTotalPage the unit's total page count, also
+        // plus one, replaces it.
+        numberDisplay.value = braranoPage2.playerPageSave + 1;
+        numberDisplay.ValueOverride(numberDisplay.value);
+
+        if (this.isTotalPage == true)
+        {
+            numberDisplay.ValueOverride((this.braranoPage2.units[braranoPage2.playerNowUnit].totalPage) + 1);
+        }
+
+    }
+}
