@@ -166,8 +166,8 @@ public class A22_ExamMainSystem : MonoBehaviour
     public void AddResult()
     {
         SaveData_TestResult.TestData data = new SaveData_TestResult.TestData();
-        data.testReply = testReply;
-        data.questRandomSort = questRandomSort;
+        data.testReply = (int[])testReply.Clone();
+        data.questRandomSort = new List<string>(questRandomSort);
         data.score = score;
         data.range = ReportNowTitle();
 
@@ -1460,8 +1460,8 @@ public class A22_ExamMainSystem : MonoBehaviour
         // maps back to the same entry.
         nowResult = save.testdatas[save.testdatas.Count-1-(index + r_nowpage*resultList.Length)];
 
-        testReply = nowResult.testReply;
-        questRandomSort = nowResult.questRandomSort;
+        testReply = (int[])nowResult.testReply.Clone();
+        questRandomSort = new List<string>(nowResult.questRandomSort);
         useQuest = nowResult.quests;
         gread = nowResult.grade;
         sub = nowResult.sub;
@@ -1500,6 +1500,8 @@ public class A22_ExamMainSystem : MonoBehaviour
             sub = sv_sub;
             type = sv_type;
             gread = sv_grade;
+
+            StartCoroutine(LoadQuestSet());
         }
     }
 
