@@ -53,6 +53,12 @@ public static partial class SceneTable
                 var n = a.showHandler.showScore = Part<ImageNumber>(a.showHandler.transform, "showScore");
                 n.display = new[] { Part<SpriteRenderer>(n.transform, "display0"), Part<SpriteRenderer>(n.transform, "display1"), Part<SpriteRenderer>(n.transform, "display2") };
                 a.showHandler.transform.SetParent(a.page_show.transform, false);
+                // The pieces of the test page and of the range page sit on their pages.
+                Under(a.page_exam, a.type1, a.type2, a.testcountnumber, a.pictureN, a.pictureL, a.basePosition, a.frame_1, a.frame_2, a.selectArrow, a.txt_examtitle,
+                    a.btn_ans, a.btn_dir, a.icon_O, a.icon_X, a.icon_ans, a.directionsWindow, a.directionsPoint, a.txt_number, a.sr_subIng, a.sr_gradeIng);
+                Under(a.page_exam, a.answerPosition); Under(a.page_exam, a.deviations); Under(a.page_exam, a.frame1Point); Under(a.page_exam, a.frame2Point);
+                Under(a.page_exam, a.buttonpoint); Under(a.page_exam, a.questButtonSR);
+                Under(a.page_select, a.sr_sub, a.sr_type, a.sr_grade, a.gradetype1, a.gradetype2); Under(a.page_select, a.selectWindow);
                 a.startos.clip = UnityEngine.StandIn.Assets.Load<AudioClip>("startos");
                 foreach (var t in a.directionsTexts) t.transform.SetParent(a.directionsWindow.transform, false);
                 SceneBuilder.Hide(a.page_exam, a.page_result, a.page_show, a.pictureL, a.directionsWindow, a.frame_1, a.frame_2, a.icon_O, a.icon_X, a.icon_ans, a.btn_dir);
@@ -66,6 +72,11 @@ public static partial class SceneTable
         var g = new GameObject(name);
         g.transform.SetParent(parent, false);
         return typeof(T) == typeof(Transform) ? (T)(Component)g.transform : g.AddComponent<T>();
+    }
+
+    static void Under(GameObject page, params UnityEngine.Object[] parts)
+    {
+        foreach (var o in parts) (o is GameObject g ? g.transform : ((Component)o).transform).SetParent(page.transform, false);
     }
 
     static A22_Fraction Fraction(Transform parent, string name)

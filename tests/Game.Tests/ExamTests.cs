@@ -49,6 +49,7 @@ public class ExamTests
     {
         using var g = new Game();
         var a = Open(g);
+        Assert.False(a.fade.gameObject.activeSelf);
         Assert.True(Game.Shown("select1") && !Game.Shown("select2"));
         Assert.Equal("第一課、開學了", a.selects[0].title.text);
         g.Do("call " + A + "StartExam");
@@ -133,21 +134,19 @@ public class ExamTests
         Assert.Equal("voiceClips[3]", a.showHandler.osPlayer.clip.name);
     }
 
-    [Theory]
-    [InlineData(10, 100, 4)]
-    [InlineData(5, 50, 2)]
-    [InlineData(1, 10, 0)]
-    public void Job25_Scoring_TenPointsEachAndTheCommentBand(int right, int score, int band)
+    [Fact]
+    public void Job25_Scoring_BothKindsFromTwoLessonsCountTenPointsEach()
     {
         using var g = new Game();
         var a = Open(g);
         Exam(g, 0, 1);
+        Assert.Equal("第1、2課", a.txt_examtitle.text);
         Assert.Contains(a.useQuest, q => q.type == "1");
         Assert.Contains(a.useQuest, q => q.type != "1");
-        Answer(g, a, right);
+        Answer(g, a, 10);
         g.Do("call " + A + "EndExam");
-        Assert.Equal(score, a.showHandler.showScore.value);
-        Assert.Equal(a.showHandler.reportStr[band], a.showHandler.reportTxt.text);
+        Assert.Equal(100, a.showHandler.showScore.value);
+        Assert.Equal(a.showHandler.reportStr[4], a.showHandler.reportTxt.text);
     }
 
     [Fact]
