@@ -11,7 +11,7 @@ public static partial class SceneTable
     {
         ["Scenes_A22"] = s =>
         {
-            foreach (var f in new[] { "questTexts", "fractions", "selects", "selectPresets", "resultList", "directionsFractions", "selectItems" })
+            foreach (var f in new[] { "questTexts", "fractions", "selects", "selectPresets", "resultList", "directionsFractions", "selectItems", "useQuest" })
                 s.Length("A22_ExamMainSystem." + f, 0);
             s.Length("A22_ExamMainSystem.fonts", 14).Length("A22_ExamMainSystem.sp_sub", 5).Length("A22_ExamMainSystem.sp_type", 3)
              .Length("A22_ExamMainSystem.sp_grade", 12).Length("A22_ExamMainSystem.deviations", 6).Length("A22_ExamMainSystem.buttonpoint", 10)
