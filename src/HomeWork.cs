@@ -60,6 +60,7 @@ public class HomeWork : MonoBehaviour
             H_TotalPAge = HomeWorkList.Count / 4;        
         else        
             H_TotalPAge = (HomeWorkList.Count / 4) + 1;        
+        if (H_NowPage > H_TotalPAge - 1) H_NowPage = Mathf.Max(H_TotalPAge - 1, 0);
 
         //開頭要顯示哪四個
         for (int i = H_NowPage * 4; i < (H_NowPage * 4) + 4; i++)
@@ -491,7 +492,7 @@ public class HomeWork : MonoBehaviour
         Audio.MyAudio.PlaySE("SE_Click");
 
         // Delete by id rather than position, then save, then rebuild the list and pages from the
-        // saved data. The current page number is kept.
+        // saved data. The current page number is kept while that page still exists.
         MainData.DeleteHomework(MainData.usePlayer, HomeWorkList[H_NowPage * 4 + index].id);
         MainData.SaveAll();
 

@@ -27,7 +27,6 @@ public static partial class SceneTable
                 SceneBuilder.Hide(d.errors);
             });
         },
-        ["MainLobby"] = s => { },
     };
 
     /// <summary>Every table of this partial class (one file per area) joined into one.</summary>
