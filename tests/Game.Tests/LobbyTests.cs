@@ -39,9 +39,10 @@ public class LobbyTests
         SystemData.deviceCheckState = -1;
         g.Open("MainLobby");
         g.Wait(2.5f);
-        Assert.True(Game.Shown("MainMask"));
+        Assert.True(Game.Shown("MainMask") && Game.Shown("A00_loading(Clone)"));
         Assert.False(Game.Shown("Announce"));
         g.Wait(1f);
+        Assert.Null(Game.Find("A00_loading(Clone)"));
         var m = g.Get<MainLobby>();
         Assert.True(m.Announce.activeSelf);
         Assert.Equal("今日公告", m.AnnounceText.text);
@@ -62,6 +63,22 @@ public class LobbyTests
         g.Wait(2f);
         Assert.False(m.Announce.activeSelf);
         Assert.False(m.RoleChoose.activeSelf);
+    }
+
+    [Fact]
+    public void Job4_BackFromAHall_CheckMainDataRepairsTheSave()
+    {
+        using var g = new Game();
+        Licensed();
+        MainData.LoadAll();
+        MainData.savedata.useYearsType[0] = 0;       // the first entry gave slot 0 a grade
+        MainData.savedata.useYearsType[4] = 16;
+        MainData.savedata.useTeachingType[2] = "0X000";
+        MainLobby.FirstFlag = false;
+        Lobby(g, toRoles: false);
+        Assert.Equal(0, MainData.savedata.useYearsType[4]);
+        Assert.Equal("00000", MainData.savedata.useTeachingType[2]);
+        Assert.Contains("useTeachingType != N 0 1 2", Game.Lines);
     }
 
     [Fact]
