@@ -27,8 +27,9 @@ public static partial class SceneTable
                 c.csexit.ScenesID = "MainLobby";
                 // Set in the inspector: input stays blocked until FadeDelay ends the opening fade.
                 c.noUse = true;
-                // The lesson window holds the character list, which holds the one-character window.
-                c.characterWindow.transform.SetParent(c.charactersWindow.transform, false);
+                // The lesson window holds the character list, which holds the search and the one-character window.
+                foreach (var o in new[] { c.characterWindow, c.searchWindow, c.noItemWindow, c.searchText.gameObject })
+                    o.transform.SetParent(c.charactersWindow.transform, false);
                 c.itemsbase.SetParent(c.charactersWindow.transform, false);
                 foreach (var o in new Component[] { c.characterAnimation, c.charParent, c.pic_pn, c.pic_rad, c.txt_no })
                     o.transform.SetParent(c.characterWindow.transform, false);

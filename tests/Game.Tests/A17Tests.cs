@@ -30,7 +30,7 @@ public class A17Tests
         g.Wait(0.2f);
         g.Do("call box[" + box + "] A17Item_CharBox.ShowCharacterWindow");
         var m = g.Get<A17_Mandarin>();
-        Assert.True(g.Until(() => m.characterWindow.activeSelf));
+        Assert.True(g.Until(() => m.characterWindow.activeInHierarchy));
         return m;
     }
 
@@ -127,6 +127,8 @@ public class A17Tests
     {
         using var g = Open("Scenes_A17");
         var m = g.Get<A17_Mandarin>();
+        g.Do("call classBars[1] A17Item_ClassBar.VisitClass");
+        g.Do("call A17_Mandarin A17_Mandarin.VisitCourseList");
         g.Do("type searchText 行走");
         g.Do("call A17_Mandarin A17_Mandarin.SearchWithChar");
         g.Wait(0.2f);
@@ -134,7 +136,7 @@ public class A17Tests
         Assert.Equal(new[] { "行", "行" }, m.searchCharBox.Where(b => b.gameObject.activeSelf).Select(b => b.mainchar.text));
         Assert.Equal("", m.searchText.text);
         g.Do("call searchCharBox[1] A17Item_CharBox.ShowCharacterWindow");
-        Assert.True(g.Until(() => m.characterWindow.activeSelf));
+        Assert.True(g.Until(() => m.characterWindow.activeInHierarchy));
         Assert.Equal("銀", m.ex_char[0].maintext.text);
 
         g.Do("type searchText 上");
