@@ -83,6 +83,11 @@ public class A17Tests
         g.Do("call A17_Mandarin A17_Mandarin.ReplayVoice");
         g.Wait(0.1f);
         Assert.Equal("sound voicePlayer: 19978a_cv", Game.Lines.Last());
+        g.Do("call A17_Mandarin A17_Mandarin.StopCharOS");
+        int n = Game.Lines.Count;
+        g.Wait(1.5f);
+        Assert.False(m.voicePlayer.isPlaying);
+        Assert.DoesNotContain(Game.Lines.Skip(n), l => l.StartsWith("sound"));
 
         g.Do("call A17_Mandarin A17_Mandarin.DisplaySet -1");
         g.Do("call cell[0,0] A17Item_Character.Touch"); // 上 of the sentence's last row: history now holds two
@@ -93,8 +98,6 @@ public class A17Tests
         Assert.True(g.Until(() => m.txt_no.text == "3"));
         g.Do("call A17_Mandarin A17_Mandarin.ChangeBackBlock");
         Assert.Equal("backBlock[1]", m.backBlockBase.sprite.name);
-        g.Do("call A17_Mandarin A17_Mandarin.StopCharOS");
-        Assert.False(m.voicePlayer.isPlaying);
         g.Do("call A17_Mandarin A17_Mandarin.CharWindowExitButton");
         Assert.False(m.charactersWindow.activeSelf);
         Assert.Equal(A17_Mandarin.Stage.Select, m.stage);
