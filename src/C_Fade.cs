@@ -2,35 +2,40 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// 黑幕：StartFade 開場時黑幕漸漸變透明後關閉；PlayFade 黑幕漸漸蓋上，再由 change 換場景。
+/// 黑幕：進場時由黑轉透明（StartFade），離場時由透明轉黑，全黑後換到 change 指定的場景（PlayFade）。
 /// </summary>
 public class C_Fade : MonoBehaviour
 {
-    public SpriteRenderer black;        //黑幕
-    public float fadeTime = 1f;         //淡入淡出秒數
-    public ChangeScenes change;         //PlayFade 結束後要換的場景
+    public SpriteRenderer blackImage; //黑幕圖
+    public float fadeTime = 1f; //淡入淡出秒數
+    public ChangeScenes change; //黑幕全黑後要去的場景
 
-    public void StartFade()
+    public void StartFade() //開場：黑幕變透明後關閉
     {
+        StopAllCoroutines();
         StartCoroutine(Fade(1f, 0f));
     }
 
-    public void PlayFade()
+    public void PlayFade() //離場：黑幕變黑後換場景
     {
+        StopAllCoroutines();
         StartCoroutine(Fade(0f, 1f));
     }
 
     IEnumerator Fade(float from, float to)
     {
-        for (float t = 0; t < fadeTime; t += Time.deltaTime)
+        Color c = blackImage.color;
+        float t = 0;
+        while (t < fadeTime)
         {
-            black.color = new Color(0, 0, 0, Mathf.Lerp(from, to, t / fadeTime));
+            c.a = Mathf.Lerp(from, to, t / fadeTime);
+            blackImage.color = c;
+            t += Time.deltaTime;
             yield return null;
         }
-
-        black.color = new Color(0, 0, 0, to);
-
-        if (to > 0)
+        c.a = to;
+        blackImage.color = c;
+        if (to > 0f)
         {
             change.GoScene();
         }
