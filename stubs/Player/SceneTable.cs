@@ -37,7 +37,7 @@ public static partial class SceneTable
         var d = new Dictionary<string, Action<SceneBuilder>>();
         foreach (var f in typeof(SceneTable).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
             if (f.FieldType == typeof(Dictionary<string, Action<SceneBuilder>>) && f.Name != nameof(joined))
-                foreach (var kv in (Dictionary<string, Action<SceneBuilder>>)f.GetValue(null)) d[kv.Key] = kv.Value;
+                foreach (var kv in (Dictionary<string, Action<SceneBuilder>>)f.GetValue(null)) d.Add(kv.Key, kv.Value);
         return d;
     }
 

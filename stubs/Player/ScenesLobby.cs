@@ -63,7 +63,6 @@ public static partial class SceneTable
         ["Scenes_A12"] = s => { },
         ["Scenes_A13"] = s => { },
         ["VideoScene"] = s => { },
-        ["Scenes_A17"] = s => { },
         ["Scenes_A28_Video"] = s => { },
         ["Scenes_A44_Video"] = s => { },
         ["Scenes_A45_Control"] = s => { },

@@ -246,7 +246,7 @@ public class LobbyTests
     [InlineData("8101A44a", "A44_8101")]
     [InlineData("8111A44", "Scenes_A44_Video")]
     [InlineData("6301A45a", "Scenes_A45_Control")]
-    [InlineData("p1101A17", "Scenes_A17")]
+    [InlineData("10101A17", "Scenes_A17")]
     [InlineData("6001video", "Scenes_A28_Video")]
     public void Job8_TheItemIdPicksTheScene(string id, string scene)
     {
