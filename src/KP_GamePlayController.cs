@@ -58,19 +58,19 @@ public class KP_GamePlayController : MonoBehaviour
     /// <summary>
     /// 題目編號顯示面板
     /// </summary>
-    public NumberDisplay d_topic;
+    public ImageNumber d_topic;
     /// <summary>
     /// 得分顯示面板
     /// </summary>
-    public NumberDisplay d_score;
+    public ImageNumber d_score;
     /// <summary>
     /// 時間剩餘顯示面板
     /// </summary>
-    public NumberDisplay d_sec;
+    public ImageNumber d_sec;
     /// <summary>
     /// 魔法卡張數顯示
     /// </summary>
-    public NumberDisplay d_c_p, d_c_c, d_c_t;
+    public ImageNumber d_c_p, d_c_c, d_c_t;
     /// <summary>
     /// 題目圖片區塊
     /// </summary>
@@ -255,8 +255,8 @@ public class KP_GamePlayController : MonoBehaviour
     public Transform[] questReady;
     public Transform[] questPlay;
     public GameObject ShowScoreDisplay;
-    public NumberDisplay s_quest;
-    public NumberDisplay s_score;
+    public ImageNumber s_quest;
+    public ImageNumber s_score;
     private bool addTimeFlag;
 
     private void Awake()

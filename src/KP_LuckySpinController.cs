@@ -26,7 +26,7 @@ public class KP_LuckySpinController : MonoBehaviour
     public KP_MainData mainData;
     public KP_GamePlayController gamePlayController;
     public KP_Arrow arrow;
-    public NumberDisplay[] skillCard;
+    public ImageNumber[] skillCard;
     float stopTimer;
     public float correcting;
     public Cards cards;

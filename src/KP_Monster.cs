@@ -32,6 +32,7 @@ public class KP_Monster : MonoBehaviour
     public KP_GamePlayController gamePlayController;
     float Timer;
     int allWeight;
+    bool bossUp;
     /// <summary>
     /// Total weight is summed once here, so weights changed after Awake are not seen by the random
     /// pick.
@@ -55,6 +56,7 @@ public class KP_Monster : MonoBehaviour
         // The spawn window repeats every 50 topics: topic 0 and topic 50 both count as turn 1,
         // topic 49 as turn 50.
         int topic = gamePlayController.topic;
+        bossUp = false;
         do
         {
             // Picks a point in [0, allWeight) and walks the weights; with weights 3 and 5 a value
@@ -87,17 +89,20 @@ public class KP_Monster : MonoBehaviour
             moveLayer(7);
         }
         nowMonster = Boss.MonsterBase;
+        bossUp = true;
         moveLayer(0);
         m_Animator = nowMonster.GetComponent<Animator>();
         return Boss.HP;
     }
 
     /// <summary>
-    /// Returns the score of the last monster drawn by RespawnMonster, even when the boss is the one
-    /// shown.
+    /// Returns the score of the monster shown: the boss's while it is up, else the last one drawn
+    /// by RespawnMonster.
     /// </summary>
     public int GetKillScore()
     {
+        if (bossUp)
+            return Boss.score;
         return monsterList.monsters[nowMonsterID].score;
     }
 

@@ -6,14 +6,6 @@ using UnityEngine;
 /// </summary>
 public class KP_Rank : MonoBehaviour
 {
-    [System.Serializable]
-    public class RankData
-    {
-        public string name;
-        public int questCount;
-        public int score;
-        public int useCharactor;
-    }
     public KP_MainData mainData;
     public KP_RankList listPrefab;
     public KP_RankList[] list = new KP_RankList[100];

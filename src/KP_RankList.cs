@@ -6,9 +6,9 @@ using TMPro;
 /// </summary>
 public class KP_RankList : MonoBehaviour
 {
-    public NumberDisplay rank;
+    public ImageNumber rank;
     public TextMeshPro name;
-    public NumberDisplay questCount;
+    public ImageNumber questCount;
     public TextMeshPro score;
     public ChangeImageWithIndex chara;
     public GameObject highLight;
