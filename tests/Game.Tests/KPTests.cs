@@ -35,8 +35,7 @@ public class KPTests
         Ready(g, c);
     }
     static KP_RankList Row(int i) { return Game.Find("RankPage").GetComponent<KP_Rank>().list[i]; }
-    static KP_Monster Monsters(Game g) { return g.Get<KP_Monster>(); }
-    static int Hp(KP_Monster m) { return m.nowMonster == m.Boss.MonsterBase ? m.Boss.HP : m.monsterList.monsters.First(x => x.MonsterBase == m.nowMonster).HP; }
+    static int Hp(KP_Monster m) { return m.monsterList.monsters.First(x => x.MonsterBase == m.nowMonster).HP; }
 
     [Fact]
     public void Job64_StartMenu_HelpAndExitConfirm()
@@ -105,7 +104,7 @@ public class KPTests
     {
         using var g = new Game();
         var c = Start(g, 3);                                            // score factor 1.2
-        var m = Monsters(g);
+        var m = g.Get<KP_Monster>();
         int hp = Hp(m);
         g.Wait(1.9f);                                                   // 13 of 15 s left
         Answer(g, c, true);
@@ -134,7 +133,7 @@ public class KPTests
         var c = Start(g);
         g.Get<KP_SuperCheat>().ctt = 40;
         g.Do("call SuperCheat KP_SuperCheat.OnMouseDown");              // jumps to question 40 and wins it
-        var m = Monsters(g);
+        var m = g.Get<KP_Monster>();
         Assert.True(g.Until(() => Game.Shown("LuckySpin"), 10));       // 40 is also a spin turn
         g.Do("call SpinEnd KP_LS_END.OnMouseDown");
         Ready(g, c);
@@ -200,7 +199,7 @@ public class KPTests
     }
 
     [Fact]
-    public void Job64_WrongAnswerEndsTheRun_UploadsShowsScoreAndTheRankingHighlight_ThenAgain()
+    public void Job64_WrongAnswerEndsTheRun_UploadsShowsTheScoreAndTheRankingWithTheHighlight()
     {
         using var g = new Game();
         MainData.LoadAll();
