@@ -18,7 +18,7 @@ class Ranking
 
     readonly Dictionary<string, List<Entry>> boards = new Dictionary<string, List<Entry>>(StringComparer.Ordinal);
 
-    /// <summary>set.asp: naproduct, unit, role, na, no, score (DataUPDL.Upload). Returns an error text or null.</summary>
+    /// <summary>set.asp: naproduct, unit, role, na, no, score (DataUpdateDownload.Upload). Returns an error text or null.</summary>
     public string Add(Dictionary<string, string> f)
     {
         if (!f.TryGetValue("na", out string name)) return "error: missing na";
