@@ -168,6 +168,7 @@ public static partial class SceneTable
                 again.GamePlay = game.gameObject; again.mainData = mainData;
                 SceneBuilder.Hide(help.HelpWindow, select, game, spin, r, r.listPrefab);
             }, "RankPage");
+            rank.TopPoint = new GameObject("TopPoint").transform;             // outside the list it scrolls
             var row = (KP_RankList)Assets.Placeholder(typeof(KP_RankList), "listPrefab");
             row.rank = Number(row, "rank", 3);
             row.name = Part<TextMeshPro>(row.transform, "name");

@@ -302,5 +302,14 @@ public class KPTests
         Assert.Equal(new[] { false, false, true }, rows.Take(3).Select(r => r.highLight.activeSelf));
         Assert.False(rows[3].gameObject.activeSelf);
         Assert.Equal(3, rows[2].rank.value);
+
+        m.postRankData(string.Join("\n", Enumerable.Range(0, 15).Select(i => "0,p" + i + ",1," + (100 - i))));
+        g.Do("mouse down 3 -3");                                       // the ranking page; a drag scrolls it, at most 5 rows
+        var list = Game.Find("RankPage").transform;
+        g.Do("mouse down 0 0");
+        g.Do("mouse move 0 1");
+        Assert.Equal(100 / 60f, list.position.y, 2);
+        g.Do("mouse move 0 3");
+        Assert.Equal(5 * 0.6925f, list.position.y, 3);
     }
 }
