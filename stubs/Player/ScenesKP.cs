@@ -14,8 +14,7 @@ public static partial class SceneTable
         ["KP"] = s =>
         {
             s.Length("KP_MainData.RankDatas", 0).Length("KP_Rank.rankData", 0).Length("QuestsList.QList", 0)
-             .Length("charactor.ac_attack", 3).Length("charactor.ac_win", 2).Length("KP_SelectCharacterControl.showScaleCharactor", 4)
-             .Length("Monsters.monsters", 4);
+             .Length("charactor.ac_attack", 3).Length("charactor.ac_win", 2).Length("KP_SelectCharacterControl.showScaleCharactor", 4);
 
             var mainData = s.Add<KP_MainData>(m =>
             {
@@ -32,8 +31,7 @@ public static partial class SceneTable
                     c.Time = time[i]; c.skillCard = cards[i]; c.scoreFix = fix[i];
                 }
             });
-            var dl = mainData.gameObject.AddComponent<DataUpdateDownload>();
-            dl.ErrorWindow = Page("ErrorWindow", -6);
+            mainData.gameObject.AddComponent<DataUpdateDownload>().ErrorWindow = Page("ErrorWindow", -6);
 
             // Start menu: start, ranking, help; the exit button sits on the top bar.
             var menu = s.Add<KP_StartMenuAni>(null, "MainMenu");
@@ -166,7 +164,7 @@ public static partial class SceneTable
                 startGame.SelectPage = select.gameObject; startGame.GamePlay = game.gameObject;
                 again.MainMenu = menu.gameObject; again.SelectPage = select.gameObject; again.ShowWindow = score;
                 again.GamePlay = game.gameObject; again.mainData = mainData;
-                SceneBuilder.Hide(help.HelpWindow, select, game, spin, r, r.listPrefab);
+                SceneBuilder.Hide(help.HelpWindow, select, game, spin, spin.ShowGetCard, r, r.listPrefab);
             }, "RankPage");
             rank.TopPoint = new GameObject("TopPoint").transform;             // outside the list it scrolls
             var row = (KP_RankList)Assets.Placeholder(typeof(KP_RankList), "listPrefab");
