@@ -41,6 +41,14 @@ public static partial class SceneTable
         return d;
     }
 
+    /// <summary>A child object of the scene holding T (Transform: a plain object).</summary>
+    static T Part<T>(Transform parent, string name) where T : Component
+    {
+        var g = new GameObject(name);
+        g.transform.SetParent(parent, false);
+        return typeof(T) == typeof(Transform) ? (T)(Component)g.transform : g.AddComponent<T>();
+    }
+
     public static bool Has(string key) { return all.ContainsKey(key); }
     public static void Build(string key, SceneBuilder s)
     {

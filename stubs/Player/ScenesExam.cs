@@ -67,12 +67,6 @@ public static partial class SceneTable
         },
     };
 
-    static T Part<T>(Transform parent, string name) where T : Component
-    {
-        var g = new GameObject(name);
-        g.transform.SetParent(parent, false);
-        return typeof(T) == typeof(Transform) ? (T)(Component)g.transform : g.AddComponent<T>();
-    }
 
     static void Under(GameObject page, params UnityEngine.Object[] parts)
     {

@@ -194,12 +194,6 @@ public static partial class SceneTable
         return g;
     }
     static GameObject Child(Component parent, string name) { return Part<Transform>(parent.transform, name).gameObject; }
-    static T Part<T>(Transform parent, string name) where T : Component
-    {
-        var g = new GameObject(name);
-        g.transform.SetParent(parent, false);
-        return typeof(T) == typeof(Transform) ? (T)(Component)g.transform : g.AddComponent<T>();
-    }
     /// <summary>A collider button at world (x, y, z), with its handler script.</summary>
     static T Button<T>(Component parent, string name, float x, float y, float z = 0) where T : Component { return Button<T>(parent.transform, name, x, y, z); }
     static T Button<T>(Transform parent, string name, float x, float y, float z = 0) where T : Component

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's 2D physics: colliders as plain shapes, Rigidbody2D velocity moving its
 // object each fixed step, and point queries. Contacts and triggers are delivered by the host's
 // commands, not simulated. Not Unity's code.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.StandIn;
 
@@ -41,6 +42,8 @@ namespace UnityEngine
 
     public class Rigidbody2D : Component
     {
+        internal static readonly List<Rigidbody2D> all = new List<Rigidbody2D>();
+        public Rigidbody2D() { all.Add(this); }
         public Vector2 velocity;
         public float gravityScale = 1f, mass = 1f, angularVelocity;
         public bool isKinematic, simulated = true;
@@ -81,8 +84,8 @@ namespace UnityEngine
     {
         internal static void Step()
         {
-            foreach (var g in Runtime.AllObjects())
-                foreach (var rb in g.GetComponents<Rigidbody2D>()) rb.Step();
+            Rigidbody2D.all.RemoveAll(rb => rb.destroyed);
+            foreach (var rb in Rigidbody2D.all.ToList()) if (rb.gameObject != null) rb.Step();
         }
         /// <summary>The topmost enabled collider under the point (a zero-length ray hits what contains its origin).</summary>
         public static Collider2D OverlapPoint(Vector2 p)

@@ -46,6 +46,7 @@ namespace UnityEngine.StandIn
         /// <summary>Clears every object and all engine state, as at a fresh start of the player.</summary>
         public static void Reset()
         {
+            foreach (var g in objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); watches.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
             lock (pendingTasks) pendingTasks.Clear();
             Lines.Clear(); Exceptions.Clear();
