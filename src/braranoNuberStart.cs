@@ -7,7 +7,7 @@ public class braranoNuberStart : MonoBehaviour
 
     void Start()
     {
-        NumberDisplay numberDisplay = this.GetComponent<NumberDisplay>();
+        ImageNumber numberDisplay = this.GetComponent<ImageNumber>();
         // Shows the saved page as one-based; with isTotalPage the unit's total page count, also
         // plus one, replaces it.
         numberDisplay.value = braranoPage2.playerPageSave + 1;

@@ -318,12 +318,12 @@ public class braranoPage2 : MonoBehaviour
 		}
 	}
 
-	public void pageNumberShow(NumberDisplay numberDisplay)
+	public void pageNumberShow(ImageNumber numberDisplay)
 	{
 		numberDisplay.ValueOverride(units[playerNowUnit].playerNowPage + 1);
 	}
 
-	public void pageNumberShowTotal(NumberDisplay numberDisplay)
+	public void pageNumberShowTotal(ImageNumber numberDisplay)
 	{
 		numberDisplay.ValueOverride(units[playerNowUnit].totalPage + 1);
 	}
