@@ -27,6 +27,10 @@ public class braranoStartLoad : MonoBehaviour
 	private void Start()
 	{
 		MainData.LoadAll();
+		braranoAudioControl = GetComponent<braranoAudioControl>();
+		BGMload();
+		btnLoad();
+		OSload();
 		AudioScript.PlayBGM("BGM_" + sceneCode, 1f);
 		// The opening voice is skipped in homework mode.
 		if (!SystemData.homeworkSystem)

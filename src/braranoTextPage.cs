@@ -96,9 +96,7 @@ public class braranoTextPage : MonoBehaviour
         if (nowDataString == null)
         {
             Debug.Log("沒有資料");
-            // When the group is missing, loads again with the code built from the current
-            // publisher and grade.
-            LoadNowData(MainDataCode + bookCode + classNumber);
+            // When the group is missing, the list stays empty and showPage shows the no-data state.
             return;
         }
         foreach (string courseId in nowDataString)

@@ -94,7 +94,10 @@ namespace UnityEngine.AddressableAssets
         /// <summary>Completes at once: a placeholder named after the key, or a ScriptableObject read from assets/.</summary>
         public static AsyncOperationHandle<T> LoadAssetAsync<T>(string key) where T : Object
         {
-            return new AsyncOperationHandle<T>(Operation.Done(Assets.Load<T>(key)));
+            var asset = Assets.Load<T>(key);
+            // An asset is named after its file, as in Unity: "Assets/Images/7001.png" gives "7001".
+            if (key.Contains("/")) asset.name = System.IO.Path.GetFileNameWithoutExtension(key);
+            return new AsyncOperationHandle<T>(Operation.Done(asset));
         }
 
         /// <summary>Done when the host has loaded the scene; Failed at once when its scene table lacks the key.</summary>
