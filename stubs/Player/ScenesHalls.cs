@@ -80,7 +80,8 @@ public static partial class SceneTable
                 a.MenuIdList[0].IdName = new[] { "8451", "8452", "8453", "8454", "8455" };
                 a.MenuIdList[1].IdName = new[] { "8551", "8552" };
                 foreach (var b in a.MenuChooseBtn) Child(b, "Chosen");
-                MenuSlots(a.MenuPic, a.HomeWorkBtn, a.MenuId, a.CourseNum = Numbers(a.gameObject));
+                a.CourseNum = Numbers(a.gameObject);
+                MenuSlots(a.MenuPic, a.HomeWorkBtn, a.MenuId);
             });
         },
         ["Scenes_A46"] = s => SharedEnglishMenu(s, "A46"),
@@ -233,7 +234,7 @@ public static partial class SceneTable
         s.Add<braranoBlackImgae>(b => { b.codeObj = page.gameObject; b.gameVideoPlayer = null; b.gameObject.AddComponent<ChangeScenes>(); });
     }
 
-    /// <summary>A28/A29 lobby parts take the shared braranoAssetLoad, ChangeScenes and start sprites; A30–A32 look their six title objects up by name.</summary>
+    /// <summary>A30–A32 title pages look their six title objects up by name.</summary>
     static void TitlePage<T>(braranoPage2 p) where T : MonoBehaviour
     {
         foreach (var n in new[] { "Logo", "BG", "Title_Ch", "Title_En", "Title_Info", "Close" }) Child(p.gameObject, n).AddComponent<SpriteRenderer>();
@@ -241,7 +242,7 @@ public static partial class SceneTable
     }
 
     /// <summary>Menu thumbnails, homework icons and the menu title are SpriteRenderers.</summary>
-    static void MenuSlots(GameObject[] pics, GameObject[] homework, GameObject menuId, ImageNumber[] numbers)
+    static void MenuSlots(GameObject[] pics, GameObject[] homework, GameObject menuId)
     {
         Comp<SpriteRenderer>(pics); Comp<SpriteRenderer>(homework); Comp<SpriteRenderer>(menuId);
     }
@@ -258,7 +259,7 @@ public static partial class SceneTable
             dynamic d = h;
             d.MenuName = t == "A43_LetterStudy" ? new[] { "字母", "字母拼讀" } : new[] { "主題單字", "單字影片" };
             d.CourseNum = Numbers(h.gameObject);
-            MenuSlots((GameObject[])d.MenuPic, (GameObject[])d.HomeWorkBtn, (GameObject)d.MenuId, null);
+            MenuSlots((GameObject[])d.MenuPic, (GameObject[])d.HomeWorkBtn, (GameObject)d.MenuId);
         });
     }
 
