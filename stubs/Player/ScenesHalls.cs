@@ -126,13 +126,15 @@ public static partial class SceneTable
     /// <summary>Two page counters (this page, all pages), each an ImageNumber with two digits.</summary>
     static ImageNumber[] Numbers(GameObject parent)
     {
-        return new[] { "CourseNum[0]", "CourseNum[1]" }.Select(n =>
-        {
-            var d = Child(parent, n).AddComponent<ImageNumber>();
-            d.numbers = Enumerable.Range(0, 10).Select(i => UnityEngine.StandIn.Assets.Load<Sprite>("number" + i)).ToArray();
-            d.display = new[] { Child(d.gameObject, "digit0").AddComponent<SpriteRenderer>(), Child(d.gameObject, "digit1").AddComponent<SpriteRenderer>() };
-            return d;
-        }).ToArray();
+        return new[] { "CourseNum[0]", "CourseNum[1]" }.Select(n => Digits(Child(parent, n))).ToArray();
+    }
+    /// <summary>An ImageNumber on g with the ten digit sprites and two digit renderers.</summary>
+    static ImageNumber Digits(GameObject g)
+    {
+        var d = g.AddComponent<ImageNumber>();
+        d.numbers = Enumerable.Range(0, 10).Select(i => UnityEngine.StandIn.Assets.Load<Sprite>("number" + i)).ToArray();
+        d.display = new[] { Child(g, "digit0").AddComponent<SpriteRenderer>(), Child(g, "digit1").AddComponent<SpriteRenderer>() };
+        return d;
     }
 
     /// <summary>A09/A10/A11: the looping list of n buttons (ClassBtn_i, wired to GoScene(i)); the first `open` are open.</summary>
@@ -225,12 +227,7 @@ public static partial class SceneTable
             audio.BGMplayer = Child(p.gameObject, "BGMplayer").AddComponent<AudioSource>();
             title(p, assets, exit);
         }, "code");
-        s.Add<braranoNuberStart>(n =>
-        {
-            var d = Numbers(n.gameObject)[0];
-            n.gameObject.AddComponent<ImageNumber>().display = d.display;
-            n.GetComponent<ImageNumber>().numbers = d.numbers;
-        }, "PageNumber");
+        s.Add<braranoNuberStart>(n => Digits(n.gameObject), "PageNumber");
         s.Add<braranoBlackImgae>(b => { b.codeObj = page.gameObject; b.gameVideoPlayer = null; b.gameObject.AddComponent<ChangeScenes>(); });
     }
 
