@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 縮圖資料檔：依課程或遊戲代號查縮圖(選單的 MyImage 欄位)。
+/// 縮圖資料檔：用課程或遊戲代號查圖片(inspector 欄位 MyImage)。
 /// </summary>
 public class Data_ImageList : ScriptableObject
 {

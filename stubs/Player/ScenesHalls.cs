@@ -62,7 +62,7 @@ public static partial class SceneTable
                 {
                     Comp<Image>(b); Comp<Button>(b);
                     var v = b.AddComponent<PlayVideo>(); v.sameImageID = true; v.exitScenesID = "Scenes_A33";
-                    b.AddComponent<ChangeScenes>().ScenesID = "Scenes_A33_Video";   // the step-video scene (issue 5)
+                    b.AddComponent<ChangeScenes>().ScenesID = "A33_VideoScene";   // the step-video scene (issue 5's table)
                 }
                 for (int i = 0; i < 4; i++) { Comp<Image>(a.HomeworkBtn[i]); a.HomeworkBtn[i].transform.SetParent(Child(a.gameObject, "HomeworkSlot" + i).transform, false); }
             });

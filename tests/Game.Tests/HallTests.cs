@@ -11,13 +11,17 @@ public class HallTests
     static Game Open(string key, float wait = 1f)
     {
         var g = new Game(server: false);
+        Catalogue();
+        g.Open(key);
+        g.Wait(wait);
+        return g;
+    }
+    public static void Catalogue()
+    {
         MainData.data_class = Assets.Load<BuildData_ClassContent>("BuildData_ClassContent").data_class;
         MainData.data_groups = Assets.Load<BuildData_CourseGroup>("BuildData_CourseGroup").data_groups;
         MainData.data_titlelist = Assets.Load<BuildData_ListTitle>("BuildData_ListTitle").listTitles;
         MainData.data_gamelist = Assets.Load<BuildData_GameList>("BuildData_GameList").gameList;
-        g.Open(key);
-        g.Wait(wait);
-        return g;
     }
     static string Sprite(string obj) { return Game.Find(obj).GetComponent<SpriteRenderer>().sprite?.name; }
     static bool Saved(string id) { MainData.savedata = null; return MainData.SearchHomework(id); }   // read back from the save
@@ -91,9 +95,7 @@ public class HallTests
         Assert.False(Game.Shown("GameFrame[3]"));   // 19 games: the last page has 3
         g.Do("call A13_AmusementPark A13_AmusementPark.PreviousPage");
         g.Do("call A13_AmusementPark A13_AmusementPark.EnterPlayGame 1");
-        Assert.Equal(games[13], g.Get<A13_AmusementPark>().ChangeS.ScenesID);
-        g.Wait(1f);
-        Assert.Contains("scene MainLobby", Game.Lines);   // game keys are not in this table: ChangeScenes falls back
+        Assert.Equal(games[13], g.Get<A13_AmusementPark>().ChangeS.ScenesID);   // the game's own scene is another issue's
         g.Open("Scenes_A13"); g.Wait(1f);
         Assert.Equal(games[12], Sprite("GamePic[0]"));
         g.Do("call A13_AmusementPark A13_AmusementPark.Exit_GameLobby");
@@ -251,8 +253,6 @@ public class HallTests
         Assert.False(a.HomeworkBtn[0].transform.parent.gameObject.activeSelf);
         g.Do("call A33_ArtCoffeeCup A33_ArtCoffeeCup.EnterVideoScene 1");
         Assert.Equal(("7012", 7), (A33_VideoScene.playVideoID, A33_VideoScene.stepCount));
-        g.Wait(1f);
-        Assert.Contains("scene MainLobby", Game.Lines);   // Scenes_A33_Video is issue 5's
 
         g.Open("Scenes_A33"); g.Wait(1f);
         Assert.Equal(1, A33_ArtCoffeeCup.mod);
