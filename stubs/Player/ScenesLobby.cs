@@ -57,11 +57,6 @@ public static partial class SceneTable
 
         // ---- Empty scenes for every key the lobby loads (GoToTopic, HomeWork.ClickPlayVideo), so a load lands
         // ---- on a scene the table knows. Placeholders only: each hall's or player's issue brings its own entry.
-        ["Scenes_A09"] = s => { },
-        ["Scenes_A10"] = s => { },
-        ["Scenes_A11"] = s => { },
-        ["Scenes_A12"] = s => { },
-        ["Scenes_A13"] = s => { },
         ["VideoScene"] = s => { },
         ["Scenes_A28_Video"] = s => { },
         ["Scenes_A44_Video"] = s => { },

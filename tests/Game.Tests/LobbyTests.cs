@@ -17,7 +17,7 @@ public class LobbyTests
         return g.Get<MainLobby>();
     }
     /// <summary>A licensed install (useLimit set, not passed), so the lobby skips the content download.</summary>
-    static void Licensed() { SystemData.useLimit = "20991231"; }
+    static void Licensed() { SystemData.useLimit = "20991231"; HallTests.Catalogue(); }   // a licence pass also copies the catalogue
     /// <summary>A restart of the app: statics as at launch, the same save folder.</summary>
     static void Restart() { var keep = Settings.DataPath; new Game(server: false); Settings.DataPath = keep; }
     static bool Scene(string key) { return Game.Lines.Contains("scene " + key); }
