@@ -86,11 +86,11 @@ public class KPTests
         var c = g.Get<KP_GamePlayController>();
         g.Wait(1.6f);
         Assert.True(Game.Shown("skipWindow") && !c.CanAnswer);
-        Assert.Contains(Game.Lines, l => l.EndsWith("os00.mp3"));       // the question voice, its card moving in
-        Assert.DoesNotContain(Game.Lines, l => l.EndsWith("os01.mp3"));
+        Assert.Contains(Game.Lines, l => l.EndsWith("os00"));       // the question voice, its card moving in
+        Assert.DoesNotContain(Game.Lines, l => l.EndsWith("os01"));
         for (int i = 0; i < 3; i++) g.Do("mouse down 8 -4.5");          // skip: the next voice at once
         g.Wait(0.1f);
-        Assert.Equal(4, Game.Lines.Count(l => l.Contains("quest/kn") && l.Contains("os0")));
+        Assert.Equal(4, Game.Lines.Count(l => l.Contains(": kn") && l.Contains("os0")));
         Assert.True(g.Until(() => c.CanAnswer, 3));
         Assert.False(Game.Shown("skipWindow"));
         Assert.Equal(15, c.d_sec.value);
@@ -212,7 +212,7 @@ public class KPTests
         g.Wait(0.5f);
         Assert.Contains("Form upload complete!", Game.Lines);
         g.Wait(7.5f);
-        Assert.Contains(Game.Lines, l => l.StartsWith("sound e_voice: ") && l.EndsWith("os04.mp3")); // the explanation
+        Assert.Contains(Game.Lines, l => l.StartsWith("sound e_voice: ") && l.EndsWith("os04")); // the explanation
         g.Do("mouse down 0 -4.5");                                     // end: the score, then the list from get.asp
         g.Wait(0.5f);
         Assert.True(Game.Shown("ShowScoreDisplay"));
