@@ -22,8 +22,8 @@ public class ArrowGame : MonoBehaviour
     public SpriteRenderer levelSR;         // 關卡文字
     public Sprite[] levelSprite;           // 關卡文字圖
     public GameObject clockObj;            // 時鐘
-    public NumberDisplay timeNumber;       // 時間
-    public NumberDisplay scoreNumber;      // 分數
+    public ImageNumber timeNumber;       // 時間
+    public ImageNumber scoreNumber;      // 分數
     [HideInInspector]
     public int playerScore;                // 玩家分數
     public GameObject damgerAni;           // 危險動畫

@@ -33,8 +33,8 @@ public class ColorCarGame : MonoBehaviour
     public Sprite[] carSprite;
     public Sprite[] carKeySprite;
     public SpriteRenderer[] carKeyPosSR;
-    public NumberDisplay levelNumberDisplay;
-    public NumberDisplay scoreDisplay;
+    public ImageNumber levelNumberDisplay;
+    public ImageNumber scoreDisplay;
     private int playerScore;
     private int nowKey = -1;
     private bool isDrive = false;
