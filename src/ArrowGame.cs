@@ -196,12 +196,12 @@ public class ArrowGame : MonoBehaviour
         StartCoroutine(levelTimeIE());
         while (isPlaying) 
         {
-            // While the clock is stopped, this waits one frame but does not skip the spawn below,
-            // so a monster is still created on that pass.
+            // While the clock is stopped, this waits one frame and skips the spawn.
             if (isTimeStop)
             {
                 Debug.Log("停止生成");
                 yield return null;
+                continue;
             }
             creatMonster();
             yield return new WaitForSeconds(g239GameLevels[nowLevel].timeRange);
@@ -290,6 +290,7 @@ public class ArrowGame : MonoBehaviour
         StartCoroutine(levelTimeIE());
         while (isPlaying)
         {
+            if (isTimeStop) { yield return null; continue; }
             creatMonster();
             yield return new WaitForSeconds(g239GameLevels[nowLevel].timeRange);
         }
@@ -307,6 +308,7 @@ public class ArrowGame : MonoBehaviour
         bossMoveFunction = StartCoroutine(bossMove());
         while (isPlaying) 
         {
+            if (isTimeStop) { yield return null; continue; }
             creatMonster();
             yield return new WaitForSeconds(g239GameLevels[nowLevel].timeRange);
         }

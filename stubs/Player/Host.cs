@@ -46,6 +46,7 @@ public class Host
                 case "key": Input.Key((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); Runtime.Step(); break;
                 case "show": outp.AddRange(Show()); break;
                 case "quit": Runtime.QuitRequested = true; break;
+                case "touch": Touch(parts[1], parts.Length > 2 ? parts[2] : ""); break;
                 default: outp.Add("? commands: wait, call, type, mouse, key, show, quit"); break;
             }
         }
@@ -147,6 +148,27 @@ public class Host
             outp.Add(line);
         }
         return outp;
+    }
+
+    /// <summary>
+    /// touch &lt;objectA&gt; &lt;objectB&gt; enter|stay|exit: the two objects' colliders meet, stay or part, as
+    /// the physics engine would report it: OnTrigger…2D (the other's Collider2D) and OnCollision…2D
+    /// (a Collision2D whose collider is the other's) go to both.
+    /// </summary>
+    public void Touch(string a, string rest)
+    {
+        var sp = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (sp.Length < 2 || (sp[1] != "enter" && sp[1] != "stay" && sp[1] != "exit")) throw new ArgumentException("touch <objectA> <objectB> enter|stay|exit");
+        var ga = FindObject(a) ?? throw new ArgumentException("no object " + a);
+        var gb = FindObject(sp[0]) ?? throw new ArgumentException("no object " + sp[0]);
+        var ca = ga.GetComponent<Collider2D>() ?? throw new ArgumentException("no collider on " + a);
+        var cb = gb.GetComponent<Collider2D>() ?? throw new ArgumentException("no collider on " + sp[0]);
+        var phase = char.ToUpper(sp[1][0]) + sp[1].Substring(1);
+        Runtime.Send(ga, "OnTrigger" + phase + "2D", cb);
+        Runtime.Send(gb, "OnTrigger" + phase + "2D", ca);
+        Runtime.Send(ga, "OnCollision" + phase + "2D", new Collision2D { collider = cb, otherCollider = ca });
+        Runtime.Send(gb, "OnCollision" + phase + "2D", new Collision2D { collider = ca, otherCollider = cb });
+        Runtime.Step();
     }
 }
 
