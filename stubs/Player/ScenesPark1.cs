@@ -22,6 +22,8 @@ public static partial class SceneTable
             s.Add<ArrowGame>(a =>
             {
                 a.arrSpeed = 2;
+                a.timeNumber = Park1.Number(s, a, "timeNumber");
+                a.scoreNumber = Park1.Number(s, a, "scoreNumber");
                 a.arrowPoint.transform.position = new Vector3(0, -6, 0);
                 // The fireball sits 12 above its root and falls toward it; it burns out at the root.
                 a.fire = Park1.Prefab("fire");
@@ -138,9 +140,11 @@ public static partial class SceneTable
             s.Add<ColorCarGame>(c =>
             {
                 c.game01BtnSR.sprite = c.game01BtnSprite[0];
+                c.levelNumberDisplay = Park1.Number(s, c, "levelNumberDisplay");
+                c.scoreDisplay = Park1.Number(s, c, "scoreDisplay");
                 c.playerCar = null;
                 // Five bays along the top; cars come in along the lane at y -2.3.
-                for (int i = 0; i < c.carKeyPosSR.Length; i++) c.carKeyPosSR[i].transform.position = new Vector3(-6 + i * 3, 2, 0);
+                for (int i = 0; i < c.carKeyPosSR.Length; i++) c.carKeyPosSR[i].transform.position = new Vector3(-5.5f + i * 2.5f, 2, 0);
                 for (int i = 0; i < c.playerCarPrefab.Length; i++)
                 {
                     var car = Park1.Prefab("playerCar" + i, typeof(SpriteRenderer));
@@ -168,7 +172,7 @@ public static partial class SceneTable
                 for (int t = 0; t < 2; t++)
                 {
                     var cookies = Park1.Child(c.CookiesGroup.transform, "Cookies" + t);
-                    var slots = Park1.Child(c.PutAreaGroup.transform, "PutArea" + t);
+                    var slots = Park1.Child(c.PutAreaGroup.transform, "PutAreas" + t);
                     for (int k = 0; k < 2; k++)
                     {
                         int shape = t * 2 + k;
@@ -204,6 +208,10 @@ public static partial class SceneTable
                 var il = Park1.Fill<g240_IntroduceLevel>(s, d.gameObject);
                 Park1.Fill<g240_CardLevel>(s, d.gameObject);
                 Park1.Curtain(d.Curtain);
+                gl.LevelUI = Park1.Number(s, gl, "LevelUI");
+                gl.ReadyUI = Park1.Number(s, gl, "ReadyUI");
+                gl.ScoreUI = Park1.Number(s, gl, "ScoreUI");
+                gl.EggUI = Park1.Number(s, gl, "EggUI");
                 foreach (var n in new[] { "Stage_Introduce", "Stage_Game", "Stage_Introduce_Level", "Stage_Card", "Stage_Menu" }) Park1.Child(d.StageGroup.transform, n);
                 Park1.Child(Park1.Child(d.VideoGroup.transform, "Video_Introduce").transform, "video", typeof(VideoPlayer));
                 gl.Player.AddComponent<SpriteRenderer>();
@@ -229,6 +237,8 @@ public static partial class SceneTable
             s.Add<FoxPrisonGame>(f =>
             {
                 f.ChangeS.ScenesID = Park1.Park;
+                f.Score = Park1.Number(s, f, "Score");
+                f.WinCount = Park1.Number(s, f, "WinCount");
                 f.Fox.AddComponent<Animator>();
                 f.Fox.AddComponent<BoxCollider2D>();
                 f.Fox.AddComponent<FoxCollisionHandler>().maingame = f;
@@ -269,6 +279,13 @@ static class Park1
         var c = g.AddComponent<T>();
         typeof(SceneBuilder).GetMethod("Fill", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(s, new object[] { c, g, 0 });
         return c;
+    }
+
+    /// <summary>A number display of its own (the host shares one component among fields of the same game type).</summary>
+    public static ImageNumber Number(SceneBuilder s, Component owner, string name)
+    {
+        var shown = Child(owner.transform, name);
+        return Fill<ImageNumber>(s, shown);
     }
 
     /// <summary>The black curtain: opaque at start, its click-blocking collider on its first child.</summary>

@@ -245,7 +245,7 @@ namespace UnityEngine.StandIn
                 cc.ResetOwner();
                 cc.Attach(copy);
                 if (cc is MonoBehaviour mb) { mb.awoken = false; mb.started = false; }
-                if (cc is Transform t) { t.parentT = null; t.children.Clear(); }
+                if (cc is Transform t) { t.parentT = null; t.children = new List<Transform>(); }
                 map[c] = cc;
                 list.Add(cc);
             }
