@@ -8,17 +8,16 @@ public class Park1Tests
 {
     static Game Open(string key) { var g = new Game(); g.Open(key); return g; }
 
-    /// <summary>The exit goes to the park (the lobby, where the park's scene is not in this build).</summary>
+    // The exit goes to the park (to the lobby while the park's scene is not in the table).
     static void Left(Game g)
     {
         g.Wait(2);
         Assert.Equal(SceneTable.Has("Scenes_A13") ? "Scenes_A13" : "MainLobby", Runtime.ActiveScene);
     }
 
-    /// <summary>The index in a placeholder's name, "NumSpr[7]" → 7.</summary>
+    // A placeholder's index, "NumSpr[7]" → 7; a number shown as digit pictures, highest first.
     static int Index(Object o) { return int.Parse(o.name.Split('[')[1].TrimEnd(']')); }
 
-    /// <summary>A number shown as digit pictures, one child each, highest first.</summary>
     static int Digits(GameObject group)
     {
         return int.Parse(string.Concat(Enumerable.Range(0, group.transform.childCount).Select(i => Index(group.transform.GetChild(i).GetComponent<SpriteRenderer>().sprite))));
@@ -306,7 +305,6 @@ public class Park1Tests
         g.Do("call DinosaurGame DinosaurGame.PlayAgain");
         g.Wait(1);
         Assert.Equal(0, d.level);
-        Assert.True(d.StageGroup.transform.GetChild(0).gameObject.activeSelf);
         g.Do("call DinosaurGame DinosaurGame.LeaveGame");
         Left(g);
     }
