@@ -30,7 +30,7 @@ public class Park1Tests
         var a = g.Get<ArrowGame>();
         Assert.Contains("sound VOC: gameOS[0]", Game.Lines);
         g.Do("call ArrowGame ArrowGame.page0GoBtn");
-        Assert.True(g.Until(() => Object.FindObjectsOfType<g239_monster>().Any(m => !m.isItem && !m.isboss) && Game.Find("fireball") != null, 10));
+        Assert.True(g.Until(() => Object.FindObjectsOfType<g239_monster>().Any(m => !m.isItem && !m.isboss) && Game.Shown("fireball"), 10));
         var monster = Object.FindObjectsOfType<g239_monster>().First(m => !m.isItem && !m.isboss);
         g.Do("touch fireball " + monster.name + " enter");
         Assert.Equal(100, a.scoreNumber.value);
