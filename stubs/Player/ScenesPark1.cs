@@ -22,11 +22,11 @@ public static partial class SceneTable
             s.Add<ArrowGame>(a =>
             {
                 a.arrSpeed = 2;
-                a.timeNumber = Park1.Number(s, a, "timeNumber");
-                a.scoreNumber = Park1.Number(s, a, "scoreNumber");
+                a.timeNumber = Park1.Number(s, a, "timeNumber", a.timeNumber);
+                a.scoreNumber = Park1.Number(s, a, "scoreNumber", a.scoreNumber);
                 a.arrowPoint.transform.position = new Vector3(0, -6, 0);
                 // The fireball sits 12 above its root and falls toward it; it burns out at the root.
-                a.fire = Park1.Prefab("fire");
+                a.fire = Park1.Prefab("fire", a.fire);
                 var ball = Park1.Child(a.fire.transform, "fireball", typeof(CircleCollider2D));
                 ball.transform.localPosition = new Vector3(0, 12, 0);
                 var f = ball.AddComponent<g239_fire>();
@@ -35,6 +35,7 @@ public static partial class SceneTable
                 {
                     a.g239GameLevels[l].upSpeed = 3 + l;
                     a.g239GameLevels[l].timeRange = 2;
+                    Park1.Drop(a.g239GameLevels[l].monsterBag);
                     a.g239GameLevels[l].monsterBag = new GameObject[10];
                     for (int i = 0; i < 10; i++)
                     {
@@ -69,7 +70,7 @@ public static partial class SceneTable
                 c.Video_Introduce_1.AddComponent<Animator>();
                 Park1.Holder(c.Video_Introduce_2.transform, "VideoHolder_2");
                 Park1.Holder(c.Video_Clear.transform, "VideoHolder_Clear");
-                c.Candy = Park1.Prefab("Candy", typeof(Animator));
+                c.Candy = Park1.Prefab("Candy", c.Candy, typeof(Animator));
                 Park1.Child(c.Candy.transform, "candy", typeof(SpriteRenderer));
                 Park1.Digits(c.ScoreUI, 5);
                 Park1.Digits(c.ComboUI, 3);
@@ -140,9 +141,11 @@ public static partial class SceneTable
             s.Add<ColorCarGame>(c =>
             {
                 c.game01BtnSR.sprite = c.game01BtnSprite[0];
-                c.levelNumberDisplay = Park1.Number(s, c, "levelNumberDisplay");
-                c.scoreDisplay = Park1.Number(s, c, "scoreDisplay");
+                c.levelNumberDisplay = Park1.Number(s, c, "levelNumberDisplay", c.levelNumberDisplay);
+                c.scoreDisplay = Park1.Number(s, c, "scoreDisplay", c.scoreDisplay);
+                Park1.Drop(c.playerCar);
                 c.playerCar = null;
+                Park1.Drop(c.playerCarPrefab);
                 // Five bays along the top; cars come in along the lane at y -2.3.
                 for (int i = 0; i < c.carKeyPosSR.Length; i++) c.carKeyPosSR[i].transform.position = new Vector3(-5.5f + i * 2.5f, 2, 0);
                 for (int i = 0; i < c.playerCarPrefab.Length; i++)
@@ -208,18 +211,18 @@ public static partial class SceneTable
                 var il = Park1.Fill<g240_IntroduceLevel>(s, d.gameObject);
                 Park1.Fill<g240_CardLevel>(s, d.gameObject);
                 Park1.Curtain(d.Curtain);
-                gl.LevelUI = Park1.Number(s, gl, "LevelUI");
-                gl.ReadyUI = Park1.Number(s, gl, "ReadyUI");
-                gl.ScoreUI = Park1.Number(s, gl, "ScoreUI");
-                gl.EggUI = Park1.Number(s, gl, "EggUI");
+                gl.LevelUI = Park1.Number(s, gl, "LevelUI", gl.LevelUI);
+                gl.ReadyUI = Park1.Number(s, gl, "ReadyUI", gl.ReadyUI);
+                gl.ScoreUI = Park1.Number(s, gl, "ScoreUI", gl.ScoreUI);
+                gl.EggUI = Park1.Number(s, gl, "EggUI", gl.EggUI);
                 foreach (var n in new[] { "Stage_Introduce", "Stage_Game", "Stage_Introduce_Level", "Stage_Card", "Stage_Menu" }) Park1.Child(d.StageGroup.transform, n);
                 Park1.Child(Park1.Child(d.VideoGroup.transform, "Video_Introduce").transform, "video", typeof(VideoPlayer));
                 gl.Player.AddComponent<SpriteRenderer>();
                 gl.Player.AddComponent<CapsuleCollider2D>();
-                gl.Block = Park1.Prefab("Block", typeof(SpriteRenderer), typeof(BoxCollider2D));
-                gl.DinosaurEgg = Park1.Prefab("DinosaurEgg", typeof(SpriteRenderer), typeof(Animator), typeof(CircleCollider2D));
-                gl.BrokenEffect = Park1.Prefab("BrokenEffect", typeof(Animator));
-                gl.specialItem = Park1.Prefab("specialItem", typeof(SpriteRenderer), typeof(BoxCollider2D));
+                gl.Block = Park1.Prefab("Block", gl.Block, typeof(SpriteRenderer), typeof(BoxCollider2D));
+                gl.DinosaurEgg = Park1.Prefab("DinosaurEgg", gl.DinosaurEgg, typeof(SpriteRenderer), typeof(Animator), typeof(CircleCollider2D));
+                gl.BrokenEffect = Park1.Prefab("BrokenEffect", gl.BrokenEffect, typeof(Animator));
+                gl.specialItem = Park1.Prefab("specialItem", gl.specialItem, typeof(SpriteRenderer), typeof(BoxCollider2D));
                 var item = gl.specialItem.AddComponent<g240_SpecialItem>();
                 item.g240_GameLevel = gl;
                 item.ScoreEffect = Park1.Prefab("ScoreEffect", typeof(Animator));
@@ -237,8 +240,8 @@ public static partial class SceneTable
             s.Add<FoxPrisonGame>(f =>
             {
                 f.ChangeS.ScenesID = Park1.Park;
-                f.Score = Park1.Number(s, f, "Score");
-                f.WinCount = Park1.Number(s, f, "WinCount");
+                f.Score = Park1.Number(s, f, "Score", f.Score);
+                f.WinCount = Park1.Number(s, f, "WinCount", f.WinCount);
                 f.Fox.AddComponent<Animator>();
                 f.Fox.AddComponent<BoxCollider2D>();
                 f.Fox.AddComponent<FoxCollisionHandler>().maingame = f;
@@ -266,6 +269,17 @@ static class Park1
         return g;
     }
 
+    /// <summary>A prefab in place of the blank scene object the host put in an inspector field, which goes.</summary>
+    public static GameObject Prefab(string name, GameObject placeholder, params Type[] types)
+    {
+        Drop(placeholder);
+        return Prefab(name, types);
+    }
+    public static void Drop(params GameObject[] placeholders)
+    {
+        foreach (var g in placeholders) if (g != null) UnityEngine.Object.DestroyImmediate(g);
+    }
+
     public static GameObject Child(Transform parent, string name, params Type[] types)
     {
         var g = new GameObject(name, types);
@@ -282,8 +296,9 @@ static class Park1
     }
 
     /// <summary>A number display of its own (the host shares one component among fields of the same game type).</summary>
-    public static ImageNumber Number(SceneBuilder s, Component owner, string name)
+    public static ImageNumber Number(SceneBuilder s, Component owner, string name, ImageNumber placeholder)
     {
+        if (placeholder != null) Drop(placeholder.gameObject);
         var shown = Child(owner.transform, name);
         return Fill<ImageNumber>(s, shown);
     }
