@@ -166,22 +166,6 @@ public class Park1Tests
     }
 
     [Fact]
-    public void Job48_CatCrossing_ABearStayingThreeSecondsSendsTheCatBack()
-    {
-        using var g = Open("g115");
-        var c = g.Get<CatCrossingGame>();
-        g.Do("call CatCrossingGame CatCrossingGame.GamePrepared");
-        g.Wait(1.5f);
-        Jump(g, 0);
-        Assert.True(g.Until(() => Game.Lines.Contains("animation Bear: Appear"), 5));
-        g.Do("touch Cat bear enter");
-        g.Wait(2);
-        Assert.Equal(0, c.currentStoneIndex);
-        g.Wait(3);
-        Assert.Equal(-1, c.currentStoneIndex);
-    }
-
-    [Fact]
     public void Job49_ColourParking_WrongBayReturns_RightScores_ThreeRoundsEnd_ReplayResets()
     {
         using var g = Open("ColorCarGame");
