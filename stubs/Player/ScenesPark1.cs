@@ -146,8 +146,8 @@ public static partial class SceneTable
                 Park1.Drop(c.playerCar);
                 c.playerCar = null;
                 Park1.Drop(c.playerCarPrefab);
-                // Five bays along the top; cars come in along the lane at y -2.3.
-                for (int i = 0; i < c.carKeyPosSR.Length; i++) c.carKeyPosSR[i].transform.position = new Vector3(-5.5f + i * 2.5f, 2, 0);
+                // Five bays below the lane at y -2.3, along which the cars come in.
+                for (int i = 0; i < c.carKeyPosSR.Length; i++) c.carKeyPosSR[i].transform.position = new Vector3(-5.5f + i * 2.5f, -4.5f, 0);
                 for (int i = 0; i < c.playerCarPrefab.Length; i++)
                 {
                     var car = Park1.Prefab("playerCar" + i, typeof(SpriteRenderer));

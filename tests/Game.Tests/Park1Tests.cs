@@ -182,6 +182,7 @@ public class Park1Tests
                 int other = System.Array.FindIndex(c.carKeyPosSR, b => b.sprite == null && Index(b) != key);
                 g.Do("call ColorCarGame ColorCarGame.playerClick " + other);
                 Assert.True(g.Until(() => !c.playerCar.transform.GetChild(2).gameObject.activeSelf, 10));
+                Assert.Equal(-2.3f, c.playerCar.transform.position.y, 3);   // backed out to the lane
                 Assert.Equal(0, c.scoreDisplay.value);
                 Assert.Null(c.carKeyPosSR[other].sprite);
             }
