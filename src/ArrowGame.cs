@@ -22,8 +22,8 @@ public class ArrowGame : MonoBehaviour
     public SpriteRenderer levelSR;         // 關卡文字
     public Sprite[] levelSprite;           // 關卡文字圖
     public GameObject clockObj;            // 時鐘
-    public NumberDisplay timeNumber;       // 時間
-    public NumberDisplay scoreNumber;      // 分數
+    public ImageNumber timeNumber;       // 時間
+    public ImageNumber scoreNumber;      // 分數
     [HideInInspector]
     public int playerScore;                // 玩家分數
     public GameObject damgerAni;           // 危險動畫
@@ -196,12 +196,12 @@ public class ArrowGame : MonoBehaviour
         StartCoroutine(levelTimeIE());
         while (isPlaying) 
         {
-            // While the clock is stopped, this waits one frame but does not skip the spawn below,
-            // so a monster is still created on that pass.
+            // While the clock is stopped, this waits one frame and skips the spawn.
             if (isTimeStop)
             {
                 Debug.Log("停止生成");
                 yield return null;
+                continue;
             }
             creatMonster();
             yield return new WaitForSeconds(g239GameLevels[nowLevel].timeRange);
@@ -290,6 +290,7 @@ public class ArrowGame : MonoBehaviour
         StartCoroutine(levelTimeIE());
         while (isPlaying)
         {
+            if (isTimeStop) { yield return null; continue; }
             creatMonster();
             yield return new WaitForSeconds(g239GameLevels[nowLevel].timeRange);
         }
@@ -307,6 +308,7 @@ public class ArrowGame : MonoBehaviour
         bossMoveFunction = StartCoroutine(bossMove());
         while (isPlaying) 
         {
+            if (isTimeStop) { yield return null; continue; }
             creatMonster();
             yield return new WaitForSeconds(g239GameLevels[nowLevel].timeRange);
         }
