@@ -6,7 +6,7 @@ using Xunit;
 
 public class Park1Tests
 {
-    static Game Open(string key) { var g = new Game(); g.Open(key); return g; }
+    static Game Open(string key) { var g = new Game(); HallTests.Catalogue(); g.Open(key); return g; }   // the catalogue as a licence pass sets it: leaving lands on the park list
 
     // The exit goes to the park (to the lobby while the park's scene is not in the table).
     static void Left(Game g)
