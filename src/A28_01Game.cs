@@ -28,7 +28,7 @@ public class A28_01Game : MonoBehaviour
     public SpriteRenderer titleBigNuberSr;
     public List<Sprite> titleBigNuberSprite; 
     public SpriteRenderer bigTextSr;
-    public List<NumberDisplay> showPageNumber;
+    public List<ImageNumber> showPageNumber;
 
     
 

@@ -116,9 +116,14 @@ public class A28_02Game : MonoBehaviour
             textBar.transform.position = new Vector2(barXPos[0], -3.1829f);
             yield return new WaitForSeconds(0.8f);
             Debug.Log("換");
+            objSr[mySide].transform.localScale = Vector3.one;
             // The next objDown overwrites playOsOne, and its click is skipped because playOsOne is
             // not null yet.
             objDown(objSr[mySide+1]);
+        }
+        else if (isPlayAll)
+        {
+            objSr[mySide].transform.localScale = Vector3.one;
         }
 
         

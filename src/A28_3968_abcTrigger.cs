@@ -32,6 +32,7 @@ public class A28_3968_abcTrigger : MonoBehaviour
         if (isStart)
         {
             Pad.isGetSart = true;
+            Pad.isPause = false;
         }
         // Entering any zone but a start zone before a stroke has begun counts as a wrong start
         // point.

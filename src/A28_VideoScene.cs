@@ -377,6 +377,7 @@ public class A28_VideoScene : MonoBehaviour
     /*--------靜音--------*/
     public void MuteAudio(bool mute)
     {
+        VideoScene.mute = mute;
         mediaPlayer.AudioMuted = mute;
 
         if ( mute == true)

@@ -160,6 +160,7 @@ public class A33_VideoScene : MonoBehaviour
         VideoCurtain.enabled = true;
         // Resets the curtain to opaque so that every clip fades in from black.
         VideoCurtain.color = Color.black;
+        loadingTimer = 0;
         status = GameStatus.LOADING;
     }
     //

@@ -220,7 +220,7 @@ public class StrokeTracer : MonoBehaviour
         correctObj.SetActive(false);
     }
     /// <summary>
-    /// Clears progress after a correct finish, but leaves isEnd true, unlike mouseWrong.
+    /// Clears progress after a correct finish, as mouseWrong does.
     /// </summary>
     public void padReset()
     {
@@ -237,7 +237,7 @@ public class StrokeTracer : MonoBehaviour
             item.isTouch = false;
         }
 
-        isEnd = true;
+        isEnd = false;
 
     }
     /// <summary>

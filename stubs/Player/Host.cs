@@ -46,6 +46,7 @@ public class Host
                 case "key": Input.Key((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); Runtime.Step(); break;
                 case "show": outp.AddRange(Show()); break;
                 case "quit": Runtime.QuitRequested = true; break;
+                case "touch": Touch(parts[1], parts.Length > 2 ? parts[2] : ""); break;
                 default: outp.Add("? commands: wait, call, type, mouse, key, show, quit"); break;
             }
         }
@@ -147,6 +148,27 @@ public class Host
             outp.Add(line);
         }
         return outp;
+    }
+
+    /// <summary>
+    /// touch &lt;objectA&gt; &lt;objectB&gt; enter|stay|exit: the physics contact between two objects, as Unity
+    /// reports it: OnTriggerEnter2D/Stay/Exit (the other's Collider2D) and OnCollisionEnter2D/Stay/Exit
+    /// (a Collision2D) to both sides.
+    /// </summary>
+    public void Touch(string objectA, string rest)
+    {
+        var sp = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        var a = FindObject(objectA) ?? throw new ArgumentException("no object " + objectA);
+        var b = FindObject(sp[0]) ?? throw new ArgumentException("no object " + sp[0]);
+        var phase = sp.Length > 1 ? sp[1] : "enter";
+        var kind = phase == "stay" ? "Stay" : phase == "exit" ? "Exit" : "Enter";
+        var ca = a.GetComponent<Collider2D>();
+        var cb = b.GetComponent<Collider2D>();
+        Runtime.Send(a, "OnTrigger" + kind + "2D", cb);
+        Runtime.Send(b, "OnTrigger" + kind + "2D", ca);
+        Runtime.Send(a, "OnCollision" + kind + "2D", new Collision2D { collider = cb, otherCollider = ca });
+        Runtime.Send(b, "OnCollision" + kind + "2D", new Collision2D { collider = ca, otherCollider = cb });
+        Runtime.Step();
     }
 }
 

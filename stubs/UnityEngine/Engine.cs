@@ -55,6 +55,7 @@ namespace UnityEngine.StandIn
             {
                 var g = new GameObject(key);
                 Runtime.MakePrefab(g);
+                foreach (var shape in PrefabShapes) if (key.EndsWith(shape.Key)) shape.Value(g);
                 return g;
             }
             if (typeof(Component).IsAssignableFrom(type))
@@ -92,6 +93,9 @@ namespace UnityEngine.StandIn
             }
             public override void Write(Utf8JsonWriter w, T v, JsonSerializerOptions o) { if (v == null) w.WriteNullValue(); else w.WriteStringValue(v.name); }
         }
+
+        /// <summary>The components a prefab holds, by the end of its key (set by the host's scene table); other prefabs stay empty.</summary>
+        public static readonly Dictionary<string, Action<GameObject>> PrefabShapes = new Dictionary<string, Action<GameObject>>();
     }
 }
 

@@ -15,6 +15,8 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color c) { pixels[(x, y)] = c; }
         public Color GetPixel(int x, int y) { return pixels.TryGetValue((x, y), out var c) ? c : Color.clear; }
         public void Apply() { }
+        /// <summary>A blank texture asset (an inspector placeholder).</summary>
+        Texture2D() { }
     }
     public class Sprite : Object
     {

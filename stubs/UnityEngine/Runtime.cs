@@ -320,7 +320,7 @@ namespace UnityEngine.StandIn
         // ---- scenes ----
         internal static bool RequestScene(string name, Action done = null)
         {
-            if (!HasScene(name)) return false;
+            if (name == null || !HasScene(name)) return false;
             requestedScene = name; requestedSceneDone = done;
             return true;
         }
