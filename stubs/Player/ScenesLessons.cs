@@ -167,7 +167,7 @@ public static partial class SceneTable
     {
         return s =>
         {
-            s.Length("A28_01Game.A28Game01Datas", 1).Length("A28Game01Data.smallSprite", 9).Length("A28Game01Data.bigSprite", 36).Length("A28Game01Data.bigClip", 9);
+            s.Length("A28_01Game.A28Game01Datas", 1).Length("A28Game01Data.smallSprite", 9).Length("A28Game01Data.bigSprite", 232).Length("A28Game01Data.bigClip", 9);
             s.Length("A28Game01Data.allClip", 3).Length("A28Game01Data.aniSprite", 2).Length("A28Game01Data.titleSprite", 2);
             s.Add<A28_01Game>(a =>
             {
@@ -180,6 +180,8 @@ public static partial class SceneTable
                 a.littleObj.transform.position = new Vector3(-50, 0, 0);
                 a.nowAnimator.gameObject.AddComponent<SpriteRenderer>();
                 a.showPageNumber = new List<ImageNumber> { Number("page"), Number("pages") };
+                // The page buttons are named after their step.
+                new GameObject("1"); new GameObject("-1"); new GameObject("playAllBtn");
             });
         };
     }
@@ -218,6 +220,7 @@ public static partial class SceneTable
                 foreach (var g in w.AnswerObj) g.transform.GetChild(2).gameObject.SetActive(false);
                 SceneBuilder.Hide(w.StartLogo, w.AutoObjAni, w.AutoBtnAni, w.m_Mode[1]);
                 SceneBuilder.Hide(w.ShineAnim);
+                foreach (var n in new[] { "PreviousBtn", "NextBtn" }) Kids(new GameObject(n), "pressed", 1, k => k.SetActive(false));
             });
         };
     }

@@ -87,9 +87,11 @@ namespace RenderHeads.Media.AVProVideo
             ready = false; position = 0; playFrom = -1f;
             if (!Available(path)) return false;
             Runtime.Emit("video " + name + ": " + path, true);
+            int frame = Runtime.FrameCount;
             Runtime.Watch(this, () =>
             {
                 if (me != opening) return true;
+                if (Runtime.FrameCount == frame) return false;
                 ready = true;
                 if (autoPlay) playFrom = Time.unscaledTime;
                 return true;

@@ -245,7 +245,7 @@ namespace UnityEngine.StandIn
                 cc.ResetOwner();
                 cc.Attach(copy);
                 if (cc is MonoBehaviour mb) { mb.awoken = false; mb.started = false; }
-                if (cc is Transform t) { t.parentT = null; t.children.Clear(); }
+                if (cc is Transform t) { t.parentT = null; t.children = new List<Transform>(); }
                 map[c] = cc;
                 list.Add(cc);
             }
@@ -350,6 +350,7 @@ namespace UnityEngine.StandIn
             foreach (var b in behaviours.ToList()) if (Live(b)) Call(b, "FixedUpdate");
             Physics2D.Step();
             foreach (var b in behaviours.ToList()) if (Live(b)) Call(b, "Update");
+            foreach (var w in watches.ToList()) if (w.Key.destroyed || w.Value()) watches.Remove(w);
             foreach (var inv in invokes.Where(i => i.at <= TimeNow).ToList())
             {
                 if (inv.owner.destroyed) { invokes.Remove(inv); continue; }
@@ -364,7 +365,6 @@ namespace UnityEngine.StandIn
                 if (co.Ready()) Advance(co);
                 if (co.done) coroutines.Remove(co);
             }
-            foreach (var w in watches.ToList()) if (w.Key.destroyed || w.Value()) watches.Remove(w);
             foreach (var b in behaviours.ToList()) if (Live(b)) Call(b, "LateUpdate");
             foreach (var d in pendingDestroy.Where(p => p.Key <= TimeNow).ToList()) { pendingDestroy.Remove(d); DestroyNow(d.Value); }
             Input.EndFrame();

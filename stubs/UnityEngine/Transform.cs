@@ -9,7 +9,7 @@ namespace UnityEngine
     public class Transform : Component, IEnumerable
     {
         internal Transform parentT;
-        internal readonly List<Transform> children = new List<Transform>();
+        internal List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
         public Quaternion localRotation = Quaternion.identity;

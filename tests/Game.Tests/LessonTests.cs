@@ -75,4 +75,119 @@ public class LessonTests
         Video(g, "80x1", "MainLobby");
         Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby"), 1f));
     }
+
+    // ---- A28 nursery games (jobs 30-34) ----
+    static SpriteRenderer[] Glyphs()
+    {
+        return Runtime.AllObjects().Where(o => o.name == "glyph0" && o.transform.parent.position.x > -10
+            && o.transform.parent.GetComponent<BoxCollider2D>().enabled).Select(o => o.GetComponent<SpriteRenderer>()).ToArray();
+    }
+
+    [Fact]
+    public void Job30_ReadAlong_MarksLinesInTurn_TurnsPages_OpensACard()
+    {
+        using var g = new Game();
+        SystemData.homeworkSystem = true;
+        Homework("3671A28_3671");
+        g.Open("A28_3671");
+        var a = g.Get<A28_01Game>();
+        Assert.True(Done("3671A28_3671"));
+        var glyphs = Glyphs();
+        Assert.Equal(9, glyphs.Length);
+        g.Wait(1.6f);
+        Assert.All(glyphs.Take(6), r => Assert.Equal(Color.red, r.color));
+        Assert.Equal(1, a.showPageNumber[0].value);
+        g.Wait(1.5f);
+        Assert.Equal(2, a.showPageNumber[0].value);
+        Assert.All(glyphs.Skip(6), r => Assert.Equal(Color.red, r.color));
+        Assert.False(glyphs[0].transform.parent.gameObject.activeSelf);
+        g.Do("call A28_01Game A28_01Game.changePageButton 1");
+        Assert.Equal(2, a.showPageNumber[0].value);
+        g.Do("call A28_01Game A28_01Game.changePageButton -1");
+        Assert.Equal(1, a.showPageNumber[0].value);
+        Assert.All(glyphs, r => Assert.Equal(Color.black, r.color));
+        a.openBigText(glyphs[2]);
+        Assert.True(a.bigTextAnimator.GetBool("isOpen"));
+        Assert.Equal("bigSprite[8]", a.bigTextSr.sprite.name);
+        g.Wait(1.1f);
+        Assert.Equal("bigClip[2]", a.AudioVoc.clip.name);
+    }
+
+    [Fact]
+    public void Job31_ZhuyinTiles_PadReplay_AndPlayAllLeavesNoTileShrunk()
+    {
+        using var g = new Game();
+        g.Open("A28_3974");
+        var a = g.Get<A28_02Game>();
+        g.Do("call A28_02Game A28_02Game.objDown objSr[3]");
+        Assert.True(a.padPanel.GetComponent<Animator>().GetBool("isOpen"));
+        Assert.Equal("bigSprite[3]", a.bigSr.sprite.name);
+        g.Wait(1.1f);
+        Assert.Equal("textOs[3]", a.AudioVoc.clip.name);
+        g.Do("call A28_02Game A28_02Game.rePlayButton objSr[0]");
+        Assert.True(a.AudioVoc.isPlaying);
+        g.Do("call A28_02Game A28_02Game.closePad");
+        g.Do("call A28_02Game A28_02Game.objUpAndExit objSr[3]");
+        Assert.False(a.blackImg.activeSelf);
+        a.playAll();
+        g.Wait(60f);
+        Assert.InRange(a.objSr.FindIndex(r => r.transform.localScale.x < 1), 15, 25);
+        g.Wait(65f);
+        Assert.Equal("bigSprite[36]", a.bigSr.sprite.name);
+        Assert.All(a.objSr, r => Assert.Equal(1f, r.transform.localScale.x));
+    }
+
+    [Fact]
+    public void Job32_TracingCards_PointsInOrder_WrongOrderIgnored_FinishedCharacter()
+    {
+        using var g = new Game();
+        SystemData.homeworkSystem = true;
+        Homework("3968A28_3968");
+        g.Open("A28_3968");
+        var m = g.Get<A28_Main3968>();
+        g.Wait(1.2f);
+        Assert.True(Done("3968A28_3968"));
+        g.Do("call A28_Main3968 A28_Main3968.Word_Click 2");
+        g.Wait(3f);
+        Assert.True(m.StrokeBtn.activeSelf);
+        Assert.Equal("InitWordSr[2]", m.Word_Anim.GetComponent<SpriteRenderer>().sprite.name);
+        g.Do("touch MoveFinger point_1 enter");
+        Assert.Equal("InitWordSr[2]", m.Word_Anim.GetComponent<SpriteRenderer>().sprite.name);
+        g.Do("touch MoveFinger point_0 enter");
+        Assert.Equal("WordSr[0]", m.Word_Anim.GetComponent<SpriteRenderer>().sprite.name);
+        g.Do("touch MoveFinger point_2 enter");
+        Assert.False(m.CorrectObj.activeSelf);
+        g.Do("touch MoveFinger point_1 enter");
+        g.Do("touch MoveFinger point_2 enter");
+        Assert.Equal("EndWordSr[2]", m.Word_Anim.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.True(m.CorrectObj.activeSelf);
+        g.Do("call A28_Main3968 A28_Main3968.ExitMain3968");
+        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby")));
+    }
+
+    [Fact]
+    public void Job34_A28Video_PlaysThreeClipsInTurn_HomeworkDoneAtStart()
+    {
+        using var g = new Game();
+        Homework("6001video");
+        A28_VideoScene.playVideoID = "6001video"; A28_VideoScene.exitScenesID = "MainLobby";
+        g.Open("Scenes_A28_Video");
+        Assert.True(Done("6001video"));
+        Assert.True(g.Until(() => Opened("stream.example/streams/6001_3.m3u8")));
+        Assert.True(Opened("6001_2.m3u8"));
+        g.Do("call A28_VideoScene A28_VideoScene.MuteAudio true");
+        Assert.True(VideoScene.mute);
+        g.Do("call A28_VideoScene A28_VideoScene.CallFadeOut");
+        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby")));
+    }
+
+    [Fact]
+    public void Job34_A28Video_AnIdNotFourDigitsLeaves()
+    {
+        using var g = new Game();
+        A28_VideoScene.playVideoID = "60a1video"; A28_VideoScene.exitScenesID = "MainLobby";
+        g.Open("Scenes_A28_Video");
+        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby"), 0.5f));
+        Assert.DoesNotContain(Game.Lines, l => l.StartsWith("video "));
+    }
 }
