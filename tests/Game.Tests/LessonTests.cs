@@ -190,4 +190,65 @@ public class LessonTests
         Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby"), 0.5f));
         Assert.DoesNotContain(Game.Lines, l => l.StartsWith("video "));
     }
+
+    // ---- stroke-order pad (job 33) ----
+    static StrokeTracer Pad(Game g) { g.Open("StrokeTracer"); g.Wait(2.1f); g.Do("mouse down 0 0"); return g.Get<StrokeTracer>(); }
+    static void Pen(Game g, params string[] zones) { foreach (var z in zones) g.Do("touch mouseObj " + z + " enter"); }
+    static int Count(string line) { return Game.Lines.Count(l => l == line); }
+
+    [Fact]
+    public void Job33_StrokePad_RightStrokeIsPerfect_ResetAndReplay()
+    {
+        using var g = new Game();
+        var p = Pad(g);
+        Pen(g, "s0_start", "s0_mid", "s0_pause");
+        g.Do("mouse up 0 0");
+        g.Do("mouse down 0 0");
+        Pen(g, "s1_start", "s1_end");
+        Assert.True(Game.Shown("ToggledObject"));
+        g.Do("mouse up 0 0");
+        Assert.Equal(1, Count("完美"));
+        Assert.True(p.correctObj.activeSelf && p.resetObj.activeSelf);
+        Assert.DoesNotContain(Game.Lines, l => l.StartsWith("錯誤"));
+        g.Do("call StrokeTracer StrokeTracer.padReset");
+        Assert.Equal("abcWhiteSprite", p.PadSteps[0].Renderer.sprite.name);
+        g.Do("mouse down 0 0");
+        Assert.False(Game.Shown("ToggledObject"));
+        Pen(g, "s0_start");
+        g.Do("touch mouseObj bounds exit");
+        Assert.Equal(1, Count("錯誤，出界"));
+        Pen(g, "s0_start");
+        g.Do("mouse up 0 0");
+        Assert.Equal(1, Count("完美"));
+        Assert.Equal(1, Count("錯誤，停筆處不對"));
+        g.Do("call StrokeTracer StrokeTracer.padReplay letter0");
+        Assert.Equal(0.9f, Game.Find("letter0").transform.localScale.x);
+        Assert.True(p.PadSteps[0].Anim.enabled && p.VOC.isPlaying);
+        g.Wait(1.1f);
+        Assert.False(p.PadSteps[0].Anim.enabled);
+        g.Do("call StrokeTracer StrokeTracer.replayUp letter0");
+        Assert.Equal(1f, Game.Find("letter0").transform.localScale.x);
+    }
+
+    [Fact]
+    public void Job33_StrokePad_EachWrongCase()
+    {
+        using var g = new Game();
+        Pad(g);
+        Pen(g, "s0_start", "s0_mid", "s0_mid");
+        Assert.Equal(1, Count("錯誤，畫錯邊"));
+        Pen(g, "s1_start");
+        Assert.Equal(1, Count("錯誤，筆畫不對"));
+        Pen(g, "s0_start", "s0_mid");
+        g.Do("mouse up 0 0");
+        Assert.Equal(1, Count("錯誤，停筆處不對"));
+        // From the second stroke on, lifting the pen mid-stroke is still wrong.
+        g.Do("mouse down 0 0");
+        Pen(g, "s0_start", "s0_mid", "s0_pause");
+        g.Do("mouse up 0 0");
+        g.Do("mouse down 0 0");
+        Pen(g, "s1_start");
+        g.Do("mouse up 0 0");
+        Assert.Equal(2, Count("錯誤，停筆處不對"));
+    }
 }
