@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 public class LessonTests
@@ -250,5 +251,182 @@ public class LessonTests
         Pen(g, "s1_start");
         g.Do("mouse up 0 0");
         Assert.Equal(2, Count("錯誤，停筆處不對"));
+    }
+
+    // ---- A33 step video (job 36) ----
+    [Fact]
+    public void Job36_ArtStepVideo_StepsContinueReplay_Leave()
+    {
+        using var g = new Game();
+        A33_VideoScene.playVideoID = "7011"; A33_VideoScene.stepCount = 3;
+        g.Open("A33_VideoScene");
+        var v = g.Get<A33_VideoScene>();
+        g.Wait(1f);
+        Assert.True(Opened("stream.media.example/streams/7011_0.m3u8"));
+        Assert.False(v.StepBtn[3].activeSelf);
+        g.Do("call A33_VideoScene A33_VideoScene.ClickContinueBtn");
+        Assert.True(Opened("7011_1.m3u8"));
+        g.Do("call A33_VideoScene A33_VideoScene.ClickStepBtn 2");
+        Assert.False(v.ContinueBtn.activeSelf);
+        Assert.Equal("StepBtnSpr_Choose[2]", v.StepBtn[2].GetComponent<Image>().sprite.name);
+        g.Do("call A33_VideoScene A33_VideoScene.ClickReplayBtn");
+        Assert.Equal(2, Game.Lines.Count(l => l.EndsWith("7011_2.m3u8")));
+        // The load time-out counts per clip: clips that load keep the scene however long it runs.
+        g.Wait(6f);
+        Assert.DoesNotContain(Game.Lines, l => l.Contains("Scenes_A33"));
+        g.Do("call A33_VideoScene A33_VideoScene.LeaveScenes");
+        g.Wait(1f);
+        Assert.Contains(Game.Lines, l => l.Contains("no scene 'Scenes_A33'"));
+    }
+
+    // ---- A44 word cards and quiz (job 40) ----
+    static bool Shows(GameObject o, int child) { return o.transform.GetChild(child).gameObject.activeSelf; }
+
+    [Fact]
+    public void Job40_WordCards_OpenCloseReplayPages_QuizOfThree_WrongRepeats()
+    {
+        using var g = new Game();
+        MainLobby.HomeWorkFlag = true;
+        Homework("8101A44a");
+        g.Open("A44_8101");
+        var w = g.Get<A44_TopicWord>();
+        Assert.True(Done("8101A44a"));
+        g.Wait(3f);
+        g.Do("call A44_TopicWord A44_TopicWord.Clik_Object 4");
+        Assert.True(Shows(w.AnsObj[4], 1));
+        g.Wait(2.1f);
+        Assert.Equal("AnsObjOS[4]", w.VOC_Player.clip.name);
+        g.Do("call A44_TopicWord A44_TopicWord.Close_WordsFrame");
+        Assert.True(w.ShineAnim[0].activeSelf);
+        g.Do("call A44_TopicWord A44_TopicWord.Clik_ReplayBtn");
+        Assert.Equal("AnsObjOS[4]", w.VOC_Player.clip.name);
+        Assert.True(w.AnsButton[0].activeSelf);
+        g.Do("call A44_TopicWord A44_TopicWord.NextPage NextBtn");
+        Assert.False(w.AnsButton[2].activeSelf);
+        Assert.Equal("AnsBtnSr[4]", w.AnsButton[0].GetComponent<SpriteRenderer>().sprite.name);
+        g.Wait(1f);
+        g.Do("call A44_TopicWord A44_TopicWord.Clik_QuizBtn");
+        Assert.True(w.m_Mode[1].activeSelf);
+        for (int q = 0; q < 3; q++)
+        {
+            g.Wait(1.2f);
+            Assert.Equal("TopicNumSr[" + q + "]", w.TopicNum.sprite.name);
+            int k = w.QuizList.FindIndex(d => d.Obj == w.QuizObj.GetComponent<SpriteRenderer>().sprite);
+            int right = w.AnswerObj.ToList().FindIndex(o => o.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite == w.AnswerDataSr[k]);
+            if (q == 0)
+            {
+                g.Do("call A44_TopicWord A44_TopicWord.Clik_QuziAnswerBtn " + (right + 1) % 4);
+                g.Wait(1.1f);
+                Assert.Equal("CorrectSr[1]", w.AnswerObj[(right + 1) % 4].transform.GetChild(2).GetComponent<SpriteRenderer>().sprite.name);
+                g.Wait(1.1f);
+                Assert.Equal("TopicNumSr[0]", w.TopicNum.sprite.name);
+            }
+            g.Do("call A44_TopicWord A44_TopicWord.Clik_QuziAnswerBtn " + right);
+            g.Wait(1.1f);
+            Assert.Equal("CorrectSr[0]", w.AnswerObj[right].transform.GetChild(2).GetComponent<SpriteRenderer>().sprite.name);
+            g.Wait(2.1f);
+        }
+        Assert.Equal("QuizEndOS", w.VOC_Player.clip.name);
+        g.Wait(1.1f);
+        Assert.True(w.m_Mode[0].activeSelf && w.StartLogo.activeSelf);
+        g.Do("call A44_TopicWord A44_TopicWord.Exit_Menu");
+        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby")));
+    }
+
+    // ---- A44 video with sub-clips (job 41) ----
+    [Fact]
+    public void Job41_EnglishVideo_SubClipButtonsAfterTheMainClip_HomeworkOnFirstFinish()
+    {
+        using var g = new Game();
+        Homework("8111A44");
+        A44_VideoScene.playVideoID = "8111A44"; A44_VideoScene.exitScenesID = "MainLobby";
+        g.Open("Scenes_A44_Video");
+        var v = g.Get<A44_VideoScene>();
+        g.Wait(0.5f);
+        Assert.True(Opened("media.example/streams/8111.m3u8"));
+        Assert.False(v.BtnGroup.activeSelf);
+        g.Do("call A44_VideoScene A44_VideoScene.MuteAudio true");
+        Assert.True(VideoScene.mute && v.MuteBtn[1].activeSelf);
+        g.Wait(1f);
+        Assert.True(Done("8111A44"));
+        Assert.True(v.BtnGroup.activeSelf);
+        Assert.Equal(3, Enumerable.Range(0, 10).Count(i => v.BtnGroup.transform.GetChild(i).gameObject.activeSelf));
+        g.Do("call A44_VideoScene A44_VideoScene.PlayVideoClip 5");
+        g.Do("call A44_VideoScene A44_VideoScene.PlayVideoClip 1");
+        Assert.True(Opened("8111_02.m3u8"));
+        Assert.DoesNotContain(Game.Lines, l => l.EndsWith("8111_06.m3u8"));
+        g.Wait(1.5f);
+        g.Do("call A44_VideoScene A44_VideoScene.LeaveScenes");
+        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby")));
+    }
+
+    [Fact]
+    public void Job41_EnglishVideo_ABadIdLeaves()
+    {
+        using var g = new Game();
+        A44_VideoScene.playVideoID = "81x1A44"; A44_VideoScene.exitScenesID = "MainLobby";
+        g.Open("Scenes_A44_Video");
+        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby"), 1f));
+    }
+
+    // ---- A45 phonics lesson (job 44) ----
+    [Fact]
+    public void Job44_Phonics_TeachingClips_TitleSets_Card_HomeworkAfterFadeIn()
+    {
+        using var g = new Game();
+        MainLobby.HomeWorkFlag = true;
+        Homework("4511A45");
+        A45_natureMenu.A45_TitleName = "4511";
+        g.Open("Scenes_A45_Control");
+        var c = g.Get<A45_natureControl>();
+        Assert.False(Done("4511A45"));
+        g.Wait(0.7f);
+        Assert.True(Done("4511A45"));
+        Assert.Equal("Robot_OS[0]", c.VOC_Player.clip.name);
+        g.Do("call A45_natureControl A45_natureControl.PushTitleBtn 2");
+        Assert.Equal("4511/ans_txt/ans_txt0007.png", c.ChooseTip[0].sprite.name);
+        Assert.Equal("4511/titlebtn/06.png", c.ExceptionBtn[2].sprite.name);
+        g.Do("call A45_natureControl A45_natureControl.PlayTeaching 1");
+        Assert.Equal("4511/intro/4511_08.mp4", c.TopicVideo.clip.name);
+        Assert.Equal("4511/OS/08.mp3", c.VOC_Player.clip.name);
+        Assert.False(c.ReplayBtn.activeSelf);
+        g.Wait(1.1f);
+        Assert.True(c.ReplayBtn.activeSelf);
+        g.Do("call A45_natureControl A45_natureControl.BaseFrameOpen");
+        g.Wait(1.1f);
+        Assert.Equal("4511/OS/00.mp3", c.VOC_Player.clip.name);
+        g.Do("call A45_natureControl A45_natureControl.BaseFramePlay");
+        g.Do("call A45_natureControl A45_natureControl.BaseFrameClose");
+        g.Do("call A45_natureControl A45_natureControl.Exit_Menu");
+        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby")));
+    }
+
+    // ---- paint test and homework probe (jobs 65, 66) ----
+    [Fact]
+    public void Job65_PaintTest_HeldMousePaintsWhiteDiscs()
+    {
+        using var g = new Game();
+        g.Open("test1");
+        var t = g.Get<test1>();
+        g.Do("mouse down 1 1");
+        g.Do("mouse move 2 1");
+        g.Do("mouse up 2 1");
+        foreach (var x in new[] { 1f, 2f })
+        {
+            var p = Camera.main.WorldToScreenPoint(new Vector3(x, 1, 0));
+            Assert.Equal(Color.white, t.tt2d.GetPixel((int)p.x + 29, (int)p.y));
+            Assert.Equal(Color.clear, t.tt2d.GetPixel((int)p.x + 30, (int)p.y));
+        }
+    }
+
+    [Fact]
+    public void Job66_HomeworkProbe_KeyFLogsTheFlagAndAnId()
+    {
+        using var g = new Game();
+        Homework("8001");
+        SystemData.homeworkSystem = true;
+        g.Open("A28_test");
+        g.Do("key F");
+        Assert.Equal(new[] { "讀功課表資料", "True", "8001" }, Game.Lines.Skip(1).Take(3));
     }
 }
