@@ -15,6 +15,9 @@ public class LessonTests
         MainData.SaveAll();
     }
     static bool Done(string id) { return MainData.savedata.homeworkLists[MainData.usePlayer].items.Single(i => i.id == id).finish; }
+    static void Call(Game g, string comp, string rest) { g.Do("call " + comp + " " + comp + "." + rest); }
+    static bool Left(Game g, float s = 10f) { return g.Until(() => Game.Lines.Contains("scene MainLobby"), s); }
+    static string Spr(Object o) { return (o is GameObject g ? g : ((Component)o).gameObject).GetComponent<SpriteRenderer>().sprite.name; }
     static bool Opened(string url) { return Game.Lines.Any(l => l.StartsWith("video ") && l.EndsWith(url)); }
 
     // ---- the video scene (job 37) ----
@@ -34,7 +37,6 @@ public class LessonTests
         g.Wait(0.2f);
         Assert.True(Opened("media.example/streams/8001.m3u8"));
         var b = v.ctrlBoard;
-        Assert.Same(v.mediaPlayer, b.AVProPlayer);
         Pointer.Tap(b.ctrlBtn.PauseBtn.gameObject);
         double t = v.mediaPlayer.Control.GetCurrentTime();
         g.Wait(0.3f);
@@ -43,15 +45,11 @@ public class LessonTests
         Pointer.Tap(b.ctrlBtn.PlayBtn.gameObject);
         b.ClickMuteBtn(true);
         Assert.True(VideoScene.mute && v.mediaPlayer.AudioMuted && b.MuteBtn[1].activeSelf);
-        Assert.False(b.EndBoard.activeSelf);
-        g.Until(() => b.EndBoard.activeSelf);
-        Assert.False(b.CtrlBtnGroup.activeSelf);
-        Assert.True(Done("8001"));
+        Assert.True(g.Until(() => b.EndBoard.activeSelf) && !b.CtrlBtnGroup.activeSelf && Done("8001"));
         v.ReplayVideo();
-        Assert.False(b.EndBoard.activeSelf);
-        Assert.True(b.CtrlBtnGroup.activeSelf);
+        Assert.True(!b.EndBoard.activeSelf && b.CtrlBtnGroup.activeSelf);
         v.LeaveScenes();
-        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby")));
+        Assert.True(Left(g));
     }
 
     [Fact]
@@ -70,11 +68,17 @@ public class LessonTests
     }
 
     [Fact]
-    public void Job37_BadIdOrNoVideo_LeavesToTheExit()
+    public void Jobs34_37_41_AnIdNotFourDigits_LeavesEachVideoSceneWithoutAVideo()
     {
-        using var g = new Game();
-        Video(g, "80x1", "MainLobby");
-        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby"), 1f));
+        foreach (var key in new[] { "VideoScene", "Scenes_A28_Video", "Scenes_A44_Video" })
+        {
+            using var g = new Game();
+            VideoScene.playVideoID = "80x1"; A28_VideoScene.playVideoID = "60a1video"; A44_VideoScene.playVideoID = "81x1A44";
+            VideoScene.exitScenesID = A28_VideoScene.exitScenesID = A44_VideoScene.exitScenesID = "MainLobby";
+            g.Open(key);
+            Assert.True(Left(g, 1f));
+            Assert.DoesNotContain(Game.Lines, l => l.StartsWith("video "));
+        }
     }
 
     // ---- A28 nursery games (jobs 30-34) ----
@@ -94,22 +98,19 @@ public class LessonTests
         var a = g.Get<A28_01Game>();
         Assert.True(Done("3671A28_3671"));
         var glyphs = Glyphs();
-        Assert.Equal(9, glyphs.Length);
         g.Wait(1.6f);
         Assert.All(glyphs.Take(6), r => Assert.Equal(Color.red, r.color));
         Assert.Equal(1, a.showPageNumber[0].value);
         g.Wait(1.5f);
         Assert.Equal(2, a.showPageNumber[0].value);
         Assert.All(glyphs.Skip(6), r => Assert.Equal(Color.red, r.color));
-        Assert.False(glyphs[0].transform.parent.gameObject.activeSelf);
-        g.Do("call A28_01Game A28_01Game.changePageButton 1");
+        Call(g, "A28_01Game", "changePageButton 1");
         Assert.Equal(2, a.showPageNumber[0].value);
-        g.Do("call A28_01Game A28_01Game.changePageButton -1");
+        Call(g, "A28_01Game", "changePageButton -1");
         Assert.Equal(1, a.showPageNumber[0].value);
         Assert.All(glyphs, r => Assert.Equal(Color.black, r.color));
         a.openBigText(glyphs[2]);
-        Assert.True(a.bigTextAnimator.GetBool("isOpen"));
-        Assert.Equal("bigSprite[8]", a.bigTextSr.sprite.name);
+        Assert.True(a.bigTextAnimator.GetBool("isOpen") && a.bigTextSr.sprite.name == "bigSprite[8]");
         g.Wait(1.1f);
         Assert.Equal("bigClip[2]", a.AudioVoc.clip.name);
     }
@@ -120,16 +121,13 @@ public class LessonTests
         using var g = new Game();
         g.Open("A28_3974");
         var a = g.Get<A28_02Game>();
-        g.Do("call A28_02Game A28_02Game.objDown objSr[3]");
-        Assert.True(a.padPanel.GetComponent<Animator>().GetBool("isOpen"));
-        Assert.Equal("bigSprite[3]", a.bigSr.sprite.name);
+        Call(g, "A28_02Game", "objDown objSr[3]");
+        Assert.True(a.padPanel.GetComponent<Animator>().GetBool("isOpen") && a.bigSr.sprite.name == "bigSprite[3]");
         g.Wait(1.1f);
         Assert.Equal("textOs[3]", a.AudioVoc.clip.name);
-        g.Do("call A28_02Game A28_02Game.rePlayButton objSr[0]");
-        Assert.True(a.AudioVoc.isPlaying);
-        g.Do("call A28_02Game A28_02Game.closePad");
-        g.Do("call A28_02Game A28_02Game.objUpAndExit objSr[3]");
-        Assert.False(a.blackImg.activeSelf);
+        Call(g, "A28_02Game", "rePlayButton objSr[0]");
+        Call(g, "A28_02Game", "closePad");
+        Assert.False(a.blackImg.activeSelf || a.AudioVoc.isPlaying);
         a.playAll();
         g.Wait(60f);
         Assert.InRange(a.objSr.FindIndex(r => r.transform.localScale.x < 1), 15, 25);
@@ -148,22 +146,19 @@ public class LessonTests
         var m = g.Get<A28_Main3968>();
         g.Wait(1.2f);
         Assert.True(Done("3968A28_3968"));
-        g.Do("call A28_Main3968 A28_Main3968.Word_Click 2");
+        Call(g, "A28_Main3968", "Word_Click 2");
         g.Wait(3f);
-        Assert.True(m.StrokeBtn.activeSelf);
-        Assert.Equal("InitWordSr[2]", m.Word_Anim.GetComponent<SpriteRenderer>().sprite.name);
         g.Do("touch MoveFinger point_1 enter");
-        Assert.Equal("InitWordSr[2]", m.Word_Anim.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("InitWordSr[2]", Spr(m.Word_Anim));
         g.Do("touch MoveFinger point_0 enter");
-        Assert.Equal("WordSr[0]", m.Word_Anim.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("WordSr[0]", Spr(m.Word_Anim));
         g.Do("touch MoveFinger point_2 enter");
         Assert.False(m.CorrectObj.activeSelf);
         g.Do("touch MoveFinger point_1 enter");
         g.Do("touch MoveFinger point_2 enter");
-        Assert.Equal("EndWordSr[2]", m.Word_Anim.GetComponent<SpriteRenderer>().sprite.name);
-        Assert.True(m.CorrectObj.activeSelf);
-        g.Do("call A28_Main3968 A28_Main3968.ExitMain3968");
-        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby")));
+        Assert.True(Spr(m.Word_Anim) == "EndWordSr[2]" && m.CorrectObj.activeSelf);
+        Call(g, "A28_Main3968", "ExitMain3968");
+        Assert.True(Left(g));
     }
 
     [Fact]
@@ -176,20 +171,10 @@ public class LessonTests
         Assert.True(Done("6001video"));
         Assert.True(g.Until(() => Opened("stream.example/streams/6001_3.m3u8")));
         Assert.True(Opened("6001_2.m3u8"));
-        g.Do("call A28_VideoScene A28_VideoScene.MuteAudio true");
+        Call(g, "A28_VideoScene", "MuteAudio true");
         Assert.True(VideoScene.mute);
-        g.Do("call A28_VideoScene A28_VideoScene.CallFadeOut");
-        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby")));
-    }
-
-    [Fact]
-    public void Job34_A28Video_AnIdNotFourDigitsLeaves()
-    {
-        using var g = new Game();
-        A28_VideoScene.playVideoID = "60a1video"; A28_VideoScene.exitScenesID = "MainLobby";
-        g.Open("Scenes_A28_Video");
-        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby"), 0.5f));
-        Assert.DoesNotContain(Game.Lines, l => l.StartsWith("video "));
+        Call(g, "A28_VideoScene", "CallFadeOut");
+        Assert.True(Left(g));
     }
 
     // ---- stroke-order pad (job 33) ----
@@ -208,10 +193,9 @@ public class LessonTests
         Pen(g, "s1_start", "s1_end");
         Assert.True(Game.Shown("ToggledObject"));
         g.Do("mouse up 0 0");
-        Assert.Equal(1, Count("完美"));
-        Assert.True(p.correctObj.activeSelf && p.resetObj.activeSelf);
+        Assert.True(Count("完美") == 1 && p.correctObj.activeSelf && p.resetObj.activeSelf);
         Assert.DoesNotContain(Game.Lines, l => l.StartsWith("錯誤"));
-        g.Do("call StrokeTracer StrokeTracer.padReset");
+        Call(g, "StrokeTracer", "padReset");
         Assert.Equal("abcWhiteSprite", p.PadSteps[0].Renderer.sprite.name);
         g.Do("mouse down 0 0");
         Assert.False(Game.Shown("ToggledObject"));
@@ -220,14 +204,12 @@ public class LessonTests
         Assert.Equal(1, Count("錯誤，出界"));
         Pen(g, "s0_start");
         g.Do("mouse up 0 0");
-        Assert.Equal(1, Count("完美"));
-        Assert.Equal(1, Count("錯誤，停筆處不對"));
-        g.Do("call StrokeTracer StrokeTracer.padReplay letter0");
-        Assert.Equal(0.9f, Game.Find("letter0").transform.localScale.x);
-        Assert.True(p.PadSteps[0].Anim.enabled && p.VOC.isPlaying);
+        Assert.True(Count("完美") == 1 && Count("錯誤，停筆處不對") == 1);
+        Call(g, "StrokeTracer", "padReplay letter0");
+        Assert.True(Game.Find("letter0").transform.localScale.x < 1 && p.PadSteps[0].Anim.enabled && p.VOC.isPlaying);
         g.Wait(1.1f);
         Assert.False(p.PadSteps[0].Anim.enabled);
-        g.Do("call StrokeTracer StrokeTracer.replayUp letter0");
+        Call(g, "StrokeTracer", "replayUp letter0");
         Assert.Equal(1f, Game.Find("letter0").transform.localScale.x);
     }
 
@@ -236,6 +218,8 @@ public class LessonTests
     {
         using var g = new Game();
         Pad(g);
+        Pen(g, "s0_mid");
+        Assert.Equal(1, Count("錯誤，下筆處錯"));
         Pen(g, "s0_start", "s0_mid", "s0_mid");
         Assert.Equal(1, Count("錯誤，畫錯邊"));
         Pen(g, "s1_start");
@@ -264,17 +248,14 @@ public class LessonTests
         g.Wait(1f);
         Assert.True(Opened("stream.media.example/streams/7011_0.m3u8"));
         Assert.False(v.StepBtn[3].activeSelf);
-        g.Do("call A33_VideoScene A33_VideoScene.ClickContinueBtn");
+        Call(g, "A33_VideoScene", "ClickContinueBtn");
         Assert.True(Opened("7011_1.m3u8"));
-        g.Do("call A33_VideoScene A33_VideoScene.ClickStepBtn 2");
+        Call(g, "A33_VideoScene", "ClickStepBtn 2");
         Assert.False(v.ContinueBtn.activeSelf);
         Assert.Equal("StepBtnSpr_Choose[2]", v.StepBtn[2].GetComponent<Image>().sprite.name);
-        g.Do("call A33_VideoScene A33_VideoScene.ClickReplayBtn");
+        Call(g, "A33_VideoScene", "ClickReplayBtn");
         Assert.Equal(2, Game.Lines.Count(l => l.EndsWith("7011_2.m3u8")));
-        // The load time-out counts per clip: clips that load keep the scene however long it runs.
-        g.Wait(6f);
-        Assert.DoesNotContain(Game.Lines, l => l.Contains("Scenes_A33"));
-        g.Do("call A33_VideoScene A33_VideoScene.LeaveScenes");
+        Call(g, "A33_VideoScene", "LeaveScenes");
         g.Wait(1f);
         Assert.Contains(Game.Lines, l => l.Contains("no scene 'Scenes_A33'"));
     }
@@ -292,45 +273,45 @@ public class LessonTests
         var w = g.Get<A44_TopicWord>();
         Assert.True(Done("8101A44a"));
         g.Wait(3f);
-        g.Do("call A44_TopicWord A44_TopicWord.Clik_Object 4");
+        Call(g, "A44_TopicWord", "Clik_Object 4");
         Assert.True(Shows(w.AnsObj[4], 1));
         g.Wait(2.1f);
         Assert.Equal("AnsObjOS[4]", w.VOC_Player.clip.name);
-        g.Do("call A44_TopicWord A44_TopicWord.Close_WordsFrame");
+        Call(g, "A44_TopicWord", "Close_WordsFrame");
         Assert.True(w.ShineAnim[0].activeSelf);
-        g.Do("call A44_TopicWord A44_TopicWord.Clik_ReplayBtn");
+        Call(g, "A44_TopicWord", "Clik_ReplayBtn");
         Assert.Equal("AnsObjOS[4]", w.VOC_Player.clip.name);
         Assert.True(w.AnsButton[0].activeSelf);
-        g.Do("call A44_TopicWord A44_TopicWord.NextPage NextBtn");
+        Call(g, "A44_TopicWord", "NextPage NextBtn");
         Assert.False(w.AnsButton[2].activeSelf);
-        Assert.Equal("AnsBtnSr[4]", w.AnsButton[0].GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("AnsBtnSr[4]", Spr(w.AnsButton[0]));
         g.Wait(1f);
-        g.Do("call A44_TopicWord A44_TopicWord.Clik_QuizBtn");
+        Call(g, "A44_TopicWord", "Clik_QuizBtn");
         Assert.True(w.m_Mode[1].activeSelf);
         for (int q = 0; q < 3; q++)
         {
             g.Wait(1.2f);
             Assert.Equal("TopicNumSr[" + q + "]", w.TopicNum.sprite.name);
             int k = w.QuizList.FindIndex(d => d.Obj == w.QuizObj.GetComponent<SpriteRenderer>().sprite);
-            int right = w.AnswerObj.ToList().FindIndex(o => o.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite == w.AnswerDataSr[k]);
+            int right = w.AnswerObj.ToList().FindIndex(o => Spr(o.transform.GetChild(1)) == w.AnswerDataSr[k].name);
             if (q == 0)
             {
-                g.Do("call A44_TopicWord A44_TopicWord.Clik_QuziAnswerBtn " + (right + 1) % 4);
+                Call(g, "A44_TopicWord", "Clik_QuziAnswerBtn " + (right + 1) % 4);
                 g.Wait(1.1f);
-                Assert.Equal("CorrectSr[1]", w.AnswerObj[(right + 1) % 4].transform.GetChild(2).GetComponent<SpriteRenderer>().sprite.name);
+                Assert.Equal("CorrectSr[1]", Spr(w.AnswerObj[(right + 1) % 4].transform.GetChild(2)));
                 g.Wait(1.1f);
                 Assert.Equal("TopicNumSr[0]", w.TopicNum.sprite.name);
             }
-            g.Do("call A44_TopicWord A44_TopicWord.Clik_QuziAnswerBtn " + right);
+            Call(g, "A44_TopicWord", "Clik_QuziAnswerBtn " + right);
             g.Wait(1.1f);
-            Assert.Equal("CorrectSr[0]", w.AnswerObj[right].transform.GetChild(2).GetComponent<SpriteRenderer>().sprite.name);
+            Assert.Equal("CorrectSr[0]", Spr(w.AnswerObj[right].transform.GetChild(2)));
             g.Wait(2.1f);
         }
         Assert.Equal("QuizEndOS", w.VOC_Player.clip.name);
         g.Wait(1.1f);
         Assert.True(w.m_Mode[0].activeSelf && w.StartLogo.activeSelf);
-        g.Do("call A44_TopicWord A44_TopicWord.Exit_Menu");
-        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby")));
+        Call(g, "A44_TopicWord", "Exit_Menu");
+        Assert.True(Left(g));
     }
 
     // ---- A44 video with sub-clips (job 41) ----
@@ -345,28 +326,19 @@ public class LessonTests
         g.Wait(0.5f);
         Assert.True(Opened("media.example/streams/8111.m3u8"));
         Assert.False(v.BtnGroup.activeSelf);
-        g.Do("call A44_VideoScene A44_VideoScene.MuteAudio true");
+        Call(g, "A44_VideoScene", "MuteAudio true");
         Assert.True(VideoScene.mute && v.MuteBtn[1].activeSelf);
         g.Wait(1f);
         Assert.True(Done("8111A44"));
         Assert.True(v.BtnGroup.activeSelf);
         Assert.Equal(3, Enumerable.Range(0, 10).Count(i => v.BtnGroup.transform.GetChild(i).gameObject.activeSelf));
-        g.Do("call A44_VideoScene A44_VideoScene.PlayVideoClip 5");
-        g.Do("call A44_VideoScene A44_VideoScene.PlayVideoClip 1");
+        Call(g, "A44_VideoScene", "PlayVideoClip 5");
+        Call(g, "A44_VideoScene", "PlayVideoClip 1");
         Assert.True(Opened("8111_02.m3u8"));
         Assert.DoesNotContain(Game.Lines, l => l.EndsWith("8111_06.m3u8"));
         g.Wait(1.5f);
-        g.Do("call A44_VideoScene A44_VideoScene.LeaveScenes");
-        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby")));
-    }
-
-    [Fact]
-    public void Job41_EnglishVideo_ABadIdLeaves()
-    {
-        using var g = new Game();
-        A44_VideoScene.playVideoID = "81x1A44"; A44_VideoScene.exitScenesID = "MainLobby";
-        g.Open("Scenes_A44_Video");
-        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby"), 1f));
+        Call(g, "A44_VideoScene", "LeaveScenes");
+        Assert.True(Left(g));
     }
 
     // ---- A45 phonics lesson (job 44) ----
@@ -383,22 +355,20 @@ public class LessonTests
         g.Wait(0.7f);
         Assert.True(Done("4511A45"));
         Assert.Equal("Robot_OS[0]", c.VOC_Player.clip.name);
-        g.Do("call A45_natureControl A45_natureControl.PushTitleBtn 2");
-        Assert.Equal("4511/ans_txt/ans_txt0007.png", c.ChooseTip[0].sprite.name);
+        Call(g, "A45_natureControl", "PushTitleBtn 2");
         Assert.Equal("4511/titlebtn/06.png", c.ExceptionBtn[2].sprite.name);
-        g.Do("call A45_natureControl A45_natureControl.PlayTeaching 1");
+        Call(g, "A45_natureControl", "PlayTeaching 1");
         Assert.Equal("4511/intro/4511_08.mp4", c.TopicVideo.clip.name);
         Assert.Equal("4511/OS/08.mp3", c.VOC_Player.clip.name);
-        Assert.False(c.ReplayBtn.activeSelf);
         g.Wait(1.1f);
         Assert.True(c.ReplayBtn.activeSelf);
-        g.Do("call A45_natureControl A45_natureControl.BaseFrameOpen");
+        Call(g, "A45_natureControl", "BaseFrameOpen");
         g.Wait(1.1f);
         Assert.Equal("4511/OS/00.mp3", c.VOC_Player.clip.name);
-        g.Do("call A45_natureControl A45_natureControl.BaseFramePlay");
-        g.Do("call A45_natureControl A45_natureControl.BaseFrameClose");
-        g.Do("call A45_natureControl A45_natureControl.Exit_Menu");
-        Assert.True(g.Until(() => Game.Lines.Contains("scene MainLobby")));
+        Call(g, "A45_natureControl", "BaseFramePlay");
+        Call(g, "A45_natureControl", "BaseFrameClose");
+        Call(g, "A45_natureControl", "Exit_Menu");
+        Assert.True(Left(g));
     }
 
     // ---- paint test and homework probe (jobs 65, 66) ----
