@@ -3,17 +3,17 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 英文影片(A44b)的子片段按鈕資料，A44_VideoScene 依影片 ID 取用。
+/// 英語影片資料檔：每支影片的按鈕樣式、底圖與按鈕圖(inspector 欄位 data_ENVideo)。
 /// </summary>
 public class Data_EnglishVideoList : ScriptableObject
 {
     [Serializable]
     public class Entry
     {
-        public string ID;                                   //影片 ID
+        public string ID;                                   //影片代號
         public int BtnType;                                 //按鈕樣式 0 或 1
-        public Sprite BGImage;                              //按鈕區底圖
-        public List<Sprite> BtnSpr = new List<Sprite>();    //子片段按鈕圖(最多 10 個)
+        public Sprite BGImage;                              //按鈕底圖
+        public List<Sprite> BtnSpr = new List<Sprite>();    //按鈕圖，最多 10 張
     }
 
     public List<Entry> datas = new List<Entry>();
