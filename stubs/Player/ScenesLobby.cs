@@ -62,13 +62,6 @@ public static partial class SceneTable
         ["Scenes_A11"] = s => { },
         ["Scenes_A12"] = s => { },
         ["Scenes_A13"] = s => { },
-        ["VideoScene"] = s => { },
-        ["Scenes_A17"] = s => { },
-        ["Scenes_A28_Video"] = s => { },
-        ["Scenes_A44_Video"] = s => { },
-        ["Scenes_A45_Control"] = s => { },
-        ["A44_8101"] = s => { },   // "A44_" + an A44a course id (assets/BuildData_CourseGroup.json)
-        ["A44_8102"] = s => { },
         // ---- end of the empty scenes
     };
 
