@@ -62,7 +62,6 @@ public static partial class SceneTable
         ["Scenes_A11"] = s => { },
         ["Scenes_A12"] = s => { },
         ["Scenes_A13"] = s => { },
-        ["Scenes_A17"] = s => { },
         // ---- end of the empty scenes
     };
 
