@@ -151,23 +151,23 @@ public class Host
     }
 
     /// <summary>
-    /// touch &lt;objectA&gt; &lt;objectB&gt; enter|stay|exit: the physics contact between two objects, as Unity
-    /// reports it: OnTriggerEnter2D/Stay/Exit (the other's Collider2D) and OnCollisionEnter2D/Stay/Exit
-    /// (a Collision2D) to both sides.
+    /// touch &lt;objectA&gt; &lt;objectB&gt; enter|stay|exit: the two objects' colliders meet, stay or part, as
+    /// the physics engine would report it: OnTrigger…2D (the other's Collider2D) and OnCollision…2D
+    /// (a Collision2D whose collider is the other's) go to both.
     /// </summary>
-    public void Touch(string objectA, string rest)
+    public void Touch(string a, string rest)
     {
         var sp = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-        var a = FindObject(objectA) ?? throw new ArgumentException("no object " + objectA);
-        var b = FindObject(sp[0]) ?? throw new ArgumentException("no object " + sp[0]);
-        var phase = sp.Length > 1 ? sp[1] : "enter";
-        var kind = phase == "stay" ? "Stay" : phase == "exit" ? "Exit" : "Enter";
-        var ca = a.GetComponent<Collider2D>();
-        var cb = b.GetComponent<Collider2D>();
-        Runtime.Send(a, "OnTrigger" + kind + "2D", cb);
-        Runtime.Send(b, "OnTrigger" + kind + "2D", ca);
-        Runtime.Send(a, "OnCollision" + kind + "2D", new Collision2D { collider = cb, otherCollider = ca });
-        Runtime.Send(b, "OnCollision" + kind + "2D", new Collision2D { collider = ca, otherCollider = cb });
+        if (sp.Length < 2 || (sp[1] != "enter" && sp[1] != "stay" && sp[1] != "exit")) throw new ArgumentException("touch <objectA> <objectB> enter|stay|exit");
+        var ga = FindObject(a) ?? throw new ArgumentException("no object " + a);
+        var gb = FindObject(sp[0]) ?? throw new ArgumentException("no object " + sp[0]);
+        var ca = ga.GetComponent<Collider2D>() ?? throw new ArgumentException("no collider on " + a);
+        var cb = gb.GetComponent<Collider2D>() ?? throw new ArgumentException("no collider on " + sp[0]);
+        var phase = char.ToUpper(sp[1][0]) + sp[1].Substring(1);
+        Runtime.Send(ga, "OnTrigger" + phase + "2D", cb);
+        Runtime.Send(gb, "OnTrigger" + phase + "2D", ca);
+        Runtime.Send(ga, "OnCollision" + phase + "2D", new Collision2D { collider = cb, otherCollider = ca });
+        Runtime.Send(gb, "OnCollision" + phase + "2D", new Collision2D { collider = ca, otherCollider = cb });
         Runtime.Step();
     }
 }
