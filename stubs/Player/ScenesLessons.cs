@@ -41,9 +41,17 @@ public static partial class SceneTable
                 foreach (var g in v.VideoBtnGroup) { Kids(g, "clip", 3, k => k.AddComponent<Image>()); g.SetActive(false); }
             });
         },
+        // The A28a read-along codes (every A28a course but 3968 and 3974).
+        ["A28_3416"] = ReadAlong("3416"),
         ["A28_3671"] = ReadAlong("3671"),
+        ["A28_4056"] = ReadAlong("4056"),
+        ["A28_3976"] = ReadAlong("3976"),
+        ["A28_4054"] = ReadAlong("4054"),
+        ["A28_4057"] = ReadAlong("4057"),
+        ["A28_4058"] = ReadAlong("4058"),
         ["A28_4059"] = ReadAlong("4059"),
         ["A28_4089"] = ReadAlong("4089"),
+        ["A28_4090"] = ReadAlong("4090"),
         ["A28_3974"] = s =>
         {
             foreach (var f in new[] { "objSr", "objSprite", "bigSprite", "rightSprite", "aniController", "textSprite", "textOs" }) s.Length("A28_02Game." + f, 37);

@@ -33,7 +33,12 @@ public class LessonTests
     {
         using var g = new Game();
         Homework("8001");
-        var v = Video(g, "8001", "MainLobby");
+        g.Open("A28_test");   // any scene with a lesson item in it
+        var item = new GameObject("lesson").AddComponent<PlayVideo>();
+        item.videoID = "8001"; item.exitScenesID = "MainLobby";
+        item.GoVideo();
+        Assert.True(g.Until(() => Game.Lines.Contains("scene VideoScene"), 1f));
+        var v = g.Get<VideoScene>();
         g.Wait(0.2f);
         Assert.True(Opened("media.example/streams/8001.m3u8"));
         var b = v.ctrlBoard;
