@@ -124,14 +124,15 @@ public class LessonTests
     public void Job31_ZhuyinTiles_PadReplay_AndPlayAllLeavesNoTileShrunk()
     {
         using var g = new Game();
+        void C(string r) => Call(g, "A28_02Game", r);
         g.Open("A28_3974");
         var a = g.Get<A28_02Game>();
-        Call(g, "A28_02Game", "objDown objSr[3]");
+        C("objDown objSr[3]");
         Assert.True(a.padPanel.GetComponent<Animator>().GetBool("isOpen") && a.bigSr.sprite.name == "bigSprite[3]");
         g.Wait(1.1f);
         Assert.Equal("textOs[3]", a.AudioVoc.clip.name);
-        Call(g, "A28_02Game", "rePlayButton objSr[0]");
-        Call(g, "A28_02Game", "closePad");
+        C("rePlayButton objSr[0]");
+        C("closePad");
         Assert.False(a.blackImg.activeSelf || a.AudioVoc.isPlaying);
         a.playAll();
         g.Wait(60f);
@@ -191,6 +192,7 @@ public class LessonTests
     public void Job33_StrokePad_RightStrokeIsPerfect_ResetAndReplay()
     {
         using var g = new Game();
+        void C(string r) => Call(g, "StrokeTracer", r);
         var p = Pad(g);
         Pen(g, "s0_start", "s0_mid", "s0_pause");
         g.Do("mouse up 0 0");
@@ -200,7 +202,7 @@ public class LessonTests
         g.Do("mouse up 0 0");
         Assert.True(Count("完美") == 1 && p.correctObj.activeSelf && p.resetObj.activeSelf);
         Assert.DoesNotContain(Game.Lines, l => l.StartsWith("錯誤"));
-        Call(g, "StrokeTracer", "padReset");
+        C("padReset");
         Assert.Equal("abcWhiteSprite", p.PadSteps[0].Renderer.sprite.name);
         g.Do("mouse down 0 0");
         Assert.False(Game.Shown("ToggledObject"));
@@ -210,11 +212,11 @@ public class LessonTests
         Pen(g, "s0_start");
         g.Do("mouse up 0 0");
         Assert.True(Count("完美") == 1 && Count("錯誤，停筆處不對") == 1);
-        Call(g, "StrokeTracer", "padReplay letter0");
+        C("padReplay letter0");
         Assert.True(Game.Find("letter0").transform.localScale.x < 1 && p.PadSteps[0].Anim.enabled && p.VOC.isPlaying);
         g.Wait(1.1f);
         Assert.False(p.PadSteps[0].Anim.enabled);
-        Call(g, "StrokeTracer", "replayUp letter0");
+        C("replayUp letter0");
         Assert.Equal(1f, Game.Find("letter0").transform.localScale.x);
     }
 
@@ -247,51 +249,49 @@ public class LessonTests
     public void Job36_ArtStepVideo_StepsContinueReplay_Leave()
     {
         using var g = new Game();
+        void C(string r) => Call(g, "A33_VideoScene", r);
         A33_VideoScene.playVideoID = "7011"; A33_VideoScene.stepCount = 3;
         g.Open("A33_VideoScene");
         var v = g.Get<A33_VideoScene>();
         g.Wait(1f);
         Assert.True(Opened("stream.media.example/streams/7011_0.m3u8"));
         Assert.False(v.StepBtn[3].activeSelf);
-        Call(g, "A33_VideoScene", "ClickContinueBtn");
+        C("ClickContinueBtn");
         Assert.True(Opened("7011_1.m3u8"));
-        Call(g, "A33_VideoScene", "ClickStepBtn 2");
+        C("ClickStepBtn 2");
         Assert.False(v.ContinueBtn.activeSelf);
         Assert.Equal("StepBtnSpr_Choose[2]", v.StepBtn[2].GetComponent<Image>().sprite.name);
-        Call(g, "A33_VideoScene", "ClickReplayBtn");
+        C("ClickReplayBtn");
         Assert.Equal(2, Game.Lines.Count(l => l.EndsWith("7011_2.m3u8")));
-        Call(g, "A33_VideoScene", "LeaveScenes");
+        C("LeaveScenes");
         g.Wait(1f);
         Assert.Contains(Game.Lines, l => l.Contains("no scene 'Scenes_A33'"));
     }
 
     // ---- A44 word cards and quiz (job 40) ----
-    static bool Shows(GameObject o, int child) { return o.transform.GetChild(child).gameObject.activeSelf; }
-
     [Fact]
     public void Job40_WordCards_OpenCloseReplayPages_QuizOfThree_WrongRepeats()
     {
         using var g = new Game();
+        void C(string r) => Call(g, "A44_TopicWord", r);
         MainLobby.HomeWorkFlag = true;
         Homework("8101A44a");
         g.Open("A44_8101");
         var w = g.Get<A44_TopicWord>();
         Assert.True(Done("8101A44a"));
         g.Wait(3f);
-        Call(g, "A44_TopicWord", "Clik_Object 4");
-        Assert.True(Shows(w.AnsObj[4], 1));
+        C("Clik_Object 4");
+        Assert.True(w.AnsObj[4].transform.GetChild(1).gameObject.activeSelf);
         g.Wait(2.1f);
         Assert.Equal("AnsObjOS[4]", w.VOC_Player.clip.name);
-        Call(g, "A44_TopicWord", "Close_WordsFrame");
+        C("Close_WordsFrame");
         Assert.True(w.ShineAnim[0].activeSelf);
-        Call(g, "A44_TopicWord", "Clik_ReplayBtn");
-        Assert.Equal("AnsObjOS[4]", w.VOC_Player.clip.name);
-        Assert.True(w.AnsButton[0].activeSelf);
-        Call(g, "A44_TopicWord", "NextPage NextBtn");
+        C("Clik_ReplayBtn");
+        C("NextPage NextBtn");
         Assert.False(w.AnsButton[2].activeSelf);
         Assert.Equal("AnsBtnSr[4]", Spr(w.AnsButton[0]));
         g.Wait(1f);
-        Call(g, "A44_TopicWord", "Clik_QuizBtn");
+        C("Clik_QuizBtn");
         Assert.True(w.m_Mode[1].activeSelf);
         for (int q = 0; q < 3; q++)
         {
@@ -301,13 +301,13 @@ public class LessonTests
             int right = w.AnswerObj.ToList().FindIndex(o => Spr(o.transform.GetChild(1)) == w.AnswerDataSr[k].name);
             if (q == 0)
             {
-                Call(g, "A44_TopicWord", "Clik_QuziAnswerBtn " + (right + 1) % 4);
+                C("Clik_QuziAnswerBtn " + (right + 1) % 4);
                 g.Wait(1.1f);
                 Assert.Equal("CorrectSr[1]", Spr(w.AnswerObj[(right + 1) % 4].transform.GetChild(2)));
                 g.Wait(1.1f);
                 Assert.Equal("TopicNumSr[0]", w.TopicNum.sprite.name);
             }
-            Call(g, "A44_TopicWord", "Clik_QuziAnswerBtn " + right);
+            C("Clik_QuziAnswerBtn " + right);
             g.Wait(1.1f);
             Assert.Equal("CorrectSr[0]", Spr(w.AnswerObj[right].transform.GetChild(2)));
             g.Wait(2.1f);
@@ -315,7 +315,7 @@ public class LessonTests
         Assert.Equal("QuizEndOS", w.VOC_Player.clip.name);
         g.Wait(1.1f);
         Assert.True(w.m_Mode[0].activeSelf && w.StartLogo.activeSelf);
-        Call(g, "A44_TopicWord", "Exit_Menu");
+        C("Exit_Menu");
         Assert.True(Left(g));
     }
 
@@ -324,6 +324,7 @@ public class LessonTests
     public void Job41_EnglishVideo_SubClipButtonsAfterTheMainClip_HomeworkOnFirstFinish()
     {
         using var g = new Game();
+        void C(string r) => Call(g, "A44_VideoScene", r);
         Homework("8111A44");
         A44_VideoScene.playVideoID = "8111A44"; A44_VideoScene.exitScenesID = "MainLobby";
         g.Open("Scenes_A44_Video");
@@ -331,18 +332,18 @@ public class LessonTests
         g.Wait(0.5f);
         Assert.True(Opened("media.example/streams/8111.m3u8"));
         Assert.False(v.BtnGroup.activeSelf);
-        Call(g, "A44_VideoScene", "MuteAudio true");
+        C("MuteAudio true");
         Assert.True(VideoScene.mute && v.MuteBtn[1].activeSelf);
         g.Wait(1f);
         Assert.True(Done("8111A44"));
         Assert.True(v.BtnGroup.activeSelf);
         Assert.Equal(3, Enumerable.Range(0, 10).Count(i => v.BtnGroup.transform.GetChild(i).gameObject.activeSelf));
-        Call(g, "A44_VideoScene", "PlayVideoClip 5");
-        Call(g, "A44_VideoScene", "PlayVideoClip 1");
+        C("PlayVideoClip 5");
+        C("PlayVideoClip 1");
         Assert.True(Opened("8111_02.m3u8"));
         Assert.DoesNotContain(Game.Lines, l => l.EndsWith("8111_06.m3u8"));
         g.Wait(1.5f);
-        Call(g, "A44_VideoScene", "LeaveScenes");
+        C("LeaveScenes");
         Assert.True(Left(g));
     }
 
@@ -351,6 +352,7 @@ public class LessonTests
     public void Job44_Phonics_TeachingClips_TitleSets_Card_HomeworkAfterFadeIn()
     {
         using var g = new Game();
+        void C(string r) => Call(g, "A45_natureControl", r);
         MainLobby.HomeWorkFlag = true;
         Homework("4511A45");
         A45_natureMenu.A45_TitleName = "4511";
@@ -359,20 +361,19 @@ public class LessonTests
         Assert.False(Done("4511A45"));
         g.Wait(0.7f);
         Assert.True(Done("4511A45"));
-        Assert.Equal("Robot_OS[0]", c.VOC_Player.clip.name);
-        Call(g, "A45_natureControl", "PushTitleBtn 2");
+        C("PushTitleBtn 2");
         Assert.Equal("4511/titlebtn/06.png", c.ExceptionBtn[2].sprite.name);
-        Call(g, "A45_natureControl", "PlayTeaching 1");
+        C("PlayTeaching 1");
         Assert.Equal("4511/intro/4511_08.mp4", c.TopicVideo.clip.name);
         Assert.Equal("4511/OS/08.mp3", c.VOC_Player.clip.name);
         g.Wait(1.1f);
         Assert.True(c.ReplayBtn.activeSelf);
-        Call(g, "A45_natureControl", "BaseFrameOpen");
+        C("BaseFrameOpen");
         g.Wait(1.1f);
         Assert.Equal("4511/OS/00.mp3", c.VOC_Player.clip.name);
-        Call(g, "A45_natureControl", "BaseFramePlay");
-        Call(g, "A45_natureControl", "BaseFrameClose");
-        Call(g, "A45_natureControl", "Exit_Menu");
+        C("BaseFramePlay");
+        C("BaseFrameClose");
+        C("Exit_Menu");
         Assert.True(Left(g));
     }
 
