@@ -74,6 +74,9 @@ public class VideoScene : MonoBehaviour
                 else
                 {
                     Destroy(LoadingObj);
+                    // 沿用上次的聲量與靜音
+                    mediaPlayer.AudioVolume = volume;
+                    ctrlBoard.ClickMuteBtn(mute);
                     ctrlBoard.ClearCtrlBoard(false);
                     status = GameStatus.FADEIN;
                 }

@@ -36,6 +36,7 @@ public class LessonTests
         g.Open("A28_test");   // any scene with a lesson item in it
         var item = new GameObject("lesson").AddComponent<PlayVideo>();
         item.videoID = "8001"; item.exitScenesID = "MainLobby";
+        VideoScene.mute = true;
         item.GoVideo();
         Assert.True(g.Until(() => Game.Lines.Contains("scene VideoScene"), 1f));
         var v = g.Get<VideoScene>();
@@ -48,8 +49,9 @@ public class LessonTests
         Assert.Equal(t, v.mediaPlayer.Control.GetCurrentTime());
         Assert.True(b.ctrlBtn.PlayBtn.gameObject.activeSelf);
         Pointer.Tap(b.ctrlBtn.PlayBtn.gameObject);
-        b.ClickMuteBtn(true);
-        Assert.True(VideoScene.mute && v.mediaPlayer.AudioMuted && b.MuteBtn[1].activeSelf);
+        Assert.True(v.mediaPlayer.AudioMuted && b.MuteBtn[1].activeSelf);
+        b.ClickMuteBtn(false);
+        Assert.False(VideoScene.mute || v.mediaPlayer.AudioMuted);
         Assert.True(g.Until(() => b.EndBoard.activeSelf) && !b.CtrlBtnGroup.activeSelf && Done("8001"));
         v.ReplayVideo();
         Assert.True(!b.EndBoard.activeSelf && b.CtrlBtnGroup.activeSelf);
