@@ -55,15 +55,6 @@ public static partial class SceneTable
             });
         },
 
-        // ---- Empty scenes for every key the lobby loads (GoToTopic, HomeWork.ClickPlayVideo), so a load lands
-        // ---- on a scene the table knows. Placeholders only: each hall's or player's issue brings its own entry.
-        ["VideoScene"] = s => { },
-        ["Scenes_A28_Video"] = s => { },
-        ["Scenes_A44_Video"] = s => { },
-        ["Scenes_A45_Control"] = s => { },
-        ["A44_8101"] = s => { },   // "A44_" + an A44a course id (assets/BuildData_CourseGroup.json)
-        ["A44_8102"] = s => { },
-        // ---- end of the empty scenes
     };
 
     static void Children(GameObject[] objs, params string[] names)

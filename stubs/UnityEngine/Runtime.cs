@@ -321,7 +321,7 @@ namespace UnityEngine.StandIn
         // ---- scenes ----
         internal static bool RequestScene(string name, Action done = null)
         {
-            if (!HasScene(name)) return false;
+            if (name == null || !HasScene(name)) return false;
             requestedScene = name; requestedSceneDone = done;
             return true;
         }
@@ -351,6 +351,7 @@ namespace UnityEngine.StandIn
             foreach (var b in behaviours.ToList()) if (Live(b)) Call(b, "FixedUpdate");
             Physics2D.Step();
             foreach (var b in behaviours.ToList()) if (Live(b)) Call(b, "Update");
+            foreach (var w in watches.ToList()) if (w.Key.destroyed || w.Value()) watches.Remove(w);
             foreach (var inv in invokes.Where(i => i.at <= TimeNow).ToList())
             {
                 if (inv.owner.destroyed) { invokes.Remove(inv); continue; }
@@ -365,7 +366,6 @@ namespace UnityEngine.StandIn
                 if (co.Ready()) Advance(co);
                 if (co.done) coroutines.Remove(co);
             }
-            foreach (var w in watches.ToList()) if (w.Key.destroyed || w.Value()) watches.Remove(w);
             foreach (var b in behaviours.ToList()) if (Live(b)) Call(b, "LateUpdate");
             foreach (var d in pendingDestroy.Where(p => p.Key <= TimeNow).ToList()) { pendingDestroy.Remove(d); DestroyNow(d.Value); }
             Input.EndFrame();
