@@ -251,6 +251,7 @@ public class LessonTests
     public void Job36_ArtStepVideo_StepsContinueReplay_Leave()
     {
         using var g = new Game();
+        HallTests.Catalogue();   // leaving lands on the A33 menu, which reads the catalogue
         void C(string r) => Call(g, "A33_VideoScene", r);
         A33_VideoScene.playVideoID = "7011"; A33_VideoScene.stepCount = 3;
         g.Open("A33_VideoScene");
@@ -267,7 +268,7 @@ public class LessonTests
         Assert.Equal(2, Game.Lines.Count(l => l.EndsWith("7011_2.m3u8")));
         C("LeaveScenes");
         g.Wait(1f);
-        Assert.Contains(Game.Lines, l => l.Contains("no scene 'Scenes_A33'"));
+        Assert.True(g.Until(() => Game.Lines.Contains("scene Scenes_A33"), 2f));   // back on the art menu
     }
 
     // ---- A44 word cards and quiz (job 40) ----
@@ -364,15 +365,15 @@ public class LessonTests
         g.Wait(0.7f);
         Assert.True(Done("4511A45"));
         C("PushTitleBtn 2");
-        Assert.Equal("4511/titlebtn/06.png", c.ExceptionBtn[2].sprite.name);
+        Assert.Equal("06", c.ExceptionBtn[2].sprite.name);   // Addressables names an asset after its file
         C("PlayTeaching 1");
-        Assert.Equal("4511/intro/4511_08.mp4", c.TopicVideo.clip.name);
-        Assert.Equal("4511/OS/08.mp3", c.VOC_Player.clip.name);
+        Assert.Equal("4511_08", c.TopicVideo.clip.name);
+        Assert.Equal("08", c.VOC_Player.clip.name);
         g.Wait(1.1f);
         Assert.True(c.ReplayBtn.activeSelf);
         C("BaseFrameOpen");
         g.Wait(1.1f);
-        Assert.Equal("4511/OS/00.mp3", c.VOC_Player.clip.name);
+        Assert.Equal("00", c.VOC_Player.clip.name);
         C("BaseFramePlay");
         C("BaseFrameClose");
         C("Exit_Menu");
