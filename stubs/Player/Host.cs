@@ -46,6 +46,7 @@ public class Host
                 case "key": Input.Key((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); Runtime.Step(); break;
                 case "show": outp.AddRange(Show()); break;
                 case "quit": Runtime.QuitRequested = true; break;
+                case "touch": Touch(parts[1], parts[2]); break;
                 default: outp.Add("? commands: wait, call, type, mouse, key, show, quit"); break;
             }
         }
@@ -147,6 +148,22 @@ public class Host
             outp.Add(line);
         }
         return outp;
+    }
+
+    /// <summary>touch &lt;objectA&gt; &lt;objectB&gt; enter|stay|exit: a contact between two colliders, sent to both
+    /// (OnTrigger…2D with the other's Collider2D, OnCollision…2D with a Collision2D whose collider is the other's).</summary>
+    public void Touch(string a, string rest)
+    {
+        var sp = rest.Split(' ');
+        var ga = FindObject(a) ?? throw new ArgumentException("no object " + a);
+        var gb = FindObject(sp[0]) ?? throw new ArgumentException("no object " + sp[0]);
+        var phase = sp.Length > 1 ? char.ToUpper(sp[1][0]) + sp[1].Substring(1) : "Enter";
+        Collider2D ca = ga.GetComponent<Collider2D>(), cb = gb.GetComponent<Collider2D>();
+        Runtime.Send(ga, "OnTrigger" + phase + "2D", cb);
+        Runtime.Send(gb, "OnTrigger" + phase + "2D", ca);
+        Runtime.Send(ga, "OnCollision" + phase + "2D", new Collision2D { collider = cb, otherCollider = ca });
+        Runtime.Send(gb, "OnCollision" + phase + "2D", new Collision2D { collider = ca, otherCollider = cb });
+        Runtime.Step();
     }
 }
 
