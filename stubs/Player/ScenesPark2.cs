@@ -20,6 +20,26 @@ public static partial class SceneTable
     /// <summary>The park's leave target: a ChangeScenes on the controller's object, as the inspector sets it.</summary>
     static void ToPark(Component c) { c.gameObject.AddComponent<ChangeScenes>().ScenesID = "Scenes_A13"; }
 
+    /// <summary>n distinct components T (a game type would otherwise be shared), each made ready by make.</summary>
+    static T[] Many<T>(Component owner, string name, int n, Action<T> make) where T : Component
+    {
+        var a = new T[n];
+        for (int i = 0; i < n; i++)
+        {
+            var g = new GameObject(name + "[" + i + "]");
+            g.transform.SetParent(owner.transform, false);
+            make(a[i] = g.AddComponent<T>());
+        }
+        return a;
+    }
+    static Sprite[] Sprites(string name, int n) { var a = new Sprite[n]; for (int i = 0; i < n; i++) a[i] = (Sprite)UnityEngine.StandIn.Assets.Placeholder(typeof(Sprite), name + "[" + i + "]"); return a; }
+    static T Child<T>(Component owner, string name) where T : Component
+    {
+        var g = new GameObject(name);
+        g.transform.SetParent(owner.transform, false);
+        return g.AddComponent<T>();
+    }
+
     static readonly Dictionary<string, Action<SceneBuilder>> park2 = new Dictionary<string, Action<SceneBuilder>>
     {
         ["FruitPuzzle"] = s =>
@@ -36,6 +56,23 @@ public static partial class SceneTable
                 Kids(f.PutAreaEffectGroup, "PutAreaEffect", 9, typeof(Animator));
                 Kids(f.TimeUI, "Time", 3, typeof(SpriteRenderer));
                 Kids(f.ScoreUI, "Score", 5, typeof(SpriteRenderer));
+            });
+        },
+        ["g167"] = s =>
+        {
+            s.Length("G167_MainGame.playerHPImages", 10).Length("G167_MainGame.enemyHPImages", 10).Length("ChangeImageWithIndex.images", 3);
+            s.Add<G167_MainGame>(m =>
+            {
+                Action<G167_Element> element = e => { e.icon = Child<SpriteRenderer>(e, "icon"); e.images = Sprites("icon", 10); e.effect = new GameObject("effect"); e.effect.transform.SetParent(e.transform, false); };
+                Action<G167_AnimationObject> actor = a => a.animator = Child<Animator>(a, "animator");
+                SceneBuilder.Hide(m.questElements[0], m.player);
+                m.questElements = Many(m, "questElements", 5, element);
+                m.answerElements = Many(m, "answerElements", 9, element);
+                m.enemys = Many(m, "enemys", 3, actor);
+                m.player = Many(m, "Player", 1, actor)[0];
+                m.enemy = m.enemys[0];
+                SceneBuilder.Hide(m.gameOver, m.winWindow, m.loseWindow, m.winAni, m.ani_ready, m.ani_level, m.ani_countdown);
+                ToPark(new GameObject("Leave").transform);
             });
         },
     };

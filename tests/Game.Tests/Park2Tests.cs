@@ -53,4 +53,47 @@ public class Park2Tests
         g.Wait(2);
         Assert.True(LeftToPark());
     }
+
+    static int G167Right(G167_MainGame m, bool right)
+    {
+        int want = m.nowQuest[F<int>(m, "nowCount")];
+        for (int i = 0; i < 9; i++) if ((m.elementID[i] == want) == right) return i;
+        return -1;
+    }
+
+    [Fact]
+    public void Job54_G167_RightTapsScoreAndHitTheEnemy_WrongTapHurtsThePlayer_ThreeStagesWin_ReplayAndLeave()
+    {
+        using var g = new Game();
+        g.Open("g167");
+        var m = g.Get<G167_MainGame>();
+        Assert.True(Logged("魔法奇兵"));
+        g.Do("call G167_MainGame G167_MainGame.GameStart");
+        Assert.True(g.Until(() => F<bool>(m, "canActive"), 20));
+        g.Do("call G167_MainGame G167_MainGame.ButtonAnswer " + G167Right(m, false));
+        g.Wait(3);
+        Assert.Equal(6, F<int>(m, "playerHP"));
+        Assert.True(g.Until(() => F<bool>(m, "canActive"), 20));
+        g.Do("call G167_MainGame G167_MainGame.ButtonAnswer " + G167Right(m, true));
+        Assert.Equal(50, F<int>(m, "score"));
+        g.Do("call G167_MainGame G167_MainGame.ButtonAnswer " + G167Right(m, true));
+        g.Wait(6);
+        Assert.Equal(6, F<int>(m, "enemyHP"));
+        Assert.Equal(250, F<int>(m, "score"));
+        while (!m.gameOver.activeSelf)
+        {
+            Assert.True(g.Until(() => F<bool>(m, "canActive") || m.gameOver.activeSelf, 60));
+            if (!m.gameOver.activeSelf) g.Do("call G167_MainGame G167_MainGame.ButtonAnswer " + G167Right(m, true));
+        }
+        Assert.Equal(2, F<int>(m, "level"));
+        Assert.False(m.loseWindow.activeSelf);
+        Assert.Equal(250 + 250 + 1050 + 2 * 350 + 2150 + 2 * 400 + 3200, F<int>(m, "score"));
+        g.Do("call G167_MainGame G167_MainGame.Replay");
+        Assert.Equal(0, F<int>(m, "score"));
+        Assert.Equal(0, F<int>(m, "level"));
+        Assert.True(m.window1.activeSelf);
+        g.Do("call Leave ChangeScenes.GoScene");
+        g.Wait(1);
+        Assert.True(LeftToPark());
+    }
 }
