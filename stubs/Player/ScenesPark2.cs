@@ -75,5 +75,6 @@ public static partial class SceneTable
                 ToPark(new GameObject("Leave").transform);
             });
         },
+        ["g160"] = s => s.Add<G160_G2Player>(p => p.gameObject.AddComponent<Rigidbody2D>()),
     };
 }

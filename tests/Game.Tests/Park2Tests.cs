@@ -96,4 +96,29 @@ public class Park2Tests
         g.Wait(1);
         Assert.True(LeftToPark());
     }
+
+    [Fact]
+    public void Job55_G160Walker_EachMoveValueMovesItsWay_MinusOneStops()
+    {
+        using var g = new Game();
+        g.Open("g160");
+        var p = g.Get<G160_G2Player>();
+        foreach (var (move, dir) in new[] { (0, Vector3.up), (1, Vector3.down), (2, Vector3.left), (3, Vector3.right) })
+        {
+            p.move = move;
+            var at = p.transform.position;
+            g.Wait(1);
+            Assert.True(Vector3.Dot(p.transform.position - at, dir) > 0.05f, "move " + move);
+            Assert.True(p.walkSE.enabled);
+            Assert.True(p.animator.GetBool("move"));
+            Assert.Equal(move == 2 ? -1 : move == 3 ? 1 : p.transform.localScale.x, p.transform.localScale.x);
+        }
+        p.move = -1;
+        g.Wait(0.1f);
+        var stop = p.transform.position;
+        g.Wait(1);
+        Assert.Equal(stop, p.transform.position);
+        Assert.False(p.walkSE.enabled);
+        Assert.False(p.animator.GetBool("move"));
+    }
 }
