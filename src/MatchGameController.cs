@@ -339,6 +339,8 @@ public class MatchGameController : MonoBehaviour
     {
         maxTime = 60f;
         level = 0;
+        // 時間到時還拿著的拼圖放回原位
+        if (isClick) { DragObj[dragObjIndex].transform.position = dragObjOriginPos; DragObj[dragObjIndex].GetComponent<BoxCollider2D>().enabled = true; DragObj[dragObjIndex].GetComponent<SpriteRenderer>().sortingOrder = 20; isClick = false; }
 
         ChangeStage(0);
         ChangeIntroducePage(0);

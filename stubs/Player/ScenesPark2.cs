@@ -40,6 +40,13 @@ public static partial class SceneTable
         return g.AddComponent<T>();
     }
 
+    /// <summary>A digit display of its own (ImageNumber would otherwise be shared between fields).</summary>
+    static ImageNumber Number(Component owner, string name)
+    {
+        return Many<ImageNumber>(owner, name, 1, n => { n.numbers = Sprites("num", 10); n.display = new[] { Child<SpriteRenderer>(n, "d0"), Child<SpriteRenderer>(n, "d1"), Child<SpriteRenderer>(n, "d2"), Child<SpriteRenderer>(n, "d3") }; })[0];
+    }
+    static void With(GameObject[] objs, params Type[] comps) { foreach (var g in objs) foreach (var t in comps) g.AddComponent(t); }
+
     static readonly Dictionary<string, Action<SceneBuilder>> park2 = new Dictionary<string, Action<SceneBuilder>>
     {
         ["FruitPuzzle"] = s =>
@@ -76,5 +83,21 @@ public static partial class SceneTable
             });
         },
         ["g160"] = s => s.Add<G160_G2Player>(p => p.gameObject.AddComponent<Rigidbody2D>()),
+        ["MatchGameController"] = s =>
+        {
+            s.Length("MatchGameController.Stage", 5).Length("MatchGameController.DragObjSpr", 10).Length("MatchGameController.PutAreaSpr", 10)
+             .Length("MatchGameController.PutArea", 40).Length("MatchGameController.SE", 3);
+            s.Add<MatchGameController>(m =>
+            {
+                ToPark(m);
+                Kids(m.Curtain.gameObject, "CurtainCollider", 1, typeof(BoxCollider2D));
+                Kids(m.VideoGroup, "Video", 2);
+                foreach (Transform v in m.VideoGroup.transform) Kids(v.gameObject, "VideoPlayer", 1, typeof(UnityEngine.Video.VideoPlayer));
+                With(m.DragObj, typeof(SpriteRenderer), typeof(BoxCollider2D));
+                With(m.PutArea, typeof(SpriteRenderer), typeof(BoxCollider2D));
+                SceneBuilder.Hide(m.TimeUI);
+                m.TimeUI = Number(m, "TimeUI"); m.ScoreUI = Number(m, "ScoreUI"); m.LevelUI = Number(m, "LevelUI");
+            });
+        },
     };
 }

@@ -121,4 +121,77 @@ public class Park2Tests
         Assert.False(p.walkSE.enabled);
         Assert.False(p.animator.GetBool("move"));
     }
+
+    static void MatchPut(Game g, MatchGameController m, bool right)
+    {
+        var idx = F<System.Collections.Generic.List<int>>(m, "dragObjSprIndex");
+        for (int i = 0; i < m.DragObj.Length; i++)
+            for (int row = 0; row < 4; row++)
+            {
+                int slot = right ? idx[i] : (idx[i] + 1) % 10;
+                if (!m.PutArea[row * 10 + slot].GetComponent<BoxCollider2D>().enabled) continue;
+                g.Do("call MatchGameController MatchGameController.ClickDragObj " + i);
+                g.Do("call MatchGameController MatchGameController.GetPutAreaIndex " + row + " " + slot);
+                g.Do("call MatchGameController MatchGameController.PutDragObj");
+                return;
+            }
+        Assert.Fail("no free slot");
+    }
+
+    static MatchGameController MatchStart(Game g)
+    {
+        g.Open("MatchGameController");
+        g.Do("call MatchGameController MatchGameController.GamePrepared");
+        g.Wait(2);
+        return g.Get<MatchGameController>();
+    }
+
+    [Fact]
+    public void Job56_Match_SamePictureScores_OtherIsRefused_FiveLevelsWin_AgainAndLeave()
+    {
+        using var g = new Game();
+        var m = MatchStart(g);
+        Assert.True(Logged("對號入座"));
+        MatchPut(g, m, false);
+        Assert.Equal(0, m.ScoreUI.value);
+        Assert.Contains("sound SE[1]: SE_Wrong", Game.Lines);
+        MatchPut(g, m, true);
+        Assert.Equal(100, m.ScoreUI.value);
+        for (int n = 1; n < 40; n++)
+        {
+            MatchPut(g, m, true);
+            if (n == 5) { Assert.Equal(2, m.LevelUI.value); g.Wait(1.5f); }
+            else if (n < 39 && F<int>(m, "putCount") == 0) g.Wait(1.5f);
+        }
+        Assert.Equal(4000, m.ScoreUI.value);
+        Assert.True(m.Stage[2].activeSelf);
+        g.Wait(6);
+        Assert.True(m.Stage[4].activeSelf);
+        g.Do("call MatchGameController MatchGameController.PlayAgain");
+        g.Wait(1);
+        Assert.Equal(0, m.ScoreUI.value);
+        Assert.Equal(1, m.LevelUI.value);
+        Assert.True(m.Stage[0].activeSelf);
+        g.Do("call MatchGameController MatchGameController.LeaveGame");
+        g.Wait(2);
+        Assert.True(LeftToPark());
+    }
+
+    [Fact]
+    public void Job56_Match_TimeRunsOutMidDrag_LosesAndReplayGivesThePieceBack()
+    {
+        using var g = new Game();
+        var m = MatchStart(g);
+        var at = m.DragObj[0].transform.position;
+        g.Do("call MatchGameController MatchGameController.ClickDragObj 0");
+        g.Wait(61);
+        Assert.True(m.Stage[3].activeSelf);
+        g.Do("call MatchGameController MatchGameController.PlayAgain");
+        g.Wait(1);
+        g.Do("call MatchGameController MatchGameController.GamePrepared");
+        g.Wait(2);
+        Assert.Equal(at, m.DragObj[0].transform.position);
+        Assert.True(m.DragObj[0].GetComponent<BoxCollider2D>().enabled);
+        Assert.False(F<bool>(m, "isClick"));
+    }
 }
