@@ -99,5 +99,28 @@ public static partial class SceneTable
                 m.TimeUI = Number(m, "TimeUI"); m.ScoreUI = Number(m, "ScoreUI"); m.LevelUI = Number(m, "LevelUI");
             });
         },
+        ["OrganMatchGame"] = s =>
+        {
+            s.Length("OrganMatchGame.GamePage", 5).Length("OrganMatchGame.PageMovie", 3).Length("OrganMatchGame.VoiceBtnSr", 2);
+            foreach (var (part, n) in new[] { ("Face", 5), ("Body", 3), ("Viscera", 5) })
+                foreach (var f in new[] { "ObjSr", "Quiz", "Collider", "Answer", "_TopicOS", "_AnswerOS" }) s.Length("OrganMatchGame." + part + f, n);
+            s.Add<OrganMatchGame>(m =>
+            {
+                m.ChangeS.ScenesID = "Scenes_A13";
+                foreach (var (quiz, cols, btn, hint, part) in new[] { (m.FaceQuiz, m.FaceCollider, m.FaceVocBtn, m.FaceHint, "face"), (m.BodyQuiz, m.BodyCollider, m.BodyVocBtn, m.BodyHint, "body"), (m.VisceraQuiz, m.VisceraCollider, m.VisceraVocBtn, m.VisceraHint, "viscera") })
+                {
+                    // Each organ piece is named by its number ("01".."05"), which the slot's collider reads.
+                    for (int i = 0; i < quiz.Length; i++) quiz[i].name = "0" + (i + 1) + part;
+                    With(quiz, typeof(SpriteRenderer), typeof(BoxCollider2D));
+                    foreach (var c in cols) { c.AddComponent<BoxCollider2D>(); c.AddComponent<OrganMatchGameCollide>().maingame = m; }
+                    SceneBuilder.Hide(cols);
+                    btn.AddComponent<SpriteRenderer>(); btn.AddComponent<BoxCollider2D>();
+                    hint.AddComponent<SpriteRenderer>();
+                }
+                SceneBuilder.Hide(m.GameOver, m.WinEffect, m.FaceHint);
+                SceneBuilder.Hide(m.FaceAnswer); SceneBuilder.Hide(m.BodyAnswer); SceneBuilder.Hide(m.VisceraAnswer);
+                for (int i = 1; i < 5; i++) m.GamePage[i].SetActive(false);
+            });
+        },
     };
 }

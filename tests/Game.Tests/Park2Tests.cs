@@ -194,4 +194,50 @@ public class Park2Tests
         Assert.True(m.DragObj[0].GetComponent<BoxCollider2D>().enabled);
         Assert.False(F<bool>(m, "isClick"));
     }
+
+    static void OrganPlay(Game g, OrganMatchGame m, bool right)
+    {
+        int page = F<int>(m, "PageIndex"), n = page == 2 ? 3 : 5;
+        string part = new[] { "", "face", "body", "viscera" }[page], cols = new[] { "", "FaceCollider", "BodyCollider", "VisceraCollider" }[page];
+        int t = F<System.Collections.Generic.List<int>>(m, "TopicData")[F<int>(m, "GameIndex")], organ = right ? t : (t + 1) % n;
+        g.Do("mouse down 0 0");
+        g.Do("call OrganMatchGame OrganMatchGame.OrganTouchDown " + organ);
+        g.Do("touch " + cols + "[" + t + "] 0" + (organ + 1) + part + "(Clone) stay");
+        g.Do("mouse up 0 0");
+    }
+
+    [Fact]
+    public void Job57_Organ_RightPartFillsTheSlot_WrongReturns_ThreePagesEnd_AgainAndExit()
+    {
+        using var g = new Game();
+        g.Open("OrganMatchGame");
+        var m = g.Get<OrganMatchGame>();
+        Assert.True(Logged("小木偶"));
+        g.Wait(6);
+        g.Do("call OrganMatchGame OrganMatchGame.ChangeGamePage");
+        g.Wait(7);
+        OrganPlay(g, m, false);
+        Assert.Equal(0, F<int>(m, "GameIndex"));
+        Assert.DoesNotContain(m.FaceAnswer, a => a.activeSelf);
+        Assert.Contains("sound SE_Player: SE_Error", Game.Lines);
+        for (int k = 0; k < 13; k++)
+        {
+            OrganPlay(g, m, true);
+            if (k == 0) Assert.Single(m.FaceAnswer, a => a.activeSelf);
+            g.Until(() => k == 12 || F<object>(m, "Stage").ToString().EndsWith("ANSWER") && F<int>(m, "Game_Touch") == 0, 10);
+        }
+        Assert.All(m.VisceraAnswer, a => Assert.True(a.activeSelf));
+        g.Wait(6);
+        Assert.True(m.GameOver.activeSelf);
+        g.Do("call OrganMatchGame OrganMatchGame.AgainGame");
+        Assert.True(m.GamePage[0].activeSelf);
+        g.Do("call OrganMatchGame OrganMatchGame.ChangeGamePage");
+        g.Wait(1);
+        Assert.Equal(1, F<int>(m, "PageIndex"));
+        Assert.Equal(0, F<int>(m, "GameIndex"));
+        Assert.DoesNotContain(m.FaceAnswer, a => a.activeSelf);
+        g.Do("call OrganMatchGame OrganMatchGame.ExitGame");
+        g.Wait(1);
+        Assert.True(LeftToPark());
+    }
 }
