@@ -122,5 +122,29 @@ public static partial class SceneTable
                 for (int i = 1; i < 5; i++) m.GamePage[i].SetActive(false);
             });
         },
+        ["g181"] = s =>
+        {
+            s.Length("PenaltyShootout.Stage", 2).Length("PenaltyShootout.Score", 2).Length("PenaltyShootout.ScoreSpr", 10).Length("PenaltyShootout.LifeBallSpr", 2)
+             .Length("PenaltyShootout.OS_GoodJob", 3).Length("PenaltyShootout.SE", 2);
+            s.Add<PenaltyShootout>(m =>
+            {
+                ToPark(m);
+                Kids(m.Stage[0], "Part", 2);
+                Kids(m.LifeBar, "LifeBall", 10, typeof(Image));
+                var bar = new GameObject("LifeBarUI"); bar.transform.SetParent(m.transform, false); m.LifeBar.transform.SetParent(bar.transform, false);
+                With(m.Score, typeof(Image));
+                With(m.Net, typeof(SpriteRenderer), typeof(BoxCollider2D));
+                // The sensor checks these names.
+                m.Net[0].name = "net01";
+                m.GoalKeeper.name = "goalkeeper";
+                With(new[] { m.GoalKeeper, m.Player }, typeof(Animator), typeof(SpriteRenderer), typeof(BoxCollider2D));
+                With(new[] { m.FootBall, m.FootBall_Effect, m.CelebrateEffect, m.GoodJob }, typeof(Animator));
+                m.FootBall_Ball.AddComponent<SpriteRenderer>();
+                m.FootBall.AddComponent<CircleCollider2D>().isTrigger = true;
+                m.FootBall.AddComponent<g181_Sensor>().Game = m;
+                m.Stage[1].SetActive(false); m.Stage[0].transform.GetChild(1).gameObject.SetActive(false);
+                SceneBuilder.Hide(m.GoodJob, m.GameOver, m.LifeBar.transform.parent.gameObject);
+            });
+        },
     };
 }

@@ -240,4 +240,47 @@ public class Park2Tests
         g.Wait(1);
         Assert.True(LeftToPark());
     }
+
+    static void Shot(Game g, bool inNet)
+    {
+        g.Do("touch FootBall net01 " + (inNet ? "enter" : "exit"));
+        g.Do("call PenaltyShootout PenaltyShootout.Shoot");
+        g.Wait(1);
+        g.Do("call FootBall g181_Sensor.ShooingFinishi");
+        g.Wait(3.5f);
+    }
+
+    [Fact]
+    public void Job58_Penalty_BallInTheNetScoresOne_CaughtBallDoesNot_TenBallsEnd_ReplayReloadsAndLeave()
+    {
+        using var g = new Game();
+        g.Open("g181");
+        var m = g.Get<PenaltyShootout>();
+        Assert.True(Logged("超級足球員"));
+        g.Do("call PenaltyShootout PenaltyShootout.ChangeStage Stage_0_Part_2");
+        g.Do("call PenaltyShootout PenaltyShootout.ChangeStage Stage_1");
+        g.Do("call PenaltyShootout PenaltyShootout.CheakGameStart");
+        float x = m.Player.transform.localPosition.x;
+        g.Do("call PenaltyShootout PenaltyShootout.ClickDownDirectionBtn true");
+        g.Wait(0.5f);
+        g.Do("call PenaltyShootout PenaltyShootout.ClickUpDirectionBtn");
+        Assert.True(m.Player.transform.localPosition.x > x);
+        Shot(g, true);
+        Assert.Equal(1, F<int>(m, "currentScore"));
+        Shot(g, false);
+        Assert.Equal(1, F<int>(m, "currentScore"));
+        Assert.Equal(8, F<int>(m, "currentLifeBall"));
+        Assert.Contains("animation goalkeeper: Catch", Game.Lines);
+        for (int i = 0; i < 8; i++) Shot(g, false);
+        Assert.True(m.GoodJob.activeSelf);
+        Assert.False(m.Stage[1].activeSelf);
+        g.Do("call PenaltyShootout PenaltyShootout.RePlayGame");
+        g.Wait(2);
+        Assert.Equal(2, Game.Lines.Count(l => l == "scene g181"));
+        m = g.Get<PenaltyShootout>();
+        Assert.Equal(0, F<int>(m, "currentScore"));
+        g.Do("call PenaltyShootout PenaltyShootout.LeaveGame");
+        g.Wait(1);
+        Assert.True(LeftToPark());
+    }
 }
