@@ -263,6 +263,8 @@ public class PicnicCheeseGame : MonoBehaviour
 
 		level = 0;
 		score = 0;
+		topicCurrentCount = 0;
+		combo = 0;
 		ChangeStage(0);
 		CallVideo("Introduce");
 		ResetLevel();

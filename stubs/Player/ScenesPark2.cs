@@ -146,5 +146,20 @@ public static partial class SceneTable
                 SceneBuilder.Hide(m.GoodJob, m.GameOver, m.LifeBar.transform.parent.gameObject);
             });
         },
+        ["PicnicCheeseGame"] = s =>
+        {
+            s.Length("PicnicCheeseGame.Stage", 3).Length("PicnicCheeseGame.Frame", 2).Length("PicnicCheeseGame.AnswerObjSpr", 2).Length("PicnicCheeseGame.Video_Clear", 2)
+             .Length("PicnicCheeseGame.StageSpr", 3).Length("PicnicCheeseGame.SE", 3);
+            s.Add<PicnicCheeseGame>(m =>
+            {
+                ToPark(m);
+                // The game finds its curtain by name.
+                var curtain = new GameObject("Curtain").AddComponent<Image>();
+                Kids(curtain.gameObject, "CurtainCollider", 1, typeof(BoxCollider2D));
+                m.Cheese.AddComponent<SpriteRenderer>();
+                m.AnswerObj.AddComponent<SpriteRenderer>();
+                SceneBuilder.Hide(m.Cheese, m.AnswerObj);
+            });
+        },
     };
 }

@@ -283,4 +283,43 @@ public class Park2Tests
         g.Wait(1);
         Assert.True(LeftToPark());
     }
+
+    static void Cheese(Game g, int frame)
+    {
+        g.Do("call PicnicCheeseGame PicnicCheeseGame.ClickFrame " + frame);
+        g.Until(() => F<object>(g.Get<PicnicCheeseGame>(), "status").ToString() == "START" || g.Get<PicnicCheeseGame>().Stage[2].activeSelf, 20);
+    }
+
+    [Fact]
+    public void Job59_Cheese_MoreCheeseScoresWithCombo_WrongResetsCombo_ThreeLevelsClear_AgainStartsFresh()
+    {
+        using var g = new Game();
+        g.Open("PicnicCheeseGame");
+        var m = g.Get<PicnicCheeseGame>();
+        Assert.True(Logged("森林野餐趣"));
+        g.Do("call PicnicCheeseGame PicnicCheeseGame.GamePrepared");
+        g.Wait(1.5f);
+        Cheese(g, 0);
+        Cheese(g, 0);
+        Assert.Equal(650, F<int>(m, "score"));
+        Cheese(g, 1);
+        Assert.Equal(650, F<int>(m, "score"));
+        Cheese(g, 0);
+        Assert.Equal(950, F<int>(m, "score"));
+        for (int i = 4; i < 45; i++) Cheese(g, 0);
+        g.Until(() => m.Stage[2].activeSelf, 20);
+        Assert.Equal(3, F<int>(m, "level"));
+        g.Do("call PicnicCheeseGame PicnicCheeseGame.PlayAgain");
+        g.Wait(1);
+        Assert.Equal(0, m.ScoreImageNumber.value);
+        g.Do("call PicnicCheeseGame PicnicCheeseGame.GamePrepared");
+        g.Wait(1.5f);
+        Cheese(g, 0);
+        Assert.Equal(300, F<int>(m, "score"));
+        Assert.Equal(0, F<int>(m, "level"));
+        Assert.Equal(1, F<int>(m, "topicCurrentCount"));
+        g.Do("call PicnicCheeseGame PicnicCheeseGame.LeaveGame");
+        g.Wait(1);
+        Assert.True(LeftToPark());
+    }
 }
