@@ -161,5 +161,28 @@ public static partial class SceneTable
                 SceneBuilder.Hide(m.Cheese, m.AnswerObj);
             });
         },
+        ["SockFindingGame"] = s =>
+        {
+            s.Length("SockFindingGame.Stage", 3).Length("SockFindingGame.NumSpr", 10).Length("SockFindingGame.IntroducePage", 3).Length("SockFindingGame.OS_Introduce", 3)
+             .Length("SockFindingGame.Socks_Topic", 3).Length("SockFindingGame.Socks_Answer", 6).Length("SockFindingGame.SocksSpr", 6).Length("SockFindingGame.SE", 3);
+            s.Add<SockFindingGame>(m =>
+            {
+                ToPark(m);
+                Kids(m.Curtain.gameObject, "CurtainCollider", 1, typeof(BoxCollider2D));
+                Kids(m.LevelUI, "Level", 1, typeof(SpriteRenderer));
+                Kids(m.ScoreUI, "Score", 5, typeof(SpriteRenderer));
+                With(m.Socks_Topic, typeof(SpriteRenderer));
+                With(m.Socks_Answer, typeof(SpriteRenderer), typeof(BoxCollider2D));
+                // Each answer sock sits in a holder of its own, whose Animator shines it.
+                foreach (var a in m.Socks_Answer)
+                {
+                    var holder = new GameObject(a.name + "Holder");
+                    holder.transform.SetParent(m.transform, false);
+                    holder.AddComponent<Animator>();
+                    a.transform.SetParent(holder.transform, false);
+                }
+                m.Stage[1].SetActive(false); m.Stage[2].SetActive(false);
+            });
+        },
     };
 }

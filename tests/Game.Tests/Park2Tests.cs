@@ -322,4 +322,51 @@ public class Park2Tests
         g.Wait(1);
         Assert.True(LeftToPark());
     }
+
+    // A sock is picked through its collider, which a finished round turns off. The box's own animator turns it to the answer side (Idle_B) and back (Idle_G); the answer clip ends with NextLevel.
+    static void SockRound(Game g, SockFindingGame m, params int[] picks)
+    {
+        m.Box.Play("Idle_B");
+        g.Wait(0.1f);
+        foreach (var p in picks)
+            if (m.Socks_Answer[p].GetComponent<BoxCollider2D>().enabled) g.Do("call SockFindingGame SockFindingGame.PickSocks " + p);
+        g.Wait(1);
+        g.Do("call SockFindingGame SockFindingGame.NextLevel");
+        m.Box.Play("Idle_G");
+        g.Wait(0.1f);
+    }
+
+    [Fact]
+    public void Job60_Socks_AllShownSocksScore_AWrongPickEndsTheRound_LevelsEndOnTime_ClearAgainLeave()
+    {
+        using var g = new Game();
+        g.Open("SockFindingGame");
+        var m = g.Get<SockFindingGame>();
+        Assert.True(Logged("樂趣找襪襪"));
+        g.Do("call SockFindingGame SockFindingGame.ChangeIntroducePage 1");
+        g.Do("call SockFindingGame SockFindingGame.GamePrepared");
+        g.Wait(1.5f);
+        g.Wait(60);
+        SockRound(g, m, 4, 0);
+        Assert.Equal(0, F<int>(m, "score"));
+        Assert.Contains("animation Boy: Wrong", Game.Lines);
+        Assert.Equal(1, F<int>(m, "level"));
+        g.Wait(60);
+        SockRound(g, m, 0, 1);
+        Assert.Equal(3000, F<int>(m, "score"));
+        Assert.Equal(2, F<int>(m, "level"));
+        g.Wait(60);
+        SockRound(g, m, 0, 1, 2);
+        Assert.Equal(6000, F<int>(m, "score"));
+        g.Wait(6);
+        Assert.True(m.Stage[2].activeSelf);
+        g.Do("call SockFindingGame SockFindingGame.PlayAgain");
+        g.Wait(1);
+        Assert.Equal(0, F<int>(m, "score"));
+        Assert.Equal(0, F<int>(m, "level"));
+        Assert.True(m.Stage[0].activeSelf);
+        g.Do("call SockFindingGame SockFindingGame.LeaveGame");
+        g.Wait(1);
+        Assert.True(LeftToPark());
+    }
 }
