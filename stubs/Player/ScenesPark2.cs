@@ -184,5 +184,39 @@ public static partial class SceneTable
                 m.Stage[1].SetActive(false); m.Stage[2].SetActive(false);
             });
         },
+        ["SumBulletGame"] = s =>
+        {
+            s.Length("SumBulletGame.page", 2).Length("SumBulletGame.numberSprite", 10).Length("SumBulletGame.batteryAni", 7);
+            s.Add<SumBulletGame>(m =>
+            {
+                SceneBuilder.Hide(m.bulletDatasTop[0]);
+                Func<string, int, bool, bool, List<SumBulletData>> pads = (name, n, top, under) => new List<SumBulletData>(Many<SumBulletData>(m, name, n, d =>
+                {
+                    d.GameController = m; d.mytransform = d.transform; d.isTop = top; d.isUnder = under;
+                    d.myNumber = new[] { Child<SpriteRenderer>(d, "X"), Child<SpriteRenderer>(d, "Y") };
+                    d.myBox = d.gameObject.AddComponent<BoxCollider2D>();
+                    d.defaultAni = Child<Transform>(d, "defaultAni").gameObject; d.correctAni = Child<Transform>(d, "correctAni").gameObject; d.wrongAni = Child<Transform>(d, "wrongAni").gameObject;
+                    d.leftPos = Child<Transform>(d, "leftPos").gameObject; d.rightPos = Child<Transform>(d, "rightPos").gameObject;
+                }));
+                m.bulletDatasTop = pads("padTop", 3, true, false);
+                m.bulletDatasUnder = pads("padUnder", 3, false, true);
+                m.floor = pads("floor", 1, false, false);
+                m.endFloor.name = "endFloor";
+                m.player.AddComponent<BoxCollider2D>();
+                var rig = m.player.AddComponent<Rigidbody2D>();
+                var feet = Child<SumBulletFeet>(m.player.transform, "feet");
+                feet.GameController = m; feet.player = m.player; feet.playerRig = rig; feet.XSpeed = 2; feet.YSpeed = 5;
+                feet.myBox = feet.gameObject.AddComponent<BoxCollider2D>();
+                feet.myAnimator = feet.gameObject.AddComponent<Animator>();
+                feet.deBtn = Sprites("deBtn", 3); feet.downBtn = Sprites("downBtn", 3);
+                feet.deLeft = Child<Transform>(m, "deLeft"); feet.deLeft.position = new Vector3(-8, 0, 0);
+                feet.deRight = Child<Transform>(m, "deRight"); feet.deRight.position = new Vector3(8, 0, 0);
+                new GameObject("moveButton").AddComponent<SpriteRenderer>();
+                m.page[1].SetActive(false);
+                SceneBuilder.Hide(m.goodJob, m.gameOver);
+                SceneBuilder.Hide(m.batteryAni);
+                ToPark(new GameObject("Leave").transform);
+            });
+        },
     };
 }

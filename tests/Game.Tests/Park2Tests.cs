@@ -369,4 +369,44 @@ public class Park2Tests
         g.Wait(1);
         Assert.True(LeftToPark());
     }
+
+    [Fact]
+    public void Job61_SumPads_PadOfTheSumHolds_WrongPadKnocksDown_SixTopFloorsWin_ReplayAndLeave()
+    {
+        using var g = new Game();
+        g.Open("SumBulletGame");
+        var m = g.Get<SumBulletGame>();
+        var rig = m.player.GetComponent<Rigidbody2D>();
+        Assert.True(Logged("數學宇宙船"));
+        g.Do("call SumBulletGame SumBulletGame.startButton");
+        g.Wait(1.5f);
+        Assert.True(m.isGameStart);
+        var right = m.bulletDatasTop.Concat(m.bulletDatasUnder).First(d => d.myAnser == m.theAnser);
+        var wrong = m.bulletDatasTop.Concat(m.bulletDatasUnder).First(d => d.myAnser != m.theAnser);
+        g.Do("touch feet " + right.name + " enter");
+        Assert.True(right.correctAni.activeSelf);
+        Assert.Equal(0, rig.gravityScale);
+        g.Do("touch feet " + wrong.name + " enter");
+        Assert.True(wrong.wrongAni.activeSelf);
+        Assert.Contains("sound VOC: noOS", Game.Lines);
+        Assert.True(rig.velocity.y > 0);
+        for (int point = 1; point <= 6; point++)
+        {
+            rig.velocity = Vector2.zero;
+            g.Do("touch feet endFloor enter");
+            Assert.Equal(point, m.playerPoint);
+            Assert.True(m.batteryAni[point].activeSelf);
+            g.Wait(4.5f);
+        }
+        Assert.True(m.gameOver.activeSelf);
+        Assert.False(m.isGameStart);
+        g.Do("call SumBulletGame SumBulletGame.rePlayButton");
+        Assert.Equal(0, m.playerPoint);
+        Assert.False(m.gameOver.activeSelf);
+        Assert.False(m.batteryAni[1].activeSelf);
+        g.Do("call SumBulletGame SumBulletGame.stopAllAudio");
+        g.Do("call Leave ChangeScenes.GoScene");
+        g.Wait(1);
+        Assert.True(LeftToPark());
+    }
 }
