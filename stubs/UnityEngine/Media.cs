@@ -113,11 +113,13 @@ namespace UnityEngine
         float startedAt;
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
-        public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(int stateNameHash, int layer) { Play(stateNameHash.ToString(), layer, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
+        public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
+        public void Play(int stateNameHash, int layer) { Play(stateNameHash.ToString(), layer, float.NegativeInfinity); }
+        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
         public void Play(string stateName, int layer, float normalizedTime)
         {
+            // As Unity: without a time, playing the state already playing does not restart it.
+            if (float.IsNegativeInfinity(normalizedTime)) { if (state == stateName) return; normalizedTime = 0f; }
             state = stateName; startedAt = Time.time - normalizedTime * AudioClip.StandInLength;
             Runtime.Emit("animation " + name + ": " + stateName, true);
         }
