@@ -218,5 +218,42 @@ public static partial class SceneTable
                 ToPark(new GameObject("Leave").transform);
             });
         },
+        ["g099"] = s =>
+        {
+            s.Length("ThreePigsGame.scores", 6).Length("ThreePigsGame.numbers", 10).Length("ThreePigsGame.bgs", 3).Length("ThreePigsGame.objectGroups", 3)
+             .Length("ThreePigsGame.UIStages", 3).Length("ThreePigsGame.stages", 3).Length("ThreePigsGame.stageClips", 3)
+             .Length("ThreePigsGame.stage1Prefabs", 3).Length("ThreePigsGame.stage2Prefabs", 4).Length("ThreePigsGame.stage3Prefabs", 5);
+            GameObject page02 = null;
+            s.Add<ThreePigsGame>(m =>
+            {
+                page02 = (GameObject)typeof(ThreePigsGame).GetField("page02", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(m);
+                m.ChangeS.ScenesID = "Scenes_A13";
+                // The house pieces are prefabs, kept out of the scene; the piece number ends the name.
+                var prefabs = new GameObject("Prefabs");
+                foreach (var stage in new[] { "stage1Prefabs", "stage2Prefabs", "stage3Prefabs" })
+                {
+                    var a = (GameObject[])typeof(ThreePigsGame).GetField(stage, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(m);
+                    for (int i = 0; i < a.Length; i++) { a[i].name = "piece" + i; a[i].transform.SetParent(prefabs.transform, false); }
+                    With(a, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(AudioSource), typeof(g099_Drag));
+                }
+                prefabs.SetActive(false);
+                var bomb = new GameObject("Bomb");
+                bomb.transform.SetParent(m.transform, false);
+                bomb.transform.localPosition = new Vector3(5, 3, 0);
+                foreach (var t in new[] { typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(AudioSource), typeof(Animator), typeof(g099_Drag) }) bomb.AddComponent(t);
+                bomb.GetComponent<Rigidbody2D>().isKinematic = true;
+            });
+            s.Add<g099_PigController>(p =>
+            {
+                Kids(p.gameObject, "Pig", 3, typeof(Animator));
+                var wolf = (GameObject)typeof(g099_PigController).GetField("wolf", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(p);
+                // The pigs and the wolf play on page 2; the pigs are the controller's first three children.
+                p.transform.SetParent(page02.transform, false);
+                wolf.transform.SetParent(page02.transform, false);
+                foreach (var t in new[] { typeof(Animator), typeof(BoxCollider2D), typeof(AudioSource), typeof(g099_WolfController) }) wolf.AddComponent(t);
+                wolf.transform.localPosition = new Vector3(8, -1, 0);
+                wolf.GetComponent<Animator>().Play("02_wolf_walk");
+            });
+        },
     };
 }

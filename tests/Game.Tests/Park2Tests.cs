@@ -1,4 +1,5 @@
 // Jobs 53-63: amusement-park games, part 2, each opened by its key in the game list.
+using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -406,6 +407,59 @@ public class Park2Tests
         Assert.False(m.batteryAni[1].activeSelf);
         g.Do("call SumBulletGame SumBulletGame.stopAllAudio");
         g.Do("call Leave ChangeScenes.GoScene");
+        g.Wait(1);
+        Assert.True(LeftToPark());
+    }
+
+    static readonly Vector2[][] PigSlots = {
+        new[] { new Vector2(-6.9f, -2.75f), new Vector2(-7.1f, 1.08f), new Vector2(-7.97f, -1.58f) },
+        new[] { new Vector2(-5.9f, 0.95f), new Vector2(-7.67f, 0.49f), new Vector2(-6.52f, -1.56f), new Vector2(-6.52f, -2.82f) },
+        new[] { new Vector2(-6.6f, -3.1f), new Vector2(-5.85f, -1.95f), new Vector2(-5.57f, 1.35f), new Vector2(-6.14f, 0.01f), new Vector2(-7.87f, 0.35f) } };
+
+    static void PigDrag(Game g, string piece, Vector2 to)
+    {
+        var at = Game.Find(piece).transform.position;
+        g.Do(FormattableString.Invariant($"mouse down {at.x} {at.y}"));
+        g.Do("call " + piece + " g099_Drag.Drag");
+        g.Do(FormattableString.Invariant($"mouse move {to.x} {to.y}"));
+        g.Do("call " + piece + " g099_Drag.Drop");
+        g.Do(FormattableString.Invariant($"mouse up {to.x} {to.y}"));
+    }
+
+    [Fact]
+    public void Job62_ThreePigs_PieceNearItsSlotScores_FarReturns_BombHitsTheWolf_ThreeHousesWin_WolfLoses_AgainAndExit()
+    {
+        using var g = new Game();
+        g.Open("g099");
+        g.Wait(0.5f);
+        Assert.True(Logged("三隻小豬"));
+        PigDrag(g, "piece1(Clone)", new Vector2(3, 3));
+        Assert.Equal(0, ThreePigsGame.score);
+        Assert.False(F<bool>(Game.Find("piece1(Clone)").GetComponent<g099_Drag>(), "onHouse"));
+        PigDrag(g, "Bomb", new Vector2(5, -2));
+        g.Do("touch wolf Bomb stay");
+        Assert.Equal(200, ThreePigsGame.score);
+        for (int level = 0; level < 3; level++)
+        {
+            Assert.Equal(level, ThreePigsGame.level);
+            for (int i = 0; i < PigSlots[level].Length; i++) PigDrag(g, "piece" + i + "(Clone)", PigSlots[level][i] + new Vector2(0.5f, 0.5f));
+            g.Wait(0.5f);
+        }
+        Assert.Equal(200 + 12 * 300, ThreePigsGame.score);
+        Assert.False(Game.Shown("page02"));
+        g.Wait(2);
+        Assert.True(Game.Shown("GameOver"));
+        g.Do("call ThreePigsGame ThreePigsGame.PlayAgain");
+        g.Do("call g099_PigController g099_PigController.PlayAgain");
+        g.Do("call wolf g099_WolfController.PlayAgain");
+        g.Wait(0.5f);
+        Assert.Equal(0, ThreePigsGame.score);
+        Assert.Equal(0, ThreePigsGame.level);
+        Assert.Equal(3, Game.Find("ObjectSpawnPos").transform.childCount);
+        g.Wait(20);
+        Assert.True(g099_PigController.gameOver);
+        Assert.True(Game.Shown("GameOver"));
+        g.Do("call ThreePigsGame ThreePigsGame.ExitGame");
         g.Wait(1);
         Assert.True(LeftToPark());
     }
