@@ -255,5 +255,22 @@ public static partial class SceneTable
                 wolf.GetComponent<Animator>().Play("02_wolf_walk");
             });
         },
+        ["ToyDeliveryGame"] = s =>
+        {
+            s.Length("ToyDeliveryGame.GamePage", 2).Length("ToyDeliveryGame.BoxObj", 12).Length("ToyDeliveryGame.Box", 12).Length("ToyDeliveryGame.ToyObjs", 48)
+             .Length("ToyDeliveryGame.OS_Yes", 12).Length("ToyDeliveryGame.WrongVoiceClips", 3);
+            s.Add<ToyDeliveryGame>(m =>
+            {
+                m.ChangeS.ScenesID = "Scenes_A13";
+                Kids(m.Page01, "Page01Btn", 3, typeof(BoxCollider2D));
+                With(m.FrameToy, typeof(SpriteRenderer));
+                With(m.BoxObj, typeof(Animator), typeof(BoxCollider2D), typeof(SpriteRenderer));
+                m.MoveToy.AddComponent<SpriteRenderer>(); m.MoveToy.AddComponent<BoxCollider2D>();
+                m.Firework.AddComponent<Animator>();
+                m.Trashcan.gameObject.AddComponent<BoxCollider2D>();
+                m.Trashcan.gameObject.AddComponent<ToyDeliveryTrashcan>().maingame = m;
+                SceneBuilder.Hide(m.MoveToy, m.GoodJobBanner, m.GameOver, m.GamePage[1]);
+            });
+        },
     };
 }

@@ -463,4 +463,52 @@ public class Park2Tests
         g.Wait(1);
         Assert.True(LeftToPark());
     }
+
+    static void Deliver(Game g, ToyDeliveryGame m, bool right)
+    {
+        var toys = F<int[]>(m, "FrameToyIndex");
+        int pos = Array.FindIndex(toys, t => (t == F<int>(m, "AnswerIndex")) == right);
+        g.Do("mouse down 0 0");
+        g.Do("call ToyDeliveryGame ToyDeliveryGame.ToyTouchDown " + pos);
+        g.Do("touch Trashcan MoveToy stay");
+        g.Do("mouse up 0 0");
+        g.Wait(1.5f);
+    }
+
+    [Fact]
+    public void Job63_ToyDelivery_RightToyClosesTheBox_WrongReturns_TwelveBoxesEnd_AgainAndExit()
+    {
+        using var g = new Game();
+        g.Open("ToyDeliveryGame");
+        var m = g.Get<ToyDeliveryGame>();
+        Assert.True(Logged("魔法宅急便"));
+        g.Wait(1.5f);
+        g.Do("call ToyDeliveryGame ToyDeliveryGame.StartGameBtn");
+        g.Do("call ToyDeliveryGame ToyDeliveryGame.ChooseBox 0");
+        Assert.Equal(F<int[]>(m, "ToyGroup")[0] + 3, F<int>(m, "AnswerIndex"));
+        Deliver(g, m, false);
+        Assert.Equal(1, F<int[]>(m, "ErrorCount").Sum());
+        Assert.True(m.FrameToy.All(t => t.activeSelf));
+        Assert.True(m.BoxObj[0].GetComponent<BoxCollider2D>().enabled);
+        Deliver(g, m, true);
+        g.Wait(2.5f);
+        Assert.False(m.BoxObj[0].GetComponent<BoxCollider2D>().enabled);
+        Assert.Equal(1, F<int>(m, "OpenBoxCount"));
+        for (int box = 1; box < 12; box++)
+        {
+            g.Do("call ToyDeliveryGame ToyDeliveryGame.ChooseBox " + box);
+            Deliver(g, m, true);
+            g.Wait(2.5f);
+        }
+        Assert.True(m.GoodJobBanner.activeSelf);
+        g.Wait(1.5f);
+        Assert.True(m.GameOver.activeSelf);
+        g.Do("call ToyDeliveryGame ToyDeliveryGame.AgainGame");
+        Assert.Equal(0, F<int>(m, "OpenBoxCount"));
+        Assert.False(m.GameOver.activeSelf);
+        Assert.True(m.BoxObj.All(b => b.GetComponent<BoxCollider2D>().enabled));
+        g.Do("call ToyDeliveryGame ToyDeliveryGame.ExitGame");
+        g.Wait(1);
+        Assert.True(LeftToPark());
+    }
 }
