@@ -157,7 +157,8 @@ namespace UnityEngine.Video
         public double time
         {
             get { return startedAt < 0 ? 0 : Math.Min((pausedAt >= 0 ? pausedAt : Time.unscaledTime) - startedAt, AudioClip.StandInLength); }
-            set { startedAt = Time.unscaledTime - value; }
+            // Seeking keeps a paused or stopped video paused (it does not start it), as in Unity.
+            set { if (startedAt < 0 && pausedAt < 0) pausedAt = Time.unscaledTime; startedAt = (pausedAt >= 0 ? pausedAt : Time.unscaledTime) - value; }
         }
         public long frame { get { return (long)(time * 30); } set { time = value / 30.0; } }
         public double length { get { return AudioClip.StandInLength; } }
