@@ -28,9 +28,10 @@ public class Park2Tests
     public void Job53_FruitPuzzle_RightPieceScoresByTime_WrongReturns_ClearAgainLeave()
     {
         using var g = new Game();
+        void c(string m) => C(g, "FruitPuzzle", m);
         var f = Open<FruitPuzzle>(g, "FruitPuzzle", "水果拼拼樂");
-        void Put(int piece, int area) { C(g, "FruitPuzzle", "ClickDragObj " + piece); C(g, "FruitPuzzle", "GetPutAreaIndex " + area); C(g, "FruitPuzzle", "PutDragObj"); }
-        C(g, "FruitPuzzle", "GamePrepared");
+        void Put(int piece, int area) { c("ClickDragObj " + piece); c("GetPutAreaIndex " + area); c("PutDragObj"); }
+        c("GamePrepared");
         g.Wait(2);
         var drag = F<List<GameObject>>(f, "DragObj");
         var before = drag[1].transform.position;
@@ -46,7 +47,7 @@ public class Park2Tests
             g.Wait(12);
         }
         Assert.True(f.Stage[2].activeSelf);
-        C(g, "FruitPuzzle", "PlayAgain");
+        c("PlayAgain");
         g.Wait(2);
         Assert.Equal(0, F<int>(f, "score"));
         Assert.Equal(0, F<int>(f, "levelIndex"));
@@ -212,19 +213,20 @@ public class Park2Tests
     public void Job58_Penalty_GoalScoresOne_CaughtDoesNot_TenBallsEnd_ReplayReloads()
     {
         using var g = new Game();
+        void c(string m) => C(g, "PenaltyShootout", m);
         var m = Open<PenaltyShootout>(g, "g181", "超級足球員");
         void Shot(bool inNet)
         {
             g.Do("touch FootBall net01 " + (inNet ? "enter" : "exit"));
-            C(g, "PenaltyShootout", "Shoot");
+            c("Shoot");
             g.Wait(1);
             g.Do("call FootBall g181_Sensor.ShooingFinishi");
             g.Wait(3.5f);
         }
-        C(g, "PenaltyShootout", "ChangeStage Stage_1");
-        C(g, "PenaltyShootout", "CheakGameStart");
+        c("ChangeStage Stage_1");
+        c("CheakGameStart");
         float x = m.Player.transform.localPosition.x;
-        C(g, "PenaltyShootout", "ClickDownDirectionBtn true");
+        c("ClickDownDirectionBtn true");
         g.Wait(0.5f);
         Assert.True(m.Player.transform.localPosition.x > x);
         Shot(true);
@@ -234,7 +236,7 @@ public class Park2Tests
         Assert.Equal(8, F<int>(m, "currentLifeBall"));
         for (int i = 0; i < 8; i++) Shot(false);
         Assert.True(m.GoodJob.activeSelf);
-        C(g, "PenaltyShootout", "RePlayGame");
+        c("RePlayGame");
         g.Wait(2);
         Assert.Equal(2, Game.Lines.Count(l => l == "scene g181"));
         Assert.Equal(0, F<int>(g.Get<PenaltyShootout>(), "currentScore"));
@@ -276,6 +278,7 @@ public class Park2Tests
     public void Job60_Socks_AllShownScore_WrongEndsTheRound_LevelsEndOnTime_ClearAgainLeave()
     {
         using var g = new Game();
+        void c(string m) => C(g, "SockFindingGame", m);
         var m = Open<SockFindingGame>(g, "SockFindingGame", "樂趣找襪襪");
         // After the level's time: the box's animator turns to the answer side (Idle_B), socks are
         // picked through their colliders, and the answer clip ends with NextLevel.
@@ -285,13 +288,13 @@ public class Park2Tests
             m.Box.Play("Idle_B");
             g.Wait(0.1f);
             foreach (var p in picks)
-                if (m.Socks_Answer[p].GetComponent<BoxCollider2D>().enabled) C(g, "SockFindingGame", "PickSocks " + p);
+                if (m.Socks_Answer[p].GetComponent<BoxCollider2D>().enabled) c("PickSocks " + p);
             g.Wait(1);
-            C(g, "SockFindingGame", "NextLevel");
+            c("NextLevel");
             g.Wait(0.1f);
         }
-        C(g, "SockFindingGame", "ChangeIntroducePage 1");
-        C(g, "SockFindingGame", "GamePrepared");
+        c("ChangeIntroducePage 1");
+        c("GamePrepared");
         g.Wait(1.5f);
         Round(4, 0);
         Assert.Equal(0, F<int>(m, "score"));
@@ -302,7 +305,7 @@ public class Park2Tests
         Assert.Equal(6000, F<int>(m, "score"));
         g.Wait(6);
         Assert.True(m.Stage[2].activeSelf);
-        C(g, "SockFindingGame", "PlayAgain");
+        c("PlayAgain");
         g.Wait(1);
         Assert.Equal(0, F<int>(m, "score"));
         Assert.Equal(0, F<int>(m, "level"));
@@ -384,19 +387,20 @@ public class Park2Tests
     public void Job63_ToyDelivery_RightToyClosesBox_WrongReturns_TwelveBoxesEnd_AgainExit()
     {
         using var g = new Game();
+        void c(string m) => C(g, "ToyDeliveryGame", m);
         var m = Open<ToyDeliveryGame>(g, "ToyDeliveryGame", "魔法宅急便");
         void Deliver(bool right)
         {
             int pos = Array.FindIndex(F<int[]>(m, "FrameToyIndex"), t => (t == F<int>(m, "AnswerIndex")) == right);
             g.Do("mouse down 0 0");
-            C(g, "ToyDeliveryGame", "ToyTouchDown " + pos);
+            c("ToyTouchDown " + pos);
             g.Do("touch Trashcan MoveToy stay");
             g.Do("mouse up 0 0");
             g.Wait(4);
         }
         g.Wait(1.5f);
-        C(g, "ToyDeliveryGame", "StartGameBtn");
-        C(g, "ToyDeliveryGame", "ChooseBox 0");
+        c("StartGameBtn");
+        c("ChooseBox 0");
         Deliver(false);
         Assert.True(m.FrameToy.All(t => t.activeSelf));
         Assert.Equal(0, F<int>(m, "OpenBoxCount"));
@@ -405,13 +409,13 @@ public class Park2Tests
         Assert.Equal(1, F<int>(m, "OpenBoxCount"));
         for (int box = 1; box < 12; box++)
         {
-            C(g, "ToyDeliveryGame", "ChooseBox " + box);
+            c("ChooseBox " + box);
             Deliver(true);
         }
         Assert.True(m.GoodJobBanner.activeSelf);
         g.Wait(1.5f);
         Assert.True(m.GameOver.activeSelf);
-        C(g, "ToyDeliveryGame", "AgainGame");
+        c("AgainGame");
         Assert.Equal(0, F<int>(m, "OpenBoxCount"));
         Assert.True(m.BoxObj.All(b => b.GetComponent<BoxCollider2D>().enabled));
         LeavesToPark(g, "call ToyDeliveryGame ToyDeliveryGame.ExitGame");
