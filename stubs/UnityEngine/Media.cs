@@ -115,11 +115,13 @@ namespace UnityEngine
         float startedAt;
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
-        public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(int stateNameHash, int layer) { Play(stateNameHash.ToString(), layer, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
+        public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
+        public void Play(int stateNameHash, int layer) { Play(stateNameHash.ToString(), layer, float.NegativeInfinity); }
+        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
         public void Play(string stateName, int layer, float normalizedTime)
         {
+            // As Unity: without a time, playing the state already playing does not restart it.
+            if (float.IsNegativeInfinity(normalizedTime)) { if (state == stateName) return; normalizedTime = 0f; }
             state = stateName; startedAt = Time.time - normalizedTime * AudioClip.StandInLength;
             Runtime.Emit("animation " + name + ": " + stateName, true);
         }
@@ -157,7 +159,8 @@ namespace UnityEngine.Video
         public double time
         {
             get { return startedAt < 0 ? 0 : Math.Min((pausedAt >= 0 ? pausedAt : Time.unscaledTime) - startedAt, AudioClip.StandInLength); }
-            set { startedAt = Time.unscaledTime - value; }
+            // Seeking keeps a paused or stopped video paused (it does not start it), as in Unity.
+            set { if (startedAt < 0 && pausedAt < 0) pausedAt = Time.unscaledTime; startedAt = (pausedAt >= 0 ? pausedAt : Time.unscaledTime) - value; }
         }
         public long frame { get { return (long)(time * 30); } set { time = value / 30.0; } }
         public double length { get { return AudioClip.StandInLength; } }

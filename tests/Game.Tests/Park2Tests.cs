@@ -1,0 +1,423 @@
+// Jobs 53-63: amusement-park games, part 2, each opened by its key in the game list.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class Park2Tests
+{
+    static T F<T>(object o, string field) { return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o); }
+    static void C(Game g, string o, string m) { g.Do("call " + o + " " + o + "." + m); }
+    /// <summary>Opens the game by its key and checks that its start logged the visit.</summary>
+    static T Open<T>(Game g, string key, string name) where T : Component
+    {
+        g.Open(key);
+        Assert.Contains(BayatGames.SaveGameFree.SaveGame.Load("UsageHistory", new UpdateUsageHistory.UsageHistory()).records, r => r.EndsWith("遊樂園/" + name));
+        return g.Get<T>();
+    }
+    static void LeavesToPark(Game g, string command)
+    {
+        g.Do(command);
+        g.Wait(2);
+        Assert.Contains(Game.Lines, l => l == "scene Scenes_A13" || l.Contains("no scene 'Scenes_A13'"));
+    }
+
+    [Fact]
+    public void Job53_FruitPuzzle_RightPieceScoresByTime_WrongReturns_ClearAgainLeave()
+    {
+        using var g = new Game();
+        void c(string m) => C(g, "FruitPuzzle", m);
+        var f = Open<FruitPuzzle>(g, "FruitPuzzle", "水果拼拼樂");
+        void Put(int piece, int area) { c("ClickDragObj " + piece); c("GetPutAreaIndex " + area); c("PutDragObj"); }
+        c("GamePrepared");
+        g.Wait(2);
+        var drag = F<List<GameObject>>(f, "DragObj");
+        var before = drag[1].transform.position;
+        Put(1, 2);
+        Assert.Equal(before, drag[1].transform.position);
+        Assert.Equal(0, F<int>(f, "score"));
+        int left = (int)F<float>(f, "time");
+        Put(0, 0);
+        Assert.Equal(50 * left, F<int>(f, "score"));
+        for (int round = 0; round < 3; round++)
+        {
+            for (int i = round == 0 ? 1 : 0; i < 9; i++) Put(i, i);
+            g.Wait(12);
+        }
+        Assert.True(f.Stage[2].activeSelf);
+        c("PlayAgain");
+        g.Wait(2);
+        Assert.Equal(0, F<int>(f, "score"));
+        Assert.Equal(0, F<int>(f, "levelIndex"));
+        LeavesToPark(g, "call FruitPuzzle FruitPuzzle.LeaveGame");
+    }
+
+    [Fact]
+    public void Job54_G167_RightTapsScoreAndHit_WrongTapHurts_ThreeStagesWin_Replay()
+    {
+        using var g = new Game();
+        var m = Open<G167_MainGame>(g, "g167", "魔法奇兵");
+        void Tap(bool right)
+        {
+            Assert.True(g.Until(() => F<bool>(m, "canActive"), 60));
+            int want = m.nowQuest[F<int>(m, "nowCount")];
+            C(g, "G167_MainGame", "ButtonAnswer " + Array.FindIndex(m.elementID, e => (e == want) == right));
+        }
+        C(g, "G167_MainGame", "GameStart");
+        Tap(false);
+        g.Wait(3);
+        Assert.Equal(6, F<int>(m, "playerHP"));
+        Tap(true);
+        Assert.Equal(50, F<int>(m, "score"));
+        Tap(true);
+        g.Wait(6);
+        Assert.Equal(6, F<int>(m, "enemyHP"));
+        Assert.Equal(250, F<int>(m, "score"));
+        while (!g.Until(() => m.gameOver.activeSelf || F<bool>(m, "canActive"), 60) || !m.gameOver.activeSelf) Tap(true);
+        Assert.False(m.loseWindow.activeSelf);
+        Assert.Equal(250 + 250 + 1050 + 2 * 350 + 2150 + 2 * 400 + 3200, F<int>(m, "score"));
+        C(g, "G167_MainGame", "Replay");
+        Assert.Equal(0, F<int>(m, "score"));
+        Assert.Equal(0, F<int>(m, "level"));
+        LeavesToPark(g, "call Leave ChangeScenes.GoScene");
+    }
+
+    [Fact]
+    public void Job55_G160Walker_EachMoveValueMovesItsWay_MinusOneStops()
+    {
+        using var g = new Game();
+        g.Open("g160");
+        var p = g.Get<G160_G2Player>();
+        foreach (var (move, dir) in new[] { (0, Vector3.up), (1, Vector3.down), (2, Vector3.left), (3, Vector3.right) })
+        {
+            p.move = move;
+            var at = p.transform.position;
+            g.Wait(1);
+            Assert.True(Vector3.Dot(p.transform.position - at, dir) > 0.05f, "move " + move);
+            Assert.True(p.walkSE.enabled && p.animator.GetBool("move"));
+        }
+        p.move = -1;
+        g.Wait(0.1f);
+        var stop = p.transform.position;
+        g.Wait(1);
+        Assert.Equal(stop, p.transform.position);
+        Assert.False(p.walkSE.enabled || p.animator.GetBool("move"));
+    }
+
+    /// <summary>Drops a piece on a free slot with its own picture (or the next one).</summary>
+    static void MatchPut(Game g, MatchGameController m, bool right)
+    {
+        var idx = F<List<int>>(m, "dragObjSprIndex");
+        for (int i = 0; i < m.DragObj.Length; i++)
+            for (int row = 0; row < 4; row++)
+            {
+                int slot = right ? idx[i] : (idx[i] + 1) % 10;
+                if (!m.PutArea[row * 10 + slot].GetComponent<BoxCollider2D>().enabled) continue;
+                C(g, "MatchGameController", "ClickDragObj " + i);
+                C(g, "MatchGameController", "GetPutAreaIndex " + row + " " + slot);
+                C(g, "MatchGameController", "PutDragObj");
+                return;
+            }
+    }
+
+    static MatchGameController MatchStart(Game g)
+    {
+        var m = Open<MatchGameController>(g, "MatchGameController", "對號入座");
+        C(g, "MatchGameController", "GamePrepared");
+        g.Wait(2);
+        return m;
+    }
+
+    [Fact]
+    public void Job56_Match_SamePictureScores_OtherRefused_FiveLevelsWin_AgainLeave()
+    {
+        using var g = new Game();
+        var m = MatchStart(g);
+        MatchPut(g, m, false);
+        Assert.Equal(0, m.ScoreUI.value);
+        Assert.Contains("sound SE[1]: SE_Wrong", Game.Lines);
+        for (int n = 0; n < 40; n++)
+        {
+            MatchPut(g, m, true);
+            if (n < 39 && F<int>(m, "putCount") == 0) g.Wait(1.5f);
+        }
+        Assert.Equal(4000, m.ScoreUI.value);
+        Assert.True(m.Stage[2].activeSelf);
+        g.Wait(6);
+        Assert.True(m.Stage[4].activeSelf);
+        C(g, "MatchGameController", "PlayAgain");
+        g.Wait(1);
+        Assert.Equal(0, m.ScoreUI.value);
+        Assert.Equal(1, m.LevelUI.value);
+        LeavesToPark(g, "call MatchGameController MatchGameController.LeaveGame");
+    }
+
+    [Fact]
+    public void Job56_Match_TimeRunsOutMidDrag_LosesAndReplayGivesThePieceBack()
+    {
+        using var g = new Game();
+        var m = MatchStart(g);
+        var at = m.DragObj[0].transform.position;
+        C(g, "MatchGameController", "ClickDragObj 0");
+        g.Wait(61);
+        Assert.True(m.Stage[3].activeSelf);
+        C(g, "MatchGameController", "PlayAgain");
+        g.Wait(1);
+        C(g, "MatchGameController", "GamePrepared");
+        g.Wait(2);
+        Assert.Equal(at, m.DragObj[0].transform.position);
+        Assert.True(m.DragObj[0].GetComponent<BoxCollider2D>().enabled);
+        Assert.False(F<bool>(m, "isClick"));
+    }
+
+    [Fact]
+    public void Job57_Organ_RightPartFills_WrongReturns_ThreePagesEnd_AgainExit()
+    {
+        using var g = new Game();
+        var m = Open<OrganMatchGame>(g, "OrganMatchGame", "小木偶");
+        // Drags a piece over the asked slot and lets go: the slot's collider reads the piece's number.
+        void Play(bool right)
+        {
+            int page = F<int>(m, "PageIndex"), t = F<List<int>>(m, "TopicData")[F<int>(m, "GameIndex")], organ = right ? t : (t + 1) % (page == 2 ? 3 : 5);
+            g.Do("mouse down 0 0");
+            C(g, "OrganMatchGame", "OrganTouchDown " + organ);
+            g.Do("touch " + new[] { "", "Face", "Body", "Viscera" }[page] + "Collider[" + t + "] 0" + (organ + 1) + new[] { "", "face", "body", "viscera" }[page] + "(Clone) stay");
+            g.Do("mouse up 0 0");
+        }
+        g.Wait(6);
+        C(g, "OrganMatchGame", "ChangeGamePage");
+        g.Wait(7);
+        Play(false);
+        Assert.Equal(0, F<int>(m, "GameIndex"));
+        Assert.DoesNotContain(m.FaceAnswer, a => a.activeSelf);
+        for (int k = 0; k < 13; k++)
+        {
+            Play(true);
+            g.Until(() => k == 12 || F<object>(m, "Stage").ToString().EndsWith("ANSWER") && F<int>(m, "Game_Touch") == 0, 10);
+        }
+        Assert.All(m.VisceraAnswer, a => Assert.True(a.activeSelf));
+        g.Wait(6);
+        Assert.True(m.GameOver.activeSelf);
+        C(g, "OrganMatchGame", "AgainGame");
+        C(g, "OrganMatchGame", "ChangeGamePage");
+        g.Wait(1);
+        Assert.Equal(1, F<int>(m, "PageIndex"));
+        Assert.Equal(0, F<int>(m, "GameIndex"));
+        Assert.DoesNotContain(m.FaceAnswer, a => a.activeSelf);
+        LeavesToPark(g, "call OrganMatchGame OrganMatchGame.ExitGame");
+    }
+
+    [Fact]
+    public void Job58_Penalty_GoalScoresOne_CaughtDoesNot_TenBallsEnd_ReplayReloads()
+    {
+        using var g = new Game();
+        void c(string m) => C(g, "PenaltyShootout", m);
+        var m = Open<PenaltyShootout>(g, "g181", "超級足球員");
+        void Shot(bool inNet)
+        {
+            g.Do("touch FootBall net01 " + (inNet ? "enter" : "exit"));
+            c("Shoot");
+            g.Wait(1);
+            g.Do("call FootBall g181_Sensor.ShooingFinishi");
+            g.Wait(3.5f);
+        }
+        c("ChangeStage Stage_1");
+        c("CheakGameStart");
+        float x = m.Player.transform.localPosition.x;
+        c("ClickDownDirectionBtn true");
+        g.Wait(0.5f);
+        Assert.True(m.Player.transform.localPosition.x > x);
+        Shot(true);
+        Assert.Equal(1, F<int>(m, "currentScore"));
+        Shot(false);
+        Assert.Equal(1, F<int>(m, "currentScore"));
+        Assert.Equal(8, F<int>(m, "currentLifeBall"));
+        for (int i = 0; i < 8; i++) Shot(false);
+        Assert.True(m.GoodJob.activeSelf);
+        c("RePlayGame");
+        g.Wait(2);
+        Assert.Equal(2, Game.Lines.Count(l => l == "scene g181"));
+        Assert.Equal(0, F<int>(g.Get<PenaltyShootout>(), "currentScore"));
+        LeavesToPark(g, "call PenaltyShootout PenaltyShootout.LeaveGame");
+    }
+
+    [Fact]
+    public void Job59_Cheese_RightScoresWithCombo_WrongResetsIt_ThreeLevelsClear_AgainFresh()
+    {
+        using var g = new Game();
+        var m = Open<PicnicCheeseGame>(g, "PicnicCheeseGame", "森林野餐趣");
+        void Click(int frame)
+        {
+            C(g, "PicnicCheeseGame", "ClickFrame " + frame);
+            g.Until(() => F<object>(m, "status").ToString() == "START" || m.Stage[2].activeSelf, 20);
+        }
+        C(g, "PicnicCheeseGame", "GamePrepared");
+        g.Wait(1.5f);
+        Click(0);
+        Click(0);
+        Assert.Equal(650, F<int>(m, "score"));
+        Click(1);
+        Click(0);
+        Assert.Equal(950, F<int>(m, "score"));
+        for (int i = 4; i < 45; i++) Click(0);
+        Assert.True(g.Until(() => m.Stage[2].activeSelf, 20));
+        C(g, "PicnicCheeseGame", "PlayAgain");
+        g.Wait(1);
+        Assert.Equal(0, m.ScoreImageNumber.value);
+        C(g, "PicnicCheeseGame", "GamePrepared");
+        g.Wait(1.5f);
+        Click(0);
+        Assert.Equal(300, F<int>(m, "score"));
+        Assert.Equal(0, F<int>(m, "level"));
+        LeavesToPark(g, "call PicnicCheeseGame PicnicCheeseGame.LeaveGame");
+    }
+
+    [Fact]
+    public void Job60_Socks_AllShownScore_WrongEndsTheRound_LevelsEndOnTime_ClearAgainLeave()
+    {
+        using var g = new Game();
+        void c(string m) => C(g, "SockFindingGame", m);
+        var m = Open<SockFindingGame>(g, "SockFindingGame", "樂趣找襪襪");
+        // After the level's time: the box's animator turns to the answer side (Idle_B), socks are
+        // picked through their colliders, and the answer clip ends with NextLevel.
+        void Round(params int[] picks)
+        {
+            g.Wait(60);
+            m.Box.Play("Idle_B");
+            g.Wait(0.1f);
+            foreach (var p in picks)
+                if (m.Socks_Answer[p].GetComponent<BoxCollider2D>().enabled) c("PickSocks " + p);
+            g.Wait(1);
+            c("NextLevel");
+            g.Wait(0.1f);
+        }
+        c("ChangeIntroducePage 1");
+        c("GamePrepared");
+        g.Wait(1.5f);
+        Round(4, 0);
+        Assert.Equal(0, F<int>(m, "score"));
+        Assert.Equal(1, F<int>(m, "level"));
+        Round(0, 1);
+        Assert.Equal(3000, F<int>(m, "score"));
+        Round(0, 1, 2);
+        Assert.Equal(6000, F<int>(m, "score"));
+        g.Wait(6);
+        Assert.True(m.Stage[2].activeSelf);
+        c("PlayAgain");
+        g.Wait(1);
+        Assert.Equal(0, F<int>(m, "score"));
+        Assert.Equal(0, F<int>(m, "level"));
+        LeavesToPark(g, "call SockFindingGame SockFindingGame.LeaveGame");
+    }
+
+    [Fact]
+    public void Job61_SumPads_SumPadHolds_WrongPadKnocksDown_SixFloorsWin_ReplayLeave()
+    {
+        using var g = new Game();
+        var m = Open<SumBulletGame>(g, "SumBulletGame", "數學宇宙船");
+        var rig = m.player.GetComponent<Rigidbody2D>();
+        C(g, "SumBulletGame", "startButton");
+        g.Wait(1.5f);
+        var pads = m.bulletDatasTop.Concat(m.bulletDatasUnder);
+        var right = pads.First(d => d.myAnser == m.theAnser);
+        var wrong = pads.First(d => d.myAnser != m.theAnser);
+        g.Do("touch feet " + right.name + " enter");
+        Assert.True(right.correctAni.activeSelf);
+        g.Do("touch feet " + wrong.name + " enter");
+        Assert.True(wrong.wrongAni.activeSelf);
+        Assert.True(rig.velocity.y > 0);
+        for (int point = 1; point <= 6; point++)
+        {
+            rig.velocity = Vector2.zero;    // landed: gravity is the engine's part
+            g.Do("touch feet endFloor enter");
+            Assert.Equal(point, m.playerPoint);
+            g.Wait(4.5f);
+        }
+        Assert.True(m.gameOver.activeSelf);
+        C(g, "SumBulletGame", "rePlayButton");
+        Assert.Equal(0, m.playerPoint);
+        Assert.False(m.batteryAni[1].activeSelf);
+        C(g, "SumBulletGame", "stopAllAudio");
+        LeavesToPark(g, "call Leave ChangeScenes.GoScene");
+    }
+
+    [Fact]
+    public void Job62_ThreePigs_PieceNearSlotScores_BombHitsWolf_ThreeHousesWin_WolfLoses()
+    {
+        using var g = new Game();
+        Open<ThreePigsGame>(g, "g099", "三隻小豬");
+        g.Wait(0.5f);
+        void Drag(string piece, Vector2 to)
+        {
+            var at = Game.Find(piece).transform.position;
+            g.Do(FormattableString.Invariant($"mouse down {at.x} {at.y}"));
+            g.Do("call " + piece + " g099_Drag.Drag");
+            g.Do(FormattableString.Invariant($"mouse move {to.x} {to.y}"));
+            g.Do("call " + piece + " g099_Drag.Drop");
+            g.Do(FormattableString.Invariant($"mouse up {to.x} {to.y}"));
+        }
+        Drag("piece1(Clone)", new Vector2(3, 3));
+        Assert.Equal(0, ThreePigsGame.score);
+        Drag("Bomb", new Vector2(5, -2));
+        g.Do("touch wolf Bomb stay");
+        Assert.Equal(200, ThreePigsGame.score);
+        for (int level = 0; level < 3; level++)
+        {
+            var slots = F<List<Vector2[]>>(Game.Find("piece0(Clone)").GetComponent<g099_Drag>(), "stageTargetPoss")[level];
+            for (int i = 0; i < slots.Length; i++) Drag("piece" + i + "(Clone)", slots[i] + new Vector2(0.5f, 0.5f));
+            g.Wait(0.5f);
+        }
+        Assert.Equal(200 + 12 * 300, ThreePigsGame.score);
+        g.Wait(2);
+        Assert.True(Game.Shown("GameOver"));
+        C(g, "ThreePigsGame", "PlayAgain");
+        C(g, "g099_PigController", "PlayAgain");
+        g.Do("call wolf g099_WolfController.PlayAgain");
+        g.Wait(0.5f);
+        Assert.Equal(0, ThreePigsGame.score);
+        Assert.Equal(0, ThreePigsGame.level);
+        g.Wait(20);
+        Assert.True(g099_PigController.gameOver);
+        LeavesToPark(g, "call ThreePigsGame ThreePigsGame.ExitGame");
+    }
+
+    [Fact]
+    public void Job63_ToyDelivery_RightToyClosesBox_WrongReturns_TwelveBoxesEnd_AgainExit()
+    {
+        using var g = new Game();
+        void c(string m) => C(g, "ToyDeliveryGame", m);
+        var m = Open<ToyDeliveryGame>(g, "ToyDeliveryGame", "魔法宅急便");
+        void Deliver(bool right)
+        {
+            int pos = Array.FindIndex(F<int[]>(m, "FrameToyIndex"), t => (t == F<int>(m, "AnswerIndex")) == right);
+            g.Do("mouse down 0 0");
+            c("ToyTouchDown " + pos);
+            g.Do("touch Trashcan MoveToy stay");
+            g.Do("mouse up 0 0");
+            g.Wait(4);
+        }
+        g.Wait(1.5f);
+        c("StartGameBtn");
+        c("ChooseBox 0");
+        Deliver(false);
+        Assert.True(m.FrameToy.All(t => t.activeSelf));
+        Assert.Equal(0, F<int>(m, "OpenBoxCount"));
+        Deliver(true);
+        Assert.False(m.BoxObj[0].GetComponent<BoxCollider2D>().enabled);
+        Assert.Equal(1, F<int>(m, "OpenBoxCount"));
+        for (int box = 1; box < 12; box++)
+        {
+            c("ChooseBox " + box);
+            Deliver(true);
+        }
+        Assert.True(m.GoodJobBanner.activeSelf);
+        g.Wait(1.5f);
+        Assert.True(m.GameOver.activeSelf);
+        c("AgainGame");
+        Assert.Equal(0, F<int>(m, "OpenBoxCount"));
+        Assert.True(m.BoxObj.All(b => b.GetComponent<BoxCollider2D>().enabled));
+        LeavesToPark(g, "call ToyDeliveryGame ToyDeliveryGame.ExitGame");
+    }
+}
