@@ -8,6 +8,9 @@ using Xunit;
 
 public class Park2Tests
 {
+    /// <summary>A fresh start with the catalogue as a licence pass sets it, so leaving lands on the park list.</summary>
+    static Game Park() { var g = new Game(); HallTests.Catalogue(); return g; }
+
     static T F<T>(object o, string field) { return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o); }
     static void C(Game g, string o, string m) { g.Do("call " + o + " " + o + "." + m); }
     /// <summary>Opens the game by its key and checks that its start logged the visit.</summary>
@@ -27,7 +30,7 @@ public class Park2Tests
     [Fact]
     public void Job53_FruitPuzzle_RightPieceScoresByTime_WrongReturns_ClearAgainLeave()
     {
-        using var g = new Game();
+        using var g = Park();
         void c(string m) => C(g, "FruitPuzzle", m);
         var f = Open<FruitPuzzle>(g, "FruitPuzzle", "水果拼拼樂");
         void Put(int piece, int area) { c("ClickDragObj " + piece); c("GetPutAreaIndex " + area); c("PutDragObj"); }
@@ -57,7 +60,7 @@ public class Park2Tests
     [Fact]
     public void Job54_G167_RightTapsScoreAndHit_WrongTapHurts_ThreeStagesWin_Replay()
     {
-        using var g = new Game();
+        using var g = Park();
         var m = Open<G167_MainGame>(g, "g167", "魔法奇兵");
         void Tap(bool right)
         {
@@ -87,7 +90,7 @@ public class Park2Tests
     [Fact]
     public void Job55_G160Walker_EachMoveValueMovesItsWay_MinusOneStops()
     {
-        using var g = new Game();
+        using var g = Park();
         g.Open("g160");
         var p = g.Get<G160_G2Player>();
         foreach (var (move, dir) in new[] { (0, Vector3.up), (1, Vector3.down), (2, Vector3.left), (3, Vector3.right) })
@@ -133,7 +136,7 @@ public class Park2Tests
     [Fact]
     public void Job56_Match_SamePictureScores_OtherRefused_FiveLevelsWin_AgainLeave()
     {
-        using var g = new Game();
+        using var g = Park();
         var m = MatchStart(g);
         MatchPut(g, m, false);
         Assert.Equal(0, m.ScoreUI.value);
@@ -157,7 +160,7 @@ public class Park2Tests
     [Fact]
     public void Job56_Match_TimeRunsOutMidDrag_LosesAndReplayGivesThePieceBack()
     {
-        using var g = new Game();
+        using var g = Park();
         var m = MatchStart(g);
         var at = m.DragObj[0].transform.position;
         C(g, "MatchGameController", "ClickDragObj 0");
@@ -175,7 +178,7 @@ public class Park2Tests
     [Fact]
     public void Job57_Organ_RightPartFills_WrongReturns_ThreePagesEnd_AgainExit()
     {
-        using var g = new Game();
+        using var g = Park();
         var m = Open<OrganMatchGame>(g, "OrganMatchGame", "小木偶");
         // Drags a piece over the asked slot and lets go: the slot's collider reads the piece's number.
         void Play(bool right)
@@ -212,7 +215,7 @@ public class Park2Tests
     [Fact]
     public void Job58_Penalty_GoalScoresOne_CaughtDoesNot_TenBallsEnd_ReplayReloads()
     {
-        using var g = new Game();
+        using var g = Park();
         void c(string m) => C(g, "PenaltyShootout", m);
         var m = Open<PenaltyShootout>(g, "g181", "超級足球員");
         void Shot(bool inNet)
@@ -246,7 +249,7 @@ public class Park2Tests
     [Fact]
     public void Job59_Cheese_RightScoresWithCombo_WrongResetsIt_ThreeLevelsClear_AgainFresh()
     {
-        using var g = new Game();
+        using var g = Park();
         var m = Open<PicnicCheeseGame>(g, "PicnicCheeseGame", "森林野餐趣");
         void Click(int frame)
         {
@@ -277,7 +280,7 @@ public class Park2Tests
     [Fact]
     public void Job60_Socks_AllShownScore_WrongEndsTheRound_LevelsEndOnTime_ClearAgainLeave()
     {
-        using var g = new Game();
+        using var g = Park();
         void c(string m) => C(g, "SockFindingGame", m);
         var m = Open<SockFindingGame>(g, "SockFindingGame", "樂趣找襪襪");
         // After the level's time: the box's animator turns to the answer side (Idle_B), socks are
@@ -315,7 +318,7 @@ public class Park2Tests
     [Fact]
     public void Job61_SumPads_SumPadHolds_WrongPadKnocksDown_SixFloorsWin_ReplayLeave()
     {
-        using var g = new Game();
+        using var g = Park();
         var m = Open<SumBulletGame>(g, "SumBulletGame", "數學宇宙船");
         var rig = m.player.GetComponent<Rigidbody2D>();
         C(g, "SumBulletGame", "startButton");
@@ -346,7 +349,7 @@ public class Park2Tests
     [Fact]
     public void Job62_ThreePigs_PieceNearSlotScores_BombHitsWolf_ThreeHousesWin_WolfLoses()
     {
-        using var g = new Game();
+        using var g = Park();
         Open<ThreePigsGame>(g, "g099", "三隻小豬");
         g.Wait(0.5f);
         void Drag(string piece, Vector2 to)
@@ -386,7 +389,7 @@ public class Park2Tests
     [Fact]
     public void Job63_ToyDelivery_RightToyClosesBox_WrongReturns_TwelveBoxesEnd_AgainExit()
     {
-        using var g = new Game();
+        using var g = Park();
         void c(string m) => C(g, "ToyDeliveryGame", m);
         var m = Open<ToyDeliveryGame>(g, "ToyDeliveryGame", "魔法宅急便");
         void Deliver(bool right)
