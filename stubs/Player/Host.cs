@@ -188,6 +188,13 @@ public class SceneBuilder
         fills.Add(() => { Fill(c, c.gameObject, 0); setup?.Invoke(c); });
         return c;
     }
+    /// <summary>Adds T to an object of the scene, its inspector fields filled as the host fills them.</summary>
+    public T AddTo<T>(GameObject g) where T : Component
+    {
+        var c = g.AddComponent<T>();
+        Fill(c, g, 0);
+        return c;
+    }
     /// <summary>Sets the length of an inspector array or list (Type.field) before filling.</summary>
     public SceneBuilder Length(string typeDotField, int n) { lengths[typeDotField] = n; return this; }
     public static void Hide(params Object[] objs)

@@ -206,10 +206,10 @@ public static partial class SceneTable
             {
                 Park1.Leave(d);
                 // One object holds the game, its sound, its breakout, quiz and card levels.
-                Park1.Fill<g240_Audio>(s, d.gameObject);
-                var gl = Park1.Fill<g240_GameLevel>(s, d.gameObject);
-                var il = Park1.Fill<g240_IntroduceLevel>(s, d.gameObject);
-                Park1.Fill<g240_CardLevel>(s, d.gameObject);
+                s.AddTo<g240_Audio>(d.gameObject);
+                var gl = s.AddTo<g240_GameLevel>(d.gameObject);
+                var il = s.AddTo<g240_IntroduceLevel>(d.gameObject);
+                s.AddTo<g240_CardLevel>(d.gameObject);
                 Park1.Curtain(d.Curtain);
                 gl.LevelUI = Park1.Number(s, gl, "LevelUI", gl.LevelUI);
                 gl.ReadyUI = Park1.Number(s, gl, "ReadyUI", gl.ReadyUI);
@@ -285,14 +285,6 @@ static class Park1
         var g = new GameObject(name, types);
         g.transform.SetParent(parent, false);
         return g;
-    }
-
-    /// <summary>Adds T beside the scene's root component, its inspector fields filled as the host fills them.</summary>
-    public static T Fill<T>(SceneBuilder s, GameObject g) where T : Component
-    {
-        var c = g.AddComponent<T>();
-        typeof(SceneBuilder).GetMethod("Fill", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(s, new object[] { c, g, 0 });
-        return c;
     }
 
     /// <summary>A number display of its own (the host shares one component among fields of the same game type).</summary>
