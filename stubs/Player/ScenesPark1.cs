@@ -292,7 +292,7 @@ static class Park1
     {
         if (placeholder != null) Drop(placeholder.gameObject);
         var shown = Child(owner.transform, name);
-        return Fill<ImageNumber>(s, shown);
+        return s.AddTo<ImageNumber>(shown);
     }
 
     /// <summary>The black curtain: opaque at start, its click-blocking collider on its first child.</summary>
