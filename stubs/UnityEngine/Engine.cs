@@ -37,8 +37,6 @@ namespace UnityEngine.StandIn
     {
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, Converters = { new PlaceholderConverterFactory() } };
 
-        public static bool HasJson(string key) { return File.Exists(Path.Combine(Settings.AssetsPath, key + ".json")); }
-
         public static Object LoadJson(Type type, string key)
         {
             var file = Path.Combine(Settings.AssetsPath, key + ".json");
@@ -105,7 +103,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Runtime.Emit(message == null ? "Null" : message.ToString()); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
         public static void LogError(object message, Object context) { Log(message); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
@@ -116,7 +113,6 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime { get { return Runtime.FrameStep * timeScale; } }
-        public static float unscaledDeltaTime { get { return Runtime.FrameStep; } }
         public static float fixedDeltaTime { get { return Runtime.FrameStep * timeScale; } set { } }
         public static float time { get { return Runtime.TimeNow; } }
         public static float unscaledTime { get { return Runtime.UnscaledTime; } }
@@ -132,9 +128,6 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static string persistentDataPath { get { Directory.CreateDirectory(Settings.DataPath); return Settings.DataPath; } }
         public static void Quit() { Runtime.QuitRequested = true; Runtime.Emit("quit"); }
-        public static void OpenURL(string url) { Runtime.Emit("open " + url); }
-        public static int targetFrameRate = 30;
-        public static bool isPlaying { get { return true; } }
     }
 
     public static class SystemInfo
@@ -164,13 +157,10 @@ namespace UnityEngine
         public static void Key(KeyCode k) { keysDown.Add(k); }
 
         public static bool GetMouseButton(int b) { return b == 0 && held; }
-        public static bool GetMouseButtonDown(int b) { return b == 0 && down; }
         public static bool GetMouseButtonUp(int b) { return b == 0 && up; }
         public static bool GetKeyDown(KeyCode k) { return keysDown.Contains(k); }
         public static bool GetKeyDown(string name) { return Enum.TryParse(name, true, out KeyCode k) && keysDown.Contains(k); }
-        public static bool GetKey(KeyCode k) { return keysDown.Contains(k); }
         public static float GetAxis(string axis) { return 0f; }
-        public static int touchCount { get { return held ? 1 : 0; } }
     }
 
     /// <summary>An orthographic camera at the origin: 100 screen pixels a world unit, centred on a 1920×1080 screen.</summary>
@@ -214,20 +204,6 @@ namespace UnityEngine
         public static Object Load(string path) { return Assets.Placeholder(typeof(GameObject), path); }
         public static T Load<T>(string path) where T : Object { return Assets.Load<T>(path); }
         public static Object Load(string path, Type type) { return Assets.Placeholder(type, path); }
-    }
-
-    /// <summary>PlayerPrefs kept as one JSON file under persistentDataPath.</summary>
-    public static class PlayerPrefs
-    {
-        static string File_ { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
-        static Dictionary<string, string> Read() { return File.Exists(File_) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(File_)) : new Dictionary<string, string>(); }
-        static void Write(string k, string v) { var d = Read(); d[k] = v; File.WriteAllText(File_, JsonSerializer.Serialize(d)); }
-        public static void SetInt(string k, int v) { Write(k, v.ToString()); }
-        public static int GetInt(string k, int d = 0) { return Read().TryGetValue(k, out var v) && int.TryParse(v, out var i) ? i : d; }
-        public static void SetString(string k, string v) { Write(k, v); }
-        public static string GetString(string k, string d = "") { return Read().TryGetValue(k, out var v) ? v : d; }
-        public static bool HasKey(string k) { return Read().ContainsKey(k); }
-        public static void Save() { }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }

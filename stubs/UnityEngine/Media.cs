@@ -21,9 +21,7 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture;
-        public static Sprite Create(Texture2D t, Rect r, Vector2 pivot) { return new Sprite { texture = t, name = t.name }; }
     }
-    public class Material : Object { public Color color = Color.white; }
     public class AnimationClip : Object { public float length { get { return AudioClip.StandInLength; } } }
     /// <summary>A blank controller: one clip of the fixed stand-in length.</summary>
     public class RuntimeAnimatorController : Object
@@ -35,16 +33,13 @@ namespace UnityEngine
     {
         public const float StandInLength = 1f;
         public float length { get { return StandInLength; } }
-        public int samples { get { return 8000; } }
-        public int frequency { get { return 8000; } }
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) { return new AudioClip { name = name }; }
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake;
+        public bool loop, mute;
         float startedAt = -1f, pausedAt = -1f;
 
         public bool isPlaying
@@ -65,19 +60,17 @@ namespace UnityEngine
             startedAt = Time.unscaledTime; pausedAt = -1f;
             if (clip != null) Runtime.Emit("sound " + name + ": " + clip.name);
         }
-        public void PlayDelayed(float delay) { Play(); }
         public void PlayOneShot(AudioClip c) { if (c != null) Runtime.Emit("sound " + name + ": " + c.name); }
         public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
         public void Stop() { startedAt = -1f; pausedAt = -1f; }
         public void Pause() { if (isPlaying) pausedAt = Time.unscaledTime; }
-        public void UnPause() { if (pausedAt >= 0) { startedAt += Time.unscaledTime - pausedAt; pausedAt = -1f; } }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
         public Vector2 size = Vector2.one;
     }
     public class Renderer : Component
@@ -85,7 +78,6 @@ namespace UnityEngine
         public bool enabled = true;
         public int sortingOrder;
         public string sortingLayerName = "Default";
-        public Material material = new Material();
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
     public struct Bounds
@@ -130,12 +122,9 @@ namespace UnityEngine
             return new AnimatorStateInfo { state = state, normalizedTime = (Time.time - startedAt) * speed / AudioClip.StandInLength };
         }
         public void SetTrigger(string n) { parameters[n] = true; Runtime.Emit("animation " + name + ": trigger " + n, true); }
-        public void ResetTrigger(string n) { parameters.Remove(n); }
         public void SetBool(string n, bool v) { parameters[n] = v; }
         public bool GetBool(string n) { return parameters.TryGetValue(n, out var v) && v is bool b && b; }
         public void SetInteger(string n, int v) { parameters[n] = v; }
-        public int GetInteger(string n) { return parameters.TryGetValue(n, out var v) && v is int i ? i : 0; }
-        public void SetFloat(string n, float v) { parameters[n] = v; }
         public void Rebind() { state = "Entry"; startedAt = Time.time; parameters.Clear(); }
         public void Update(float deltaTime) { startedAt -= deltaTime; }
     }
@@ -150,7 +139,7 @@ namespace UnityEngine.Video
     {
         public VideoClip clip;
         public string url;
-        public bool isLooping, playOnAwake, isPrepared = true;
+        public bool isLooping, isPrepared = true;
         public event EventHandler loopPointReached;
         public delegate void EventHandler(VideoPlayer source);
         double startedAt = -1, pausedAt = -1;

@@ -40,7 +40,6 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
     public static class UnityWebRequestMultimedia
@@ -62,7 +61,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler = new DownloadHandler();
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
-        public long responseCode { get; private set; }
         public bool isDone { get { return task != null && task.IsCompleted; } }
         WWWForm form;
         Task task;
@@ -83,7 +81,7 @@ namespace UnityEngine.Networking
         {
             task = Task.Run(Send);
             Runtime.Track(task);
-            return new UnityWebRequestAsyncOperation { webRequest = this, doneCheck = () => isDone };
+            return new UnityWebRequestAsyncOperation { doneCheck = () => isDone };
         }
 
         async Task Send()
@@ -95,10 +93,9 @@ namespace UnityEngine.Networking
                 using (var cts = new System.Threading.CancellationTokenSource(TimeSpan.FromSeconds(timeout > 0 ? timeout : 30)))
                 using (var resp = await client.SendAsync(msg, cts.Token))
                 {
-                    responseCode = (long)resp.StatusCode;
                     downloadHandler.bytes = await resp.Content.ReadAsByteArrayAsync();
                     if (resp.IsSuccessStatusCode) result = Result.Success;
-                    else { result = Result.ProtocolError; error = "HTTP/1.1 " + responseCode + " " + resp.ReasonPhrase; }
+                    else { result = Result.ProtocolError; error = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase; }
                 }
             }
             catch (Exception e)

@@ -19,7 +19,6 @@ namespace UnityEngine
         private readonly int id = nextId++;
 
         public virtual string name { get { return _name; } set { _name = value; } }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static bool operator ==(Object a, Object b)
@@ -55,11 +54,6 @@ namespace UnityEngine
         public static void Destroy(Object obj) { Runtime.Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { Runtime.Destroy(obj, t); }
         public static void DestroyImmediate(Object obj) { Runtime.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target)
-        {
-            var t = Runtime.TransformOf(target);
-            if (t != null) t.root.gameObject.dontDestroy = true;
-        }
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
@@ -117,8 +111,6 @@ namespace UnityEngine
             if (before != activeInHierarchy) Runtime.ActiveChanged(this, activeInHierarchy);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
@@ -147,17 +139,12 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName, object value = null) { Runtime.Send(this, methodName, value); }
-
         public static GameObject Find(string name)
         {
             foreach (var g in Runtime.AllObjects())
                 if (g.activeInHierarchy && (g.name == name || Runtime.PathOf(g) == name || Runtime.PathOf(g).EndsWith("/" + name))) return g;
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return Runtime.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Runtime.AllObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
     }
 
     public class Component : Object
@@ -168,7 +155,6 @@ namespace UnityEngine
         public Transform transform { get { return owner == null ? null : owner.transform; } }
         public override string name { get { return owner == null ? base.name : owner.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
-        public bool CompareTag(string t) { return owner.tag == t; }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public Component GetComponent(string type) { return owner.GetComponent(type); }
@@ -176,7 +162,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
         internal Component CloneRaw() { return (Component)MemberwiseClone(); }
         internal void ResetOwner() { owner = null; }
     }
@@ -212,11 +197,7 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { Runtime.StopCoroutine(this, methodName); }
         public void StopAllCoroutines() { Runtime.StopAllCoroutines(this); }
         public void Invoke(string methodName, float time) { Runtime.Invoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Runtime.Invoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Runtime.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Runtime.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Runtime.IsInvoking(this, methodName); }
-        public bool IsInvoking() { return Runtime.IsInvoking(this, null); }
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
         protected virtual Vector2 Extents { get { return new Vector2(0.5f, 0.5f); } }
         public Bounds bounds
         {
@@ -38,7 +37,6 @@ namespace UnityEngine
 
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
     public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     public class Rigidbody2D : Component
     {
@@ -46,8 +44,7 @@ namespace UnityEngine
         public Rigidbody2D() { all.Add(this); }
         public Vector2 velocity;
         public float gravityScale = 1f, mass = 1f, angularVelocity;
-        public bool isKinematic, simulated = true;
-        public RigidbodyType2D bodyType;
+        public bool isKinematic;
         public RigidbodyConstraints2D constraints;
         public Vector2 position { get { return transform.position; } set { transform.position = value; } }
         public void MovePosition(Vector2 p) { transform.position = new Vector3(p.x, p.y, transform.position.z); }
@@ -55,7 +52,7 @@ namespace UnityEngine
         public void AddForce(Vector2 force, ForceMode2D mode) { velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime; }
         internal void Step()
         {
-            if (!simulated || isKinematic || !gameObject.activeInHierarchy) return;
+            if (isKinematic || !gameObject.activeInHierarchy) return;
             var v = velocity;
             if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
             if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
@@ -69,7 +66,6 @@ namespace UnityEngine
         public Collider2D otherCollider;
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public struct RaycastHit2D

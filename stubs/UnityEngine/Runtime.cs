@@ -26,8 +26,6 @@ namespace UnityEngine.StandIn
         /// <summary>Every line a player would see change; tests read it, the host prints it.</summary>
         public static readonly List<string> Lines = new List<string>();
         public static Action<string> Output = Console.WriteLine;
-        /// <summary>Whether show/hide and text lines are printed (Debug.Log, sounds and scenes always are).</summary>
-        public static bool TraceChanges = true;
         /// <summary>The host's scene table: whether a key is known, and how to build it.</summary>
         public static Func<string, bool> HasScene = k => false;
         public static Action<string> BuildScene = k => { };
@@ -40,7 +38,7 @@ namespace UnityEngine.StandIn
         {
             if (building > 0 && change) return;
             Lines.Add(line);
-            if (!change || TraceChanges) Output?.Invoke(line);
+            Output?.Invoke(line);
         }
 
         /// <summary>Clears every object and all engine state, as at a fresh start of the player.</summary>
@@ -309,7 +307,6 @@ namespace UnityEngine.StandIn
         class Invocation { public MonoBehaviour owner; public string name; public float at, rate; }
         internal static void Invoke(MonoBehaviour b, string name, float t, float rate) { invokes.Add(new Invocation { owner = b, name = name, at = TimeNow + t, rate = rate }); }
         internal static void CancelInvoke(MonoBehaviour b, string name) { invokes.RemoveAll(i => i.owner == b && (name == null || i.name == name)); }
-        internal static bool IsInvoking(MonoBehaviour b, string name) { return invokes.Any(i => i.owner == b && (name == null || i.name == name)); }
 
         static readonly List<KeyValuePair<Object, Func<bool>>> watches = new List<KeyValuePair<Object, Func<bool>>>();
         /// <summary>An engine-side check run each frame (a video reaching its end) until it returns true.</summary>
@@ -436,7 +433,6 @@ namespace UnityEngine
         internal Func<bool> doneCheck = () => true;
         public bool isDone { get { return doneCheck(); } }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation = true;
         public event Action<AsyncOperation> completed;
         internal void Complete() { completed?.Invoke(this); }
     }

@@ -33,7 +33,6 @@ namespace BayatGames.SaveGameFree
             return value == null ? defaultValue : value;
         }
 
-        public static bool Exists(string identifier) { return File.Exists(FileOf(identifier)); }
 
         class ByNameFactory : JsonConverterFactory
         {

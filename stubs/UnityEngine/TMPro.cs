@@ -31,11 +31,9 @@ namespace TMPro
     /// <summary>World-space text.</summary>
     public class TextMeshPro : TMP_Text { }
 
-    /// <summary>Setting text to a new value, from code or the host's typing, invokes onValueChanged as Unity does.</summary>
+    /// <summary>An input field: its text, set by code or the host's typing.</summary>
     public class TMP_InputField : Selectable
     {
-        public class OnChangeEvent : UnityEvent<string> { }
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
         string _text = "";
         public string text
         {
@@ -46,7 +44,6 @@ namespace TMPro
                 if (value == _text) return;
                 _text = value;
                 Runtime.Emit("text " + Runtime.PathOf(gameObject) + ": " + value, true);
-                onValueChanged.Invoke(value);
             }
         }
     }

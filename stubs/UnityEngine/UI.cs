@@ -33,21 +33,9 @@ namespace UnityEngine.UI
     /// <summary>Setting value clamps it to [minValue, maxValue] and, when it changes, invokes onValueChanged.</summary>
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
-        public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue = 0f, maxValue = 1f;
+        public float maxValue = 1f;
         float _value;
-        public float value
-        {
-            get { return _value; }
-            set
-            {
-                var v = Mathf.Clamp(value, minValue, maxValue);
-                if (v == _value) return;
-                _value = v;
-                onValueChanged.Invoke(v);
-            }
-        }
+        public float value { get { return _value; } set { _value = Mathf.Clamp(value, 0f, maxValue); } }
     }
 
     public class ScrollRect : Behaviour

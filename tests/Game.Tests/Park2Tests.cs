@@ -98,7 +98,8 @@ public class Park2Tests
             p.move = move;
             var at = p.transform.position;
             g.Wait(1);
-            Assert.True(Vector3.Dot(p.transform.position - at, dir) > 0.05f, "move " + move);
+            var d = p.transform.position - at;
+            Assert.True(d.x * dir.x + d.y * dir.y > 0.05f, "move " + move);
             Assert.True(p.walkSE.enabled && p.animator.GetBool("move"));
         }
         p.move = -1;
