@@ -21,6 +21,8 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
+    public interface IMultipartFormSection { }
+
     public class DownloadHandler
     {
         internal byte[] bytes = new byte[0];

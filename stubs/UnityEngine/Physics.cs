@@ -34,6 +34,12 @@ namespace UnityEngine
         protected override Vector2 Extents { get { return new Vector2(radius, radius); } }
     }
     public class PolygonCollider2D : Collider2D { }
+    /// <summary>A capsule, as a plain box of its size.</summary>
+    public class CapsuleCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        protected override Vector2 Extents { get { return size * 0.5f; } }
+    }
 
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
     public enum ForceMode2D { Force, Impulse }
