@@ -124,7 +124,6 @@ public class g240_Ball : MonoBehaviour
                 //增加分數
                 g240_GameLevel.ScoreUI.ValuePlus(100);
                 g240_GameLevel.HitDinosaurEgg();
-                col.collider.enabled = false;
                 break;
 
             case "Buttom"://防塵包落地
