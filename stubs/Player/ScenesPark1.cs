@@ -129,6 +129,7 @@ public static partial class SceneTable
                 c.Cat.AddComponent<CircleCollider2D>();
                 Park1.Child(c.Cat.transform, "cat", typeof(SpriteRenderer), typeof(PolygonCollider2D));
                 c.Bear.AddComponent<Animator>().Play("None");
+                c.Level.exits["Act"] = "Idle";   // the level banner ends in its idle state
                 var bear = Park1.Child(c.Bear.transform, "bear", typeof(PolygonCollider2D)).AddComponent<g115_Bear>();
                 bear.Game = c; bear.Cat = c.Cat;
             });

@@ -143,6 +143,7 @@ public static partial class SceneTable
                 m.FootBall.AddComponent<CircleCollider2D>().isTrigger = true;
                 m.FootBall.AddComponent<g181_Sensor>().Game = m;
                 m.Stage[1].SetActive(false); m.Stage[0].transform.GetChild(1).gameObject.SetActive(false);
+                m.GoodJob.GetComponent<Animator>().exits["Act"] = "Idle";   // the banner's clip ends in its idle state
                 SceneBuilder.Hide(m.GoodJob, m.GameOver, m.LifeBar.transform.parent.gameObject);
             });
         },
@@ -181,6 +182,8 @@ public static partial class SceneTable
                     holder.AddComponent<Animator>();
                     a.transform.SetParent(holder.transform, false);
                 }
+                // The box turns over, then rests on the side it turned to.
+                m.Box.exits["BtoG"] = "Idle_G"; m.Box.exits["GtoB"] = "Idle_B";
                 m.Stage[1].SetActive(false); m.Stage[2].SetActive(false);
             });
         },

@@ -117,8 +117,15 @@ namespace UnityEngine
             state = stateName; startedAt = Time.time - normalizedTime * AudioClip.StandInLength;
             Runtime.Emit("animation " + name + ": " + stateName, true);
         }
+        /// <summary>The controller's exit transitions (a state → the state it goes to when its clip ends), as the scene sets them.</summary>
+        public readonly Dictionary<string, string> exits = new Dictionary<string, string>();
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
+            while (speed > 0 && exits.TryGetValue(state, out var next) && (Time.time - startedAt) * speed >= AudioClip.StandInLength)
+            {
+                startedAt += AudioClip.StandInLength / speed;
+                state = next;
+            }
             return new AnimatorStateInfo { state = state, normalizedTime = (Time.time - startedAt) * speed / AudioClip.StandInLength };
         }
         public void SetTrigger(string n) { parameters[n] = true; Runtime.Emit("animation " + name + ": trigger " + n, true); }

@@ -240,6 +240,8 @@ public class Park2Tests
         Assert.Equal(8, F<int>(m, "currentLifeBall"));
         for (int i = 0; i < 8; i++) Shot(false);
         Assert.True(m.GoodJob.activeSelf);
+        g.Wait(1.1f);                                   // the banner's clip ends: the end screen
+        Assert.True(m.GameOver.activeSelf && !m.GoodJob.activeSelf);
         c("RePlayGame");
         g.Wait(2);
         Assert.Equal(2, Game.Lines.Count(l => l == "scene g181"));
@@ -284,13 +286,13 @@ public class Park2Tests
         using var g = Park();
         void c(string m) => C(g, "SockFindingGame", m);
         var m = Open<SockFindingGame>(g, "SockFindingGame", "樂趣找襪襪");
-        // After the level's time: the box's animator turns to the answer side (Idle_B), socks are
-        // picked through their colliders, and the answer clip ends with NextLevel.
+        // After the level's time the countdown's clip turns the box (anim ChangeBox), which comes to rest
+        // on the answer side; socks are picked through their colliders, and the answer clip ends with NextLevel.
         void Round(params int[] picks)
         {
             g.Wait(60);
-            m.Box.Play("Idle_B");
-            g.Wait(0.1f);
+            c("ChangeBox false");
+            g.Wait(1.1f);
             foreach (var p in picks)
                 if (m.Socks_Answer[p].GetComponent<BoxCollider2D>().enabled) c("PickSocks " + p);
             g.Wait(1);
