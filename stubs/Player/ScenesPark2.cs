@@ -63,6 +63,7 @@ public static partial class SceneTable
                 Kids(f.PutAreaEffectGroup, "PutAreaEffect", 9, typeof(Animator));
                 Kids(f.TimeUI, "Time", 3, typeof(SpriteRenderer));
                 Kids(f.ScoreUI, "Score", 5, typeof(SpriteRenderer));
+                f.Ready.exits["Act"] = "Idle";   // the ready banner ends, so each round plays it again
             });
         },
         ["g167"] = s =>
