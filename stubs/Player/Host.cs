@@ -177,14 +177,14 @@ public class SceneBuilder
 {
     public const int DefaultLength = 4;
     readonly List<Action> fills = new List<Action>();
-    readonly Dictionary<System.Type, Component> shared = new Dictionary<System.Type, Component>();
+    readonly Dictionary<System.Type, Component> roots = new Dictionary<System.Type, Component>();
     readonly Dictionary<string, int> lengths = new Dictionary<string, int>();
 
     /// <summary>A root object holding T; setup runs after its fields are filled, before Awake.</summary>
     public T Add<T>(Action<T> setup = null, string name = null) where T : Component
     {
         var c = new GameObject(name ?? typeof(T).Name).AddComponent<T>();
-        shared[typeof(T)] = c;
+        roots[typeof(T)] = c;
         fills.Add(() => { Fill(c, c.gameObject, 0); setup?.Invoke(c); });
         return c;
     }
@@ -268,16 +268,13 @@ public class SceneBuilder
         if (t == typeof(GameObject)) { var g = new GameObject(name); g.transform.SetParent(parent.transform, false); return g; }
         if (typeof(Component).IsAssignableFrom(t))
         {
-            if (IsGame(t) && shared.TryGetValue(t, out var s)) return s;
+            // A field of a root's type points at that root; any other component is an object of the field's own.
+            if (roots.TryGetValue(t, out var s)) return s;
             var g = new GameObject(name);
             g.transform.SetParent(parent.transform, false);
             if (typeof(Transform).IsAssignableFrom(t)) return g.transform;
             var c = g.AddComponent(t);
-            if (IsGame(t))
-            {
-                shared[t] = c;
-                if (depth < 3) Fill(c, g, depth + 1);
-            }
+            if (IsGame(t) && depth < 3) Fill(c, g, depth + 1);
             return c;
         }
         return Assets.Placeholder(t, name);
