@@ -1,5 +1,5 @@
 // Scene table entry for the practice exam (stand-in for the Unity scene Scenes_A22): the exam system and
-// the pooled objects its inspector and child lists hold, each its own object (the host would share one).
+// the pooled objects its inspector and child lists hold, each its own object.
 using System;
 using System.Collections.Generic;
 using TMPro;

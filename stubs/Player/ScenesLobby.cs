@@ -32,9 +32,6 @@ public static partial class SceneTable
                 m.HomeWorkObj = hw.gameObject;
                 hw.Curtain.AddComponent<Image>();
                 foreach (var st in hw.StampObj) st.AddComponent<Animator>();
-                // Percentage[0] (this group) and [1] (all groups) are two numbers, not one shared.
-                m.Percentage[1] = Object.Instantiate(m.Percentage[0], m.transform);
-                m.Percentage[1].name = "Percentage[1]";
                 Children(m.ThemeBtn, "High", "Lock");
                 Children(m.Works, "New");
                 Children(m.Names, "Old", "New");

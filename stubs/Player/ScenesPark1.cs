@@ -22,8 +22,6 @@ public static partial class SceneTable
             s.Add<ArrowGame>(a =>
             {
                 a.arrSpeed = 2;
-                a.timeNumber = Park1.Number(s, a, "timeNumber", a.timeNumber);
-                a.scoreNumber = Park1.Number(s, a, "scoreNumber", a.scoreNumber);
                 a.arrowPoint.transform.position = new Vector3(0, -6, 0);
                 // The fireball sits 12 above its root and falls toward it; it burns out at the root.
                 a.fire = Park1.Prefab("fire", a.fire);
@@ -142,8 +140,6 @@ public static partial class SceneTable
             s.Add<ColorCarGame>(c =>
             {
                 c.game01BtnSR.sprite = c.game01BtnSprite[0];
-                c.levelNumberDisplay = Park1.Number(s, c, "levelNumberDisplay", c.levelNumberDisplay);
-                c.scoreDisplay = Park1.Number(s, c, "scoreDisplay", c.scoreDisplay);
                 Park1.Drop(c.playerCar);
                 c.playerCar = null;
                 Park1.Drop(c.playerCarPrefab);
@@ -212,10 +208,6 @@ public static partial class SceneTable
                 var il = s.AddTo<g240_IntroduceLevel>(d.gameObject);
                 s.AddTo<g240_CardLevel>(d.gameObject);
                 Park1.Curtain(d.Curtain);
-                gl.LevelUI = Park1.Number(s, gl, "LevelUI", gl.LevelUI);
-                gl.ReadyUI = Park1.Number(s, gl, "ReadyUI", gl.ReadyUI);
-                gl.ScoreUI = Park1.Number(s, gl, "ScoreUI", gl.ScoreUI);
-                gl.EggUI = Park1.Number(s, gl, "EggUI", gl.EggUI);
                 foreach (var n in new[] { "Stage_Introduce", "Stage_Game", "Stage_Introduce_Level", "Stage_Card", "Stage_Menu" }) Park1.Child(d.StageGroup.transform, n);
                 Park1.Child(Park1.Child(d.VideoGroup.transform, "Video_Introduce").transform, "video", typeof(VideoPlayer));
                 gl.Player.AddComponent<SpriteRenderer>();
@@ -241,8 +233,6 @@ public static partial class SceneTable
             s.Add<FoxPrisonGame>(f =>
             {
                 f.ChangeS.ScenesID = Park1.Park;
-                f.Score = Park1.Number(s, f, "Score", f.Score);
-                f.WinCount = Park1.Number(s, f, "WinCount", f.WinCount);
                 f.Fox.AddComponent<Animator>();
                 f.Fox.AddComponent<BoxCollider2D>();
                 f.Fox.AddComponent<FoxCollisionHandler>().maingame = f;
@@ -286,14 +276,6 @@ static class Park1
         var g = new GameObject(name, types);
         g.transform.SetParent(parent, false);
         return g;
-    }
-
-    /// <summary>A number display of its own (the host shares one component among fields of the same game type).</summary>
-    public static ImageNumber Number(SceneBuilder s, Component owner, string name, ImageNumber placeholder)
-    {
-        if (placeholder != null) Drop(placeholder.gameObject);
-        var shown = Child(owner.transform, name);
-        return s.AddTo<ImageNumber>(shown);
     }
 
     /// <summary>The black curtain: opaque at start, its click-blocking collider on its first child.</summary>
