@@ -1511,6 +1511,14 @@ public class A22_ExamMainSystem : MonoBehaviour
         sub = 0;
         type = 0;
 
+        sr_sub.sprite = sp_sub[sub];
+        sr_subIng.sprite = sp_sub[sub];
+        sr_type.sprite = sp_type[type];
+        sr_grade.sprite = sp_grade[gread];
+        sr_gradeIng.sprite = sp_grade[gread];
+
+        ShowCourseList();
+
         for (int i = 0; i < presetState.Length; i++)
         {
             presetState[i] = false;

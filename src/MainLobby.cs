@@ -148,7 +148,7 @@ public class MainLobby : MonoBehaviour
     float DelayTime = 0f;
     float LoadingTime = 0f;
     float DelaySpeed = 0f;
-    float Hide_O_Time = 0f;
+    float Hide_O_Time = 2.0f;
 
     int RoleChooseType = 0;
 
@@ -575,6 +575,7 @@ public class MainLobby : MonoBehaviour
                 break;
 
             case MainStatus.SETTING_RETURN:
+                SystemSeting.SetActive(false);
                 ButtonPage.SetActive(true);
                 IntoTheme.SetActive(true);
                 SystemSetBtn.SetActive(true);
@@ -1261,6 +1262,8 @@ public class MainLobby : MonoBehaviour
     public void ExitPassword()
     {
         Audio.MyAudio.PlaySE("SE_Click");
+        InputPassObj.SetActive(false);
+        PassError.SetActive(false);
         Audio.MyAudio.PlayBGM("BGM_A08", 1.0f);
     }
 

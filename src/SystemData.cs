@@ -10,7 +10,7 @@ public static class SystemData
     [Serializable]
     public class SaveData
     {
-        public bool canPlayGames;           //遊樂園開關
+        public bool canPlayGames = true;    //遊樂園開關
         public string password = "0000";    //設定頁密碼，隱藏重置也是回到 0000
         public bool passwordLock;           //進設定頁要先輸入密碼
     }

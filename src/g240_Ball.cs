@@ -118,12 +118,13 @@ public class g240_Ball : MonoBehaviour
                 g240_GameLevel.ScoreUI.ValuePlus(100);
                 break;
             case "DinosaurEgg(Clone)":
-                //切換蛋殼破碎的動畫
+                //切換蛋殼破碎的動畫(已在破碎動畫的蛋不再計入蛋數)
+                bool firstHit = !col.gameObject.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Act");
                 col.gameObject.GetComponent<Animator>().Play("Act");
 
                 //增加分數
                 g240_GameLevel.ScoreUI.ValuePlus(100);
-                g240_GameLevel.HitDinosaurEgg();
+                if (firstHit) g240_GameLevel.HitDinosaurEgg();
                 break;
 
             case "Buttom"://防塵包落地

@@ -88,8 +88,15 @@ public class ExamTests
 
         g.Do("call preset2 A22_SelectPreset.OnMouseDown");
         g.Do("call " + A + "ResetRangeSelect");
+        g.Wait(0.1f);
         Assert.Equal((0, 0, 0), (a.sub, a.type, a.gread));
         Assert.DoesNotContain(true, a.selectPresets.Select(p => p.check.activeSelf));
+        Assert.Equal(("sp_sub[0]", "sp_type[0]", "sp_grade[0]"), (a.sr_sub.sprite.name, a.sr_type.sprite.name, a.sr_grade.sprite.name));
+        Assert.Equal("第一課、開學了", a.selects[0].title.text);
+        Exam(g, 0, 2);
+        Assert.All(a.useQuest, q => Assert.StartsWith("1101", q.id));
+        g.Do("call " + A + "EndExam");
+        Assert.Equal("國語 翰翰 一上 第1、3課", a.showHandler.titleTxt.text);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 // Jobs 4-12: the main lobby (MainLobby with its HomeWork panel, Audio, ChangeScenes, A36_RestEyes, CheckMainData).
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -262,6 +263,9 @@ public class LobbyTests
     {
         using var g = new Game();
         Licensed();
+        SystemData.savedata = new SystemData.SaveData { canPlayGames = false };   // the park switched off
+        SystemData.SaveSystem();
+        SystemData.savedata = null;
         var m = Lobby(g);
         g.Do("call MainLobby MainLobby.CloseRole");
         g.Wait(1f);
@@ -279,9 +283,8 @@ public class LobbyTests
         Assert.True(Scene("Scenes_A11"));
 
         Restart();
+        Directory.Delete(Settings.DataPath, true);   // a new install: the park starts on
         Licensed();
-        SystemData.LoadSystem();
-        SystemData.savedata.canPlayGames = true;
         m = Lobby(g);
         g.Do("call MainLobby MainLobby.CloseRole");
         g.Wait(1f);
@@ -307,6 +310,12 @@ public class LobbyTests
         g.Do("type PasswordText 9999");
         g.Do("call MainLobby MainLobby.EnterPassword");
         g.Wait(0.1f);
+        g.Do("call MainLobby MainLobby.ExitPassword");
+        Assert.False(m.InputPassObj.activeSelf || m.PassError.activeSelf);
+        g.Do("call MainLobby MainLobby.GoSetting");
+        g.Do("type PasswordText 9999");
+        g.Do("call MainLobby MainLobby.EnterPassword");
+        g.Wait(0.1f);
         Assert.True(m.PassError.activeSelf);
         Assert.Equal("", m.PasswordText.text);
         Assert.False(m.SystemSeting.activeSelf);
@@ -319,7 +328,18 @@ public class LobbyTests
         g.Do("call MainLobby MainLobby.Setting_Return");
         g.Wait(0.1f);
         Assert.True(m.ButtonPage.activeSelf);
+        Assert.False(m.SystemSeting.activeSelf);
+        g.Do("call MainLobby MainLobby.ChooseRole");
+        g.Wait(1f);
+        Assert.True(m.RoleChoose.activeSelf);
+        g.Do("call MainLobby MainLobby.CloseRole");
+        g.Wait(1f);
+        g.Do("call MainLobby MainLobby.CheckExit");
+        Assert.True(m.ExitAppObj.activeSelf);
 
+        for (int i = 0; i < 5; i++) { g.Do("call MainLobby MainLobby.HideReturnPass"); g.Wait(0.3f); }
+        Assert.Equal("0000", SystemData.savedata.password);   // five taps the first time
+        SystemData.savedata.password = "1234";
         for (int i = 0; i < 4; i++) g.Do("call MainLobby MainLobby.HideReturnPass");
         g.Wait(2.5f);                                  // too slow: the count starts over
         g.Do("call MainLobby MainLobby.HideReturnPass");

@@ -295,6 +295,25 @@ public class Park1Tests
     }
 
     [Fact]
+    public void Job51_Dinosaur_AnEggCountsOnceTowardTheLevel()
+    {
+        using var g = Open("g240");
+        var d = g.Get<DinosaurGame>();
+        var gl = g.Get<g240_GameLevel>();
+        g.Wait(1);
+        d.level = 2;                                  // the third level holds two eggs
+        g.Do("call DinosaurGame DinosaurGame.GamePrepared");
+        Assert.True(g.Until(() => gl.status == g240_GameLevel.GameStatus.START, 3));
+        Assert.Equal(2, gl.EggUI.value);
+        g.Do("touch Ball DinosaurEgg(Clone) enter");
+        g.Do("touch Ball DinosaurEgg(Clone) enter");
+        Assert.Equal(1, gl.EggUI.value);
+        Assert.Equal(200, gl.ScoreUI.value);
+        g.Wait(1);
+        Assert.Equal(g240_GameLevel.GameStatus.START, gl.status);
+    }
+
+    [Fact]
     public void Job52_FoxPrison_CageCatchScores_FourEscapesEnd_AgainResets()
     {
         using var g = Open("g215");
