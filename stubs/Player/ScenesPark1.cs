@@ -126,7 +126,9 @@ public static partial class SceneTable
                 c.Cat.AddComponent<Animator>();
                 c.Cat.AddComponent<CircleCollider2D>();
                 Park1.Child(c.Cat.transform, "cat", typeof(SpriteRenderer), typeof(PolygonCollider2D));
-                c.Bear.AddComponent<Animator>().Play("None");
+                var bearAni = c.Bear.AddComponent<Animator>();
+                bearAni.Play("None");
+                bearAni.exits["Disappear"] = "None";   // the bear hides, then waits in "None" for its next visit
                 c.Level.exits["Act"] = "Idle";   // the level banner ends in its idle state
                 var bear = Park1.Child(c.Bear.transform, "bear", typeof(PolygonCollider2D)).AddComponent<g115_Bear>();
                 bear.Game = c; bear.Cat = c.Cat;

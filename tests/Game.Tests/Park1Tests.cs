@@ -138,7 +138,7 @@ public class Park1Tests
     }
 
     [Fact]
-    public void Job48_CatCrossing_WrongColourResets_FishScores_TimeUpLoses_ReplayResets()
+    public void Job48_CatCrossing_WrongColourResets_FishScores_BearReturns_TimeUpLoses_ReplayResets()
     {
         using var g = Open("g115");
         var c = g.Get<CatCrossingGame>();
@@ -155,8 +155,14 @@ public class Park1Tests
         g.Do("call CatCrossingGame CatCrossingGame.ClculateScore");
         g.Wait(4);
         Assert.InRange(Digits(c.ScoreUI), 2000, 3000);
-        g.Wait(62);
-        Assert.True(c.Stage[3].activeSelf);
+        // The bear comes back after it hides, and a cat in its reach for 3 s on a later visit is sent back.
+        Assert.True(g.Until(() => Game.Lines.Count(l => l == "animation Bear: Appear") >= 2, 20));
+        int wrongs = Game.Lines.Count(l => l == "animation Wrong: Act");
+        g.Do("touch Cat bear enter");
+        g.Wait(3.2f);
+        g.Do("touch Cat bear exit");
+        Assert.Equal(wrongs + 1, Game.Lines.Count(l => l == "animation Wrong: Act"));
+        Assert.True(g.Until(() => c.Stage[3].activeSelf, 62));
         g.Do("call CatCrossingGame CatCrossingGame.PlayAgain");
         g.Wait(1.5f);
         Assert.Equal(0, Digits(c.ScoreUI));
