@@ -215,6 +215,8 @@ public static partial class SceneTable
                 gl.Player.AddComponent<SpriteRenderer>();
                 gl.Player.AddComponent<CapsuleCollider2D>();
                 gl.Block = Park1.Prefab("Block", gl.Block, typeof(SpriteRenderer), typeof(BoxCollider2D));
+                gl.BlockSpr[6].name = "Block_Gold";   // brick code 7, the one under each egg, is the gold brick that drops item 0
+                gl.Ready.exits["Act"] = "Idle";       // the ready banner ends, so each serve plays it again
                 gl.DinosaurEgg = Park1.Prefab("DinosaurEgg", gl.DinosaurEgg, typeof(SpriteRenderer), typeof(Animator), typeof(CircleCollider2D));
                 gl.BrokenEffect = Park1.Prefab("BrokenEffect", gl.BrokenEffect, typeof(Animator));
                 gl.specialItem = Park1.Prefab("specialItem", gl.specialItem, typeof(SpriteRenderer), typeof(BoxCollider2D));

@@ -261,7 +261,7 @@ public class Park1Tests
     }
 
     [Fact]
-    public void Job51_Dinosaur_EggClears_QuizThenCards_ThreeLostBallsEnd_ReplayResets()
+    public void Job51_Dinosaur_EggClears_ReadyBeforeEachServe_QuizThenCards_GoldBrickDropsItem0_ThreeLostBallsEnd_ReplayResets()
     {
         using var g = Open("g240");
         var d = g.Get<DinosaurGame>();
@@ -274,6 +274,7 @@ public class Park1Tests
         Assert.Equal(100, gl.ScoreUI.value);
         g.Do("touch Ball Buttom enter");
         Assert.Equal(gl.LifeTokenSpr[2], gl.LifeToken.sprite);
+        Assert.Equal(g240_GameLevel.GameStatus.READY, gl.status);   // the ready banner plays again before the next serve
         Assert.True(g.Until(() => gl.status == g240_GameLevel.GameStatus.START, 3));
         g.Do("touch Ball DinosaurEgg(Clone) enter");
         Assert.Equal(200, gl.ScoreUI.value);
@@ -286,6 +287,10 @@ public class Park1Tests
         Assert.True(g.Until(() => d.status == DinosaurGame.GameStatus.CARD_LEVEL, 4));
         g.Do("call DinosaurGame g240_CardLevel.ContinueBtn");
         Assert.Equal(1, d.level);
+        // The gold brick drops item 0 (points); other bricks drop only items 1 and 2.
+        Assert.True(g.Until(() => gl.status == g240_GameLevel.GameStatus.START, 3));
+        for (int i = 0; i < 60 && gl.BlockGroup.GetComponentsInChildren<SpriteRenderer>().Any(b => b.sprite.name == "Block_Gold"); i++) g.Do("touch Ball Block(Clone) enter");
+        Assert.Contains(Object.FindObjectsOfType<g240_SpecialItem>(), item => item.effect == g240_SpecialItem.Effect.GetPoint);
         for (int life = 3; life > 0; life--)
         {
             Assert.True(g.Until(() => gl.status == g240_GameLevel.GameStatus.START, 3));
