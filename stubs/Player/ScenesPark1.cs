@@ -150,6 +150,7 @@ public static partial class SceneTable
                 for (int i = 0; i < c.playerCarPrefab.Length; i++)
                 {
                     var car = Park1.Prefab("playerCar" + i, typeof(SpriteRenderer));
+                    car.GetComponent<SpriteRenderer>().sprite = (Sprite)Assets.Placeholder(typeof(Sprite), "playerCar" + i);   // the car's picture, which its bay takes when parked
                     Park1.Child(car.transform, "key", typeof(SpriteRenderer));
                     foreach (var n in new[] { "happy", "wheelL", "wheelR" }) Park1.Child(car.transform, n).SetActive(false);
                     c.playerCarPrefab[i] = car;

@@ -172,17 +172,23 @@ public class Park1Tests
     }
 
     [Fact]
-    public void Job49_ColourParking_WrongBayReturns_RightScores_ThreeRoundsEnd_ReplayResets()
+    public void Job49_ColourParking_WrongBayReturns_RightScores_FullBayRefuses_ThreeRoundsEnd_ReplayResets()
     {
         using var g = Open("ColorCarGame");
         var c = g.Get<ColorCarGame>();
         Assert.Contains("sound VOC: startVoice", Game.Lines);
         g.Do("call ColorCarGame ColorCarGame.page01NextBtn game01BtnSR");
         g.Do("call ColorCarGame ColorCarGame.page01NextBtn game01BtnSR");
+        int firstBay = -1;
         for (int car = 0; car < 12; car++)
         {
             Assert.True(g.Until(() => c.playerCar != null && c.playerCar.transform.position.x == 0 && !c.playerCar.transform.GetChild(2).gameObject.activeSelf, 10));
             int key = Index(c.playerCar.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite);
+            if (car == 1)
+            {
+                g.Do("call ColorCarGame ColorCarGame.playerClick " + firstBay);   // the first car's bay is full: the car stays put
+                Assert.False(c.playerCar.transform.GetChild(2).gameObject.activeSelf);
+            }
             if (car == 0)
             {
                 int other = System.Array.FindIndex(c.carKeyPosSR, b => b.sprite == null && Index(b) != key);
@@ -194,6 +200,7 @@ public class Park1Tests
             }
             g.Do("call ColorCarGame ColorCarGame.playerClick " + key);
             Assert.True(g.Until(() => c.scoreDisplay.value == car + 1, 10));
+            if (car == 0) firstBay = key;
         }
         Assert.True(g.Until(() => c.gamePages[3].activeSelf, 10));
         g.Do("call ColorCarGame ColorCarGame.replayGame");
