@@ -2,7 +2,9 @@
 // key in the game list, mapped to its controller and the child objects the controller reads.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static partial class SceneTable
@@ -108,10 +110,21 @@ public static partial class SceneTable
             s.Add<OrganMatchGame>(m =>
             {
                 m.ChangeS.ScenesID = "Scenes_A13";
-                foreach (var (quiz, cols, btn, hint, part) in new[] { (m.FaceQuiz, m.FaceCollider, m.FaceVocBtn, m.FaceHint, "face"), (m.BodyQuiz, m.BodyCollider, m.BodyVocBtn, m.BodyHint, "body"), (m.VisceraQuiz, m.VisceraCollider, m.VisceraVocBtn, m.VisceraHint, "viscera") })
+                foreach (var (quiz, cols, answers, btn, hint, part, page) in new[] { (m.FaceQuiz, m.FaceCollider, m.FaceAnswer, m.FaceVocBtn, m.FaceHint, "face", 1), (m.BodyQuiz, m.BodyCollider, m.BodyAnswer, m.BodyVocBtn, m.BodyHint, "body", 2), (m.VisceraQuiz, m.VisceraCollider, m.VisceraAnswer, m.VisceraVocBtn, m.VisceraHint, "viscera", 3) })
                 {
-                    // Each organ piece is named by its number ("01".."05"), which the slot's collider reads.
-                    for (int i = 0; i < quiz.Length; i++) quiz[i].name = "0" + (i + 1) + part;
+                    // The game page that shows them holds the pieces, slots, answers, hint and voice button.
+                    foreach (var o in quiz.Concat(cols).Concat(answers).Append(btn).Append(hint)) o.transform.SetParent(m.GamePage[page].transform, false);
+                    // Each organ piece is named by its number ("01".."05"), which the slot's collider reads; it lies
+                    // in a row below the slots, and a touch on it picks it up.
+                    for (int i = 0; i < quiz.Length; i++)
+                    {
+                        int k = i;
+                        quiz[i].name = "0" + (i + 1) + part;
+                        quiz[i].transform.localPosition = new Vector3(-6 + 3 * i, -4, 0);
+                        var down = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
+                        down.callback.AddListener(_ => m.OrganTouchDown(k));
+                        quiz[i].AddComponent<EventTrigger>().triggers.Add(down);
+                    }
                     With(quiz, typeof(SpriteRenderer), typeof(BoxCollider2D));
                     foreach (var c in cols) { c.AddComponent<BoxCollider2D>(); c.AddComponent<OrganMatchGameCollide>().maingame = m; }
                     SceneBuilder.Hide(cols);

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using Pointer = UnityEngine.StandIn.Pointer;
 using Xunit;
 
 public class Park2Tests
@@ -177,7 +179,7 @@ public class Park2Tests
     }
 
     [Fact]
-    public void Job57_Organ_RightPartFills_WrongReturns_ThreePagesEnd_AgainExit()
+    public void Job57_Organ_IntroTouchMissesPieces_RightPartFills_WrongReturns_ThreePagesEnd_AgainExit()
     {
         using var g = Park();
         var m = Open<OrganMatchGame>(g, "OrganMatchGame", "小木偶");
@@ -186,13 +188,15 @@ public class Park2Tests
         {
             int page = F<int>(m, "PageIndex"), t = F<List<int>>(m, "TopicData")[F<int>(m, "GameIndex")], organ = right ? t : (t + 1) % (page == 2 ? 3 : 5);
             g.Do("mouse down 0 0");
-            C(g, "OrganMatchGame", "OrganTouchDown " + organ);
+            Pointer.Send(new[] { null, m.FaceQuiz, m.BodyQuiz, m.VisceraQuiz }[page][organ], EventTriggerType.PointerDown);
             g.Do("touch " + new[] { "", "Face", "Body", "Viscera" }[page] + "Collider[" + t + "] 0" + (organ + 1) + new[] { "", "face", "body", "viscera" }[page] + "(Clone) stay");
             g.Do("mouse up 0 0");
         }
         g.Wait(6);
+        Pointer.Send(m.FaceQuiz[0], EventTriggerType.PointerDown);   // the intro page: the pieces lie on the game pages, out of reach
         C(g, "OrganMatchGame", "ChangeGamePage");
         g.Wait(7);
+        Assert.DoesNotContain("sound SE_Player: SE_Error", Game.Lines);
         Play(false);
         Assert.Equal(0, F<int>(m, "GameIndex"));
         Assert.DoesNotContain(m.FaceAnswer, a => a.activeSelf);
