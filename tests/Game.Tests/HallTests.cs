@@ -85,14 +85,21 @@ public class HallTests
     }
 
     [Fact]
-    public void Job18_AmusementPark_PagesOfFour_EnterGame_PageKept_Exit()
+    public void Job18_AmusementPark_PagesOfFour_NoG160_EnterGame_PageKept_Exit()
     {
         var games = Assets.Load<BuildData_GameList>("BuildData_GameList").gameList[0].games;
         using var g = Open("Scenes_A13");
         Assert.Equal(games[0], Sprite("GamePic[0]"));
+        var shown = new System.Collections.Generic.List<string>();   // page by page, the pictures the park offers: no g160 (job 55, a dead end)
+        for (int page = 0; page < 5; page++)
+        {
+            shown.AddRange(Enumerable.Range(0, 4).Where(i => Game.Shown("GameFrame[" + i + "]")).Select(i => Sprite("GamePic[" + i + "]")));
+            g.Do("call A13_AmusementPark A13_AmusementPark.NextPage");
+        }
+        Assert.DoesNotContain("g160", shown);
         g.Do("call A13_AmusementPark A13_AmusementPark.LastPage");
         Assert.Equal(games[16], Sprite("GamePic[0]"));
-        Assert.False(Game.Shown("GameFrame[3]"));   // 19 games: the last page has 3
+        Assert.False(Game.Shown("GameFrame[2]"));   // 18 games: the last page has 2
         g.Do("call A13_AmusementPark A13_AmusementPark.PreviousPage");
         g.Do("call A13_AmusementPark A13_AmusementPark.EnterPlayGame 1");
         Assert.Equal(games[13], g.Get<A13_AmusementPark>().ChangeS.ScenesID);   // the game's own scene is another issue's
