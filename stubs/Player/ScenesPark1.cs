@@ -126,7 +126,9 @@ public static partial class SceneTable
                 c.Cat.AddComponent<Animator>();
                 c.Cat.AddComponent<CircleCollider2D>();
                 Park1.Child(c.Cat.transform, "cat", typeof(SpriteRenderer), typeof(PolygonCollider2D));
-                c.Bear.AddComponent<Animator>().Play("None");
+                var bearAni = c.Bear.AddComponent<Animator>();
+                bearAni.Play("None");
+                bearAni.exits["Disappear"] = "None";   // the bear hides, then waits in "None" for its next visit
                 c.Level.exits["Act"] = "Idle";   // the level banner ends in its idle state
                 var bear = Park1.Child(c.Bear.transform, "bear", typeof(PolygonCollider2D)).AddComponent<g115_Bear>();
                 bear.Game = c; bear.Cat = c.Cat;
@@ -148,6 +150,7 @@ public static partial class SceneTable
                 for (int i = 0; i < c.playerCarPrefab.Length; i++)
                 {
                     var car = Park1.Prefab("playerCar" + i, typeof(SpriteRenderer));
+                    car.GetComponent<SpriteRenderer>().sprite = (Sprite)Assets.Placeholder(typeof(Sprite), "playerCar" + i);   // the car's picture, which its bay takes when parked
                     Park1.Child(car.transform, "key", typeof(SpriteRenderer));
                     foreach (var n in new[] { "happy", "wheelL", "wheelR" }) Park1.Child(car.transform, n).SetActive(false);
                     c.playerCarPrefab[i] = car;
@@ -213,6 +216,8 @@ public static partial class SceneTable
                 gl.Player.AddComponent<SpriteRenderer>();
                 gl.Player.AddComponent<CapsuleCollider2D>();
                 gl.Block = Park1.Prefab("Block", gl.Block, typeof(SpriteRenderer), typeof(BoxCollider2D));
+                gl.BlockSpr[6].name = "Block_Gold";   // brick code 7, the one under each egg, is the gold brick that drops item 0
+                gl.Ready.exits["Act"] = "Idle";       // the ready banner ends, so each serve plays it again
                 gl.DinosaurEgg = Park1.Prefab("DinosaurEgg", gl.DinosaurEgg, typeof(SpriteRenderer), typeof(Animator), typeof(CircleCollider2D));
                 gl.BrokenEffect = Park1.Prefab("BrokenEffect", gl.BrokenEffect, typeof(Animator));
                 gl.specialItem = Park1.Prefab("specialItem", gl.specialItem, typeof(SpriteRenderer), typeof(BoxCollider2D));

@@ -138,7 +138,7 @@ public class Park1Tests
     }
 
     [Fact]
-    public void Job48_CatCrossing_WrongColourResets_FishScores_TimeUpLoses_ReplayResets()
+    public void Job48_CatCrossing_WrongColourResets_FishScores_BearReturns_TimeUpLoses_ReplayResets()
     {
         using var g = Open("g115");
         var c = g.Get<CatCrossingGame>();
@@ -155,8 +155,14 @@ public class Park1Tests
         g.Do("call CatCrossingGame CatCrossingGame.ClculateScore");
         g.Wait(4);
         Assert.InRange(Digits(c.ScoreUI), 2000, 3000);
-        g.Wait(62);
-        Assert.True(c.Stage[3].activeSelf);
+        // The bear comes back after it hides, and a cat in its reach for 3 s on a later visit is sent back.
+        Assert.True(g.Until(() => Game.Lines.Count(l => l == "animation Bear: Appear") >= 2, 20));
+        int wrongs = Game.Lines.Count(l => l == "animation Wrong: Act");
+        g.Do("touch Cat bear enter");
+        g.Wait(3.2f);
+        g.Do("touch Cat bear exit");
+        Assert.Equal(wrongs + 1, Game.Lines.Count(l => l == "animation Wrong: Act"));
+        Assert.True(g.Until(() => c.Stage[3].activeSelf, 62));
         g.Do("call CatCrossingGame CatCrossingGame.PlayAgain");
         g.Wait(1.5f);
         Assert.Equal(0, Digits(c.ScoreUI));
@@ -166,17 +172,23 @@ public class Park1Tests
     }
 
     [Fact]
-    public void Job49_ColourParking_WrongBayReturns_RightScores_ThreeRoundsEnd_ReplayResets()
+    public void Job49_ColourParking_WrongBayReturns_RightScores_FullBayRefuses_ThreeRoundsEnd_ReplayResets()
     {
         using var g = Open("ColorCarGame");
         var c = g.Get<ColorCarGame>();
         Assert.Contains("sound VOC: startVoice", Game.Lines);
         g.Do("call ColorCarGame ColorCarGame.page01NextBtn game01BtnSR");
         g.Do("call ColorCarGame ColorCarGame.page01NextBtn game01BtnSR");
+        int firstBay = -1;
         for (int car = 0; car < 12; car++)
         {
             Assert.True(g.Until(() => c.playerCar != null && c.playerCar.transform.position.x == 0 && !c.playerCar.transform.GetChild(2).gameObject.activeSelf, 10));
             int key = Index(c.playerCar.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite);
+            if (car == 1)
+            {
+                g.Do("call ColorCarGame ColorCarGame.playerClick " + firstBay);   // the first car's bay is full: the car stays put
+                Assert.False(c.playerCar.transform.GetChild(2).gameObject.activeSelf);
+            }
             if (car == 0)
             {
                 int other = System.Array.FindIndex(c.carKeyPosSR, b => b.sprite == null && Index(b) != key);
@@ -188,6 +200,7 @@ public class Park1Tests
             }
             g.Do("call ColorCarGame ColorCarGame.playerClick " + key);
             Assert.True(g.Until(() => c.scoreDisplay.value == car + 1, 10));
+            if (car == 0) firstBay = key;
         }
         Assert.True(g.Until(() => c.gamePages[3].activeSelf, 10));
         g.Do("call ColorCarGame ColorCarGame.replayGame");
@@ -255,7 +268,7 @@ public class Park1Tests
     }
 
     [Fact]
-    public void Job51_Dinosaur_EggClears_QuizThenCards_ThreeLostBallsEnd_ReplayResets()
+    public void Job51_Dinosaur_EggClears_ReadyBeforeEachServe_QuizThenCards_GoldBrickDropsItem0_ThreeLostBallsEnd_ReplayResets()
     {
         using var g = Open("g240");
         var d = g.Get<DinosaurGame>();
@@ -268,6 +281,7 @@ public class Park1Tests
         Assert.Equal(100, gl.ScoreUI.value);
         g.Do("touch Ball Buttom enter");
         Assert.Equal(gl.LifeTokenSpr[2], gl.LifeToken.sprite);
+        Assert.Equal(g240_GameLevel.GameStatus.READY, gl.status);   // the ready banner plays again before the next serve
         Assert.True(g.Until(() => gl.status == g240_GameLevel.GameStatus.START, 3));
         g.Do("touch Ball DinosaurEgg(Clone) enter");
         Assert.Equal(200, gl.ScoreUI.value);
@@ -280,6 +294,10 @@ public class Park1Tests
         Assert.True(g.Until(() => d.status == DinosaurGame.GameStatus.CARD_LEVEL, 4));
         g.Do("call DinosaurGame g240_CardLevel.ContinueBtn");
         Assert.Equal(1, d.level);
+        // The gold brick drops item 0 (points); other bricks drop only items 1 and 2.
+        Assert.True(g.Until(() => gl.status == g240_GameLevel.GameStatus.START, 3));
+        for (int i = 0; i < 60 && gl.BlockGroup.GetComponentsInChildren<SpriteRenderer>().Any(b => b.sprite.name == "Block_Gold"); i++) g.Do("touch Ball Block(Clone) enter");
+        Assert.Contains(Object.FindObjectsOfType<g240_SpecialItem>(), item => item.effect == g240_SpecialItem.Effect.GetPoint);
         for (int life = 3; life > 0; life--)
         {
             Assert.True(g.Until(() => gl.status == g240_GameLevel.GameStatus.START, 3));
