@@ -120,17 +120,26 @@ public class HallTests
     }
 
     [Fact]
-    public void Job21_Pickers_GradeWithoutLessonsKeepsTheList_PublisherSwitches()
+    public void Jobs21_24_Pickers_EveryGradeAndPublisherShowsItsOwnLessons()
     {
-        using var g = Open("Scenes_A18");
-        var h = g.Get<A18_MatheMatics>();
-        g.Do("call A18_MatheMatics A18_MatheMatics.ChooseGrade 2");
-        Assert.Contains("查無資料", Game.Lines);
-        Assert.Equal(2, A18_MatheMatics.gradeIndex);
-        Assert.Equal("TypeBtnSpr_Lock[1]", h.TypeBtn[1].GetComponent<Image>().sprite.name);
-        g.Do("call A18_MatheMatics A18_MatheMatics.ChangeType 2");
-        Assert.Equal("TypeBtnSpr[1]", h.TypeBtn[1].GetComponent<Image>().sprite.name);
-        Assert.Equal("GradeTextSpr[1]", h.GradeText.GetComponent<Image>().sprite.name);
+        foreach (var (hall, subject, first) in new[] { ("A18_MatheMatics", 2, 1), ("A19_LifeStudies", 3, 1), ("A20_SocialStudies", 5, 1), ("A21_NaturalScienence", 4, 5) })
+        {
+            using var g = Open("Scenes_" + hall.Substring(0, 3));
+            void C(string r) => g.Do("call " + hall + " " + hall + "." + r);
+            for (int half = first; half <= 12; half++)
+                for (int type = 1; type <= 3; type++)
+                {
+                    C("ChooseGrade " + half);
+                    C("ChangeType " + type);
+                    C("TurnPage TurnRight");
+                    C("TurnPage FrontPage");
+                    var code = "p" + subject + type + half.ToString("00");
+                    Assert.Equal(MainData.GetTitleList(code)[0], Game.Find("ClassText[0]").GetComponent<TMPro.TMP_Text>().text);
+                    Assert.Equal(MainData.GetCourseGroup(code)[0], Game.Find("ClassBtn[0]").GetComponent<PlayVideo>().videoID);
+                    Assert.Equal("GradeTextSpr[" + (half - 1) + "]", Game.Find("GradeText").GetComponent<Image>().sprite.name);
+                }
+            Assert.DoesNotContain("查無資料", Game.Lines);
+        }
     }
 
     [Fact]
@@ -182,7 +191,8 @@ public class HallTests
         Assert.False(Game.Find("1").activeSelf);
         g.Do("call code braranoTextPage.homeworkSave homeworkSr[0]");
         Assert.True(Saved("2005"));
-        g.Do("call code braranoTextPage.changeBookCode 3");   // p2301: no lessons
+        MainData.data_groups = MainData.data_groups.Where(c => c.ID != "p2301").ToList();   // a catalogue without p2301
+        g.Do("call code braranoTextPage.changeBookCode 3");
         Assert.True(t.TextsNo.All(x => x.activeSelf));
         g.Do("call code braranoTextPage.changeBookCode 1");
         g.Do("call braranoBlackImgae braranoBlackImgae.endBlackGoVideoUseText 1");
