@@ -42,7 +42,7 @@ public static partial class SceneTable
             {
                 for (int i = 0; i < 3; i++) Comp<Image>(Child(a.TypeBtnGroup, "TypeBtn" + i));
                 for (int i = 0; i < 12; i++) Child(a.GradeBtnGroup, "GradeBtn" + i);
-                LessonSlots(a.ClassBtn, a.HomeworkBtn, a.GradeText, "Scenes_A21");
+                LessonSlots(a, a.ClassBtn, a.HomeworkBtn, a.GradeText, "Scenes_A21");
                 Child(a.gameObject, "ExitBtn").AddComponent<ChangeScenes>().ScenesID = "Scenes_A09";
             });
         },
@@ -167,11 +167,17 @@ public static partial class SceneTable
         });
     }
 
-    /// <summary>Lesson slots of a subject hall: Button, PlayVideo (back to this hall) and the homework icon.</summary>
-    static void LessonSlots(GameObject[] classBtn, GameObject[] homeworkBtn, GameObject gradeText, string hall)
+    /// <summary>Lesson slots of a subject hall: Button, PlayVideo (back to this hall) and its homework button (ClickHomeworkBtn(i)) inside it.</summary>
+    static void LessonSlots(MonoBehaviour h, GameObject[] classBtn, GameObject[] homeworkBtn, GameObject gradeText, string hall)
     {
         foreach (var b in classBtn) { b.AddComponent<Button>(); b.AddComponent<PlayVideo>().exitScenesID = hall; }
         Comp<Image>(homeworkBtn);
+        for (int i = 0; i < homeworkBtn.Length; i++)
+        {
+            int k = i;
+            homeworkBtn[i].transform.SetParent(classBtn[i].transform, false);
+            homeworkBtn[i].AddComponent<Button>().onClick.AddListener(() => h.GetType().GetMethod("ClickHomeworkBtn").Invoke(h, new object[] { k }));
+        }
         gradeText.AddComponent<Image>();
     }
 
@@ -184,7 +190,7 @@ public static partial class SceneTable
         {
             dynamic d = h;
             Comp<Image>((GameObject[])d.TypeBtn);
-            LessonSlots((GameObject[])d.ClassBtn, (GameObject[])d.HomeworkBtn, (GameObject)d.GradeText, hall);
+            LessonSlots(h, (GameObject[])d.ClassBtn, (GameObject[])d.HomeworkBtn, (GameObject)d.GradeText, hall);
             h.gameObject.AddComponent<ChangeScenes>().ScenesID = "Scenes_A09";
         });
     }

@@ -111,7 +111,8 @@ public class HallTests
         g.Do("call A18_MatheMatics A18_MatheMatics.TurnPage TurnRight");
         Assert.Equal("五、10以內的加法", h.ClassText[0].text);
         Assert.False(h.ClassBtn[1].activeSelf);
-        g.Do("call A18_MatheMatics A18_MatheMatics.ClickHomeworkBtn 0");
+        Click("HomeworkBtn[1]");   // hidden with its empty slot: no answer
+        Click("HomeworkBtn[0]");
         Assert.True(Saved("2005"));
         Assert.Equal("數學館", MainData.savedata.homeworkLists[0].items[0].lastname);
         g.Do("call A18_MatheMatics A18_MatheMatics.PlayVideo ClassBtn[0]");
