@@ -11,7 +11,7 @@ public static partial class SceneTable
 {
     static readonly Dictionary<string, Action<SceneBuilder>> halls = new Dictionary<string, Action<SceneBuilder>>
     {
-        ["Scenes_A09"] = s => Hall<A09_Elementary>(s, 6, 5),   // the exam (A22) is locked
+        ["Scenes_A09"] = s => Hall<A09_Elementary>(s, 6, 6),
         ["Scenes_A10"] = s => Hall<A10_NurserySchool>(s, 6, 6),
         ["Scenes_A11"] = s => Hall<A11_English>(s, 10, 10),
         ["A11LobbyCode"] = s =>

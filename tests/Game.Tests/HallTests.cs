@@ -28,17 +28,20 @@ public class HallTests
     static void Click(string button) { Game.Find(button).GetComponent<Button>().OnPointerClick(null); }
 
     [Fact]
-    public void Job13_Elementary_LockedButtonIsRefused_OpenButtonLoadsItsHall()
+    public void Job13_Elementary_OpenButtonLoadsItsHall_LockedButtonIsRefused()
     {
         using var g = Open("Scenes_A09");
         Assert.Equal(6 + 2 * 3, g.Get<A09_Elementary>().ClassBtn.Count);   // looping: 3 copies at each end
         Click("ClassBtn_5");
         g.Wait(1f);
-        Assert.DoesNotContain("scene Scenes_A22", Game.Lines);
-        Assert.Equal("ClassBtnSpr_Lock[5]", Game.Find("ClassBtn_5").GetComponent<Image>().sprite.name);
+        Assert.Contains("scene Scenes_A22", Game.Lines);   // the exam
+        Runtime.LoadScene("Scenes_A09");   // the hall again, its math button locked before the first frame
+        g.Get<A09_Elementary>().classBtnActive[1] = false;
+        g.Wait(1f);
         Click("ClassBtn_1");
         g.Wait(1f);
-        Assert.Contains("scene Scenes_A18", Game.Lines);
+        Assert.DoesNotContain("scene Scenes_A18", Game.Lines);
+        Assert.Equal("ClassBtnSpr_Lock[1]", Game.Find("ClassBtn_1").GetComponent<Image>().sprite.name);
     }
 
     [Fact]
