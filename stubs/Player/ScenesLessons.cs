@@ -106,7 +106,7 @@ public static partial class SceneTable
         },
         ["A33_VideoScene"] = s =>
         {
-            s.Length("A33_VideoScene.StepBtn", 5).Length("A33_VideoScene.StepBtnSpr", 5).Length("A33_VideoScene.StepBtnSpr_Choose", 5);
+            s.Length("A33_VideoScene.StepBtn", 10).Length("A33_VideoScene.StepBtnSpr", 10).Length("A33_VideoScene.StepBtnSpr_Choose", 10);   // the most steps a course has
             s.Add<A33_VideoScene>(v =>
             {
                 v.gameObject.AddComponent<ChangeScenes>();

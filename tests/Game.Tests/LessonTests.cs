@@ -253,19 +253,19 @@ public class LessonTests
         using var g = new Game();
         HallTests.Catalogue();   // leaving lands on the A33 menu, which reads the catalogue
         void C(string r) => Call(g, "A33_VideoScene", r);
-        A33_VideoScene.playVideoID = "7011"; A33_VideoScene.stepCount = 3;
+        A33_VideoScene.playVideoID = "7021"; A33_VideoScene.stepCount = 8;   // course 7021: 8 steps
         g.Open("A33_VideoScene");
         var v = g.Get<A33_VideoScene>();
         g.Wait(1f);
-        Assert.True(Opened("stream.media.example/streams/7011_0.m3u8"));
-        Assert.False(v.StepBtn[3].activeSelf);
+        Assert.True(Opened("stream.media.example/streams/7021_0.m3u8"));
+        Assert.False(v.StepBtn[8].activeSelf);
         C("ClickContinueBtn");
-        Assert.True(Opened("7011_1.m3u8"));
-        C("ClickStepBtn 2");
+        Assert.True(Opened("7021_1.m3u8"));
+        C("ClickStepBtn 7");
         Assert.False(v.ContinueBtn.activeSelf);
-        Assert.Equal("StepBtnSpr_Choose[2]", v.StepBtn[2].GetComponent<Image>().sprite.name);
+        Assert.Equal("StepBtnSpr_Choose[7]", v.StepBtn[7].GetComponent<Image>().sprite.name);
         C("ClickReplayBtn");
-        Assert.Equal(2, Game.Lines.Count(l => l.EndsWith("7011_2.m3u8")));
+        Assert.Equal(2, Game.Lines.Count(l => l.EndsWith("7021_7.m3u8")));
         C("LeaveScenes");
         g.Wait(1f);
         Assert.True(g.Until(() => Game.Lines.Contains("scene Scenes_A33"), 2f));   // back on the art menu
