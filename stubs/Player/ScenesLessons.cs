@@ -115,6 +115,9 @@ public static partial class SceneTable
         },
         ["A44_8101"] = TopicWord("8101"),
         ["A44_8102"] = TopicWord("8102"),
+        ["A44_8103"] = TopicWord("8103"),
+        ["A44_8104"] = TopicWord("8104"),
+        ["A44_8105"] = TopicWord("8105"),
         ["Scenes_A44_Video"] = s =>
         {
             s.Length("A44_VideoScene.SlideObj", 3).Length("A44_VideoScene.MuteBtn", 2);

@@ -308,6 +308,7 @@ public class HallTests
         g.Do("call A44_WordLearning A44_WordLearning.ChooseMenu 0");
         g.Do("call A44_WordLearning A44_WordLearning.EnterPlay 2");
         Assert.Equal("A44_8103", g.Get<A44_WordLearning>().ChangeS.ScenesID);
+        Assert.True(g.Until(() => Runtime.ActiveScene == "A44_8103", 2f));
     }
 
     [Fact]
