@@ -78,7 +78,7 @@ public static partial class SceneTable
             {
                 a.MenuName = new[] { "自然發音", "發音練習" };
                 a.MenuIdList[0].IdName = new[] { "8451", "8452", "8453", "8454", "8455" };
-                a.MenuIdList[1].IdName = new[] { "8551", "8552" };
+                a.MenuIdList[1].IdName = new[] { "8551", "8552", "8553", "8554" };
                 foreach (var b in a.MenuChooseBtn) Child(b, "Chosen");
                 a.CourseNum = Numbers(a.gameObject);
                 MenuSlots(a.MenuPic, a.HomeWorkBtn, a.MenuId);

@@ -132,14 +132,15 @@ public static partial class SceneTable
         },
         ["Scenes_A45_Control"] = s =>
         {
-            s.Length("A45_natureControl.TitleSrList", 4).Length("TitleSr_Data.TitleSr", 2).Length("A45_natureControl.mainFrame", 2).Length("A45_natureControl.Exception", 2);
+            s.Length("A45_natureControl.TitleSrList", 2).Length("TitleSr_Data.TitleSr", 5).Length("A45_natureControl.mainFrame", 2).Length("A45_natureControl.Exception", 2);
             s.Length("A45_natureControl.Robot", 2).Length("A45_natureControl.Robot_OS", 2).Length("A45_natureControl.ExceptionBtn", 3).Length("A45_natureControl.ChooseTip", 3);
             Assets.PrefabShapes["/jump_anim.prefab"] = g => g.AddComponent<Animator>().runtimeAnimatorController = Assets.Load<RuntimeAnimatorController>("jump_anim");
             s.Add<Audio>();
             s.Add<A45_natureControl>(c =>
             {
-                // Four title groups of two; group 1 has the three long-vowel sets.
-                for (int x = 0; x < c.TitleSrList.Count; x++) c.TitleSrList[x].IdName = new[] { "45" + x + "1", "45" + x + "2" };
+                // The two menus' ids (Scenes_A45); group 1, the practice menu, has the three long-vowel sets.
+                c.TitleSrList[0].IdName = new[] { "8451", "8452", "8453", "8454", "8455" };
+                c.TitleSrList[1].IdName = new[] { "8551", "8552", "8553", "8554" };
                 c.TitleTextObj.AddComponent<SpriteRenderer>();
                 foreach (var r in c.Robot) r.AddComponent<Animator>();
                 SceneBuilder.Hide(c.mainFrame[1], c.ReplayBtn);

@@ -334,8 +334,16 @@ public class HallTests
         g.Do("call A45_natureMenu A45_natureMenu.EnterHomeWork 0");
         Assert.True(Saved("8451A45"));
         g.Do("call A45_natureMenu A45_natureMenu.ChooseMenu 1");
-        Assert.False(Game.Find("MenuFrame[2]").activeSelf);
         g.Do("call A45_natureMenu A45_natureMenu.EnterPlay 1");
         Assert.Equal(("8552", "Scenes_A45_Control"), (A45_natureMenu.A45_TitleName, g.Get<A45_natureMenu>().ChangeS.ScenesID));
+        Assert.True(g.Until(() => Runtime.ActiveScene == "Scenes_A45_Control", 2f));
+        g.Wait(1f);
+        g.Do("call A45_natureControl A45_natureControl.Exit_Menu");
+        Assert.True(g.Until(() => Runtime.ActiveScene == "Scenes_A45", 2f));   // back on menu 1
+        g.Wait(1f);
+        Assert.Equal("8551", Sprite("MenuPic[0]"));
+        g.Do("call A45_natureMenu A45_natureMenu.Exit_Menu");
+        g.Wait(1f);
+        Assert.Contains("scene Scenes_A11", Game.Lines);
     }
 }

@@ -357,17 +357,17 @@ public class LessonTests
         using var g = new Game();
         void C(string r) => Call(g, "A45_natureControl", r);
         MainLobby.HomeWorkFlag = true;
-        Homework("4511A45");
-        A45_natureMenu.A45_TitleName = "4511";
+        Homework("8551A45");
+        A45_natureMenu.A45_TitleName = "8551";   // the practice menu's first lesson: three sets
         g.Open("Scenes_A45_Control");
         var c = g.Get<A45_natureControl>();
-        Assert.False(Done("4511A45"));
+        Assert.False(Done("8551A45"));
         g.Wait(0.7f);
-        Assert.True(Done("4511A45"));
+        Assert.True(Done("8551A45"));
         C("PushTitleBtn 2");
         Assert.Equal("06", c.ExceptionBtn[2].sprite.name);   // Addressables names an asset after its file
         C("PlayTeaching 1");
-        Assert.Equal("4511_08", c.TopicVideo.clip.name);
+        Assert.Equal("8551_08", c.TopicVideo.clip.name);
         Assert.Equal("08", c.VOC_Player.clip.name);
         g.Wait(1.1f);
         Assert.True(c.ReplayBtn.activeSelf);
