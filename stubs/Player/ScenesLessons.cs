@@ -55,12 +55,13 @@ public static partial class SceneTable
         ["A28_3974"] = s =>
         {
             foreach (var f in new[] { "objSr", "objSprite", "bigSprite", "rightSprite", "aniController", "textSprite", "textOs" }) s.Length("A28_02Game." + f, 37);
-            s.Add<A28_02Game>(a =>
+            var game = s.Add<A28_02Game>(a =>
             {
                 a.barXPos = new List<float> { 0f, 5f };
                 a.padPanel.AddComponent<Animator>();
                 SceneBuilder.Hide(a.padPanel, a.blackImg);
             });
+            Exit(s, game);
         },
         ["A28_3968"] = s =>
         {
@@ -181,7 +182,7 @@ public static partial class SceneTable
         {
             s.Length("A28_01Game.A28Game01Datas", 1).Length("A28Game01Data.smallSprite", 9).Length("A28Game01Data.bigSprite", 232).Length("A28Game01Data.bigClip", 9);
             s.Length("A28Game01Data.allClip", 3).Length("A28Game01Data.aniSprite", 2).Length("A28Game01Data.titleSprite", 2);
-            s.Add<A28_01Game>(a =>
+            var game = s.Add<A28_01Game>(a =>
             {
                 var d = a.A28Game01Datas[0];
                 d.dataCode = code; d.titleNuber = 1; d.typesettingCode = "3393"; d.pageStartSide = new List<int> { 6 };
@@ -195,7 +196,14 @@ public static partial class SceneTable
                 // The page buttons are named after their step.
                 new GameObject("1"); new GameObject("-1"); new GameObject("playAllBtn");
             });
+            Exit(s, game);
         };
+    }
+
+    /// <summary>An A28 game's exit, as the unit list has it: back to the unit list, or in homework mode to the lobby.</summary>
+    static void Exit(SceneBuilder s, MonoBehaviour game)
+    {
+        s.Add<braranoBlackImgae>(b => { b.codeObj = game.gameObject; b.gameVideoPlayer = null; b.gameObject.AddComponent<ChangeScenes>().ScenesID = "MainLobby"; });
     }
 
     static ImageNumber Number(string name)

@@ -120,12 +120,15 @@ public class LessonTests
         Assert.True(a.bigTextAnimator.GetBool("isOpen") && a.bigTextSr.sprite.name == "bigSprite[8]");
         g.Wait(1.1f);
         Assert.Equal("bigClip[2]", a.AudioVoc.clip.name);
+        Call(g, "braranoBlackImgae", "A28game01EndBlack");
+        Assert.True(Left(g));   // homework mode: back to the lobby
     }
 
     [Fact]
     public void Job31_ZhuyinTiles_PadReplay_AndPlayAllLeavesNoTileShrunk()
     {
         using var g = new Game();
+        HallTests.Catalogue();   // leaving lands on the unit list, which reads the catalogue
         void C(string r) => Call(g, "A28_02Game", r);
         g.Open("A28_3974");
         var a = g.Get<A28_02Game>();
@@ -142,6 +145,8 @@ public class LessonTests
         g.Wait(65f);
         Assert.Equal("bigSprite[36]", a.bigSr.sprite.name);
         Assert.All(a.objSr, r => Assert.Equal(1f, r.transform.localScale.x));
+        Call(g, "braranoBlackImgae", "A28_game02_back");
+        Assert.True(g.Until(() => Runtime.ActiveScene == "Scenes_A28", 2f));
     }
 
     [Fact]
