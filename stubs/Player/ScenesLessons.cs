@@ -148,7 +148,6 @@ public static partial class SceneTable
             });
         },
         ["test1"] = s => s.Add<test1>(),
-        ["A28_test"] = s => s.Add<A28_test>(),
     };
 
     /// <summary>Gives g n children named prefix+i, each set up by make.</summary>
@@ -197,6 +196,7 @@ public static partial class SceneTable
                 new GameObject("1"); new GameObject("-1"); new GameObject("playAllBtn");
             });
             Exit(s, game);
+            s.Add<A28_test>();   // the homework probe (key F)
         };
     }
 

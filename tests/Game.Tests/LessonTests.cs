@@ -33,7 +33,7 @@ public class LessonTests
     {
         using var g = new Game();
         Homework("8001");
-        g.Open("A28_test");   // any scene with a lesson item in it
+        g.Open("test1");   // any scene with a lesson item in it
         var item = new GameObject("lesson").AddComponent<PlayVideo>();
         item.videoID = "8001"; item.exitScenesID = "MainLobby";
         VideoScene.mute = true;
@@ -408,9 +408,10 @@ public class LessonTests
     {
         using var g = new Game();
         Homework("8001");
+        MainData.savedata = null;   // on disk only, as at a fresh start
         SystemData.homeworkSystem = true;
-        g.Open("A28_test");
+        g.Open("A28_3671");   // an A28 lesson: it loads the save
         g.Do("key F");
-        Assert.Equal(new[] { "讀功課表資料", "True", "8001" }, Game.Lines.Skip(1).Take(3));
+        Assert.Equal(new[] { "讀功課表資料", "True", "8001" }, Game.Lines.SkipWhile(l => l != "讀功課表資料").Take(3));
     }
 }
