@@ -129,6 +129,8 @@ public static partial class SceneTable
                 Kids(v.BtnGroup, "clip", 10, k => k.AddComponent<Image>());
                 v.VolumeSlider.gameObject.AddComponent<EventTrigger>();
                 SceneBuilder.Hide(v.BtnGroup);
+                // The test buttons (Test_Skip, Test_SuperSkip), each with its label.
+                foreach (var n in new[] { "TestSkipBtn", "TestSuperSkipBtn" }) Kids(Part<Button>(v.transform, n).gameObject, "text", 1, k => k.AddComponent<TMPro.TextMeshProUGUI>());
             });
         },
         ["Scenes_A45_Control"] = s =>

@@ -350,6 +350,10 @@ public class LessonTests
         C("PlayVideoClip 1");
         Assert.True(Opened("8111_02.m3u8"));
         Assert.DoesNotContain(Game.Lines, l => l.EndsWith("8111_06.m3u8"));
+        C("Test_Skip TestSkipBtn");
+        Assert.True(Opened("8111_03.m3u8") && !Game.Find("TestSkipBtn").GetComponent<Button>().enabled);
+        C("Test_SuperSkip TestSuperSkipBtn");
+        Assert.Equal(Color.green, Game.Find("TestSuperSkipBtn").GetComponentInChildren<TMPro.TMP_Text>().color);
         g.Wait(1.5f);
         C("LeaveScenes");
         Assert.True(Left(g));
