@@ -55,12 +55,13 @@ public static partial class SceneTable
         ["A28_3974"] = s =>
         {
             foreach (var f in new[] { "objSr", "objSprite", "bigSprite", "rightSprite", "aniController", "textSprite", "textOs" }) s.Length("A28_02Game." + f, 37);
-            s.Add<A28_02Game>(a =>
+            var game = s.Add<A28_02Game>(a =>
             {
                 a.barXPos = new List<float> { 0f, 5f };
                 a.padPanel.AddComponent<Animator>();
                 SceneBuilder.Hide(a.padPanel, a.blackImg);
             });
+            Exit(s, game);
         },
         ["A28_3968"] = s =>
         {
@@ -106,7 +107,7 @@ public static partial class SceneTable
         },
         ["A33_VideoScene"] = s =>
         {
-            s.Length("A33_VideoScene.StepBtn", 5).Length("A33_VideoScene.StepBtnSpr", 5).Length("A33_VideoScene.StepBtnSpr_Choose", 5);
+            s.Length("A33_VideoScene.StepBtn", 10).Length("A33_VideoScene.StepBtnSpr", 10).Length("A33_VideoScene.StepBtnSpr_Choose", 10);   // the most steps a course has
             s.Add<A33_VideoScene>(v =>
             {
                 v.gameObject.AddComponent<ChangeScenes>();
@@ -115,6 +116,9 @@ public static partial class SceneTable
         },
         ["A44_8101"] = TopicWord("8101"),
         ["A44_8102"] = TopicWord("8102"),
+        ["A44_8103"] = TopicWord("8103"),
+        ["A44_8104"] = TopicWord("8104"),
+        ["A44_8105"] = TopicWord("8105"),
         ["Scenes_A44_Video"] = s =>
         {
             s.Length("A44_VideoScene.SlideObj", 3).Length("A44_VideoScene.MuteBtn", 2);
@@ -125,25 +129,27 @@ public static partial class SceneTable
                 Kids(v.BtnGroup, "clip", 10, k => k.AddComponent<Image>());
                 v.VolumeSlider.gameObject.AddComponent<EventTrigger>();
                 SceneBuilder.Hide(v.BtnGroup);
+                // The test buttons (Test_Skip, Test_SuperSkip), each with its label.
+                foreach (var n in new[] { "TestSkipBtn", "TestSuperSkipBtn" }) Kids(Part<Button>(v.transform, n).gameObject, "text", 1, k => k.AddComponent<TMPro.TextMeshProUGUI>());
             });
         },
         ["Scenes_A45_Control"] = s =>
         {
-            s.Length("A45_natureControl.TitleSrList", 4).Length("TitleSr_Data.TitleSr", 2).Length("A45_natureControl.mainFrame", 2).Length("A45_natureControl.Exception", 2);
+            s.Length("A45_natureControl.TitleSrList", 2).Length("TitleSr_Data.TitleSr", 5).Length("A45_natureControl.mainFrame", 2).Length("A45_natureControl.Exception", 2);
             s.Length("A45_natureControl.Robot", 2).Length("A45_natureControl.Robot_OS", 2).Length("A45_natureControl.ExceptionBtn", 3).Length("A45_natureControl.ChooseTip", 3);
             Assets.PrefabShapes["/jump_anim.prefab"] = g => g.AddComponent<Animator>().runtimeAnimatorController = Assets.Load<RuntimeAnimatorController>("jump_anim");
             s.Add<Audio>();
             s.Add<A45_natureControl>(c =>
             {
-                // Four title groups of two; group 1 has the three long-vowel sets.
-                for (int x = 0; x < c.TitleSrList.Count; x++) c.TitleSrList[x].IdName = new[] { "45" + x + "1", "45" + x + "2" };
+                // The two menus' ids (Scenes_A45); group 1, the practice menu, has the three long-vowel sets.
+                c.TitleSrList[0].IdName = new[] { "8451", "8452", "8453", "8454", "8455" };
+                c.TitleSrList[1].IdName = new[] { "8551", "8552", "8553", "8554" };
                 c.TitleTextObj.AddComponent<SpriteRenderer>();
                 foreach (var r in c.Robot) r.AddComponent<Animator>();
                 SceneBuilder.Hide(c.mainFrame[1], c.ReplayBtn);
             });
         },
         ["test1"] = s => s.Add<test1>(),
-        ["A28_test"] = s => s.Add<A28_test>(),
     };
 
     /// <summary>Gives g n children named prefix+i, each set up by make.</summary>
@@ -177,7 +183,7 @@ public static partial class SceneTable
         {
             s.Length("A28_01Game.A28Game01Datas", 1).Length("A28Game01Data.smallSprite", 9).Length("A28Game01Data.bigSprite", 232).Length("A28Game01Data.bigClip", 9);
             s.Length("A28Game01Data.allClip", 3).Length("A28Game01Data.aniSprite", 2).Length("A28Game01Data.titleSprite", 2);
-            s.Add<A28_01Game>(a =>
+            var game = s.Add<A28_01Game>(a =>
             {
                 var d = a.A28Game01Datas[0];
                 d.dataCode = code; d.titleNuber = 1; d.typesettingCode = "3393"; d.pageStartSide = new List<int> { 6 };
@@ -191,7 +197,15 @@ public static partial class SceneTable
                 // The page buttons are named after their step.
                 new GameObject("1"); new GameObject("-1"); new GameObject("playAllBtn");
             });
+            Exit(s, game);
+            s.Add<A28_test>();   // the homework probe (key F)
         };
+    }
+
+    /// <summary>An A28 game's exit, as the unit list has it: back to the unit list, or in homework mode to the lobby.</summary>
+    static void Exit(SceneBuilder s, MonoBehaviour game)
+    {
+        s.Add<braranoBlackImgae>(b => { b.codeObj = game.gameObject; b.gameVideoPlayer = null; b.gameObject.AddComponent<ChangeScenes>().ScenesID = "MainLobby"; });
     }
 
     static ImageNumber Number(string name)

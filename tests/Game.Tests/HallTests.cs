@@ -28,17 +28,20 @@ public class HallTests
     static void Click(string button) { Game.Find(button).GetComponent<Button>().OnPointerClick(null); }
 
     [Fact]
-    public void Job13_Elementary_LockedButtonIsRefused_OpenButtonLoadsItsHall()
+    public void Job13_Elementary_OpenButtonLoadsItsHall_LockedButtonIsRefused()
     {
         using var g = Open("Scenes_A09");
         Assert.Equal(6 + 2 * 3, g.Get<A09_Elementary>().ClassBtn.Count);   // looping: 3 copies at each end
         Click("ClassBtn_5");
         g.Wait(1f);
-        Assert.DoesNotContain("scene Scenes_A22", Game.Lines);
-        Assert.Equal("ClassBtnSpr_Lock[5]", Game.Find("ClassBtn_5").GetComponent<Image>().sprite.name);
+        Assert.Contains("scene Scenes_A22", Game.Lines);   // the exam
+        Runtime.LoadScene("Scenes_A09");   // the hall again, its math button locked before the first frame
+        g.Get<A09_Elementary>().classBtnActive[1] = false;
+        g.Wait(1f);
         Click("ClassBtn_1");
         g.Wait(1f);
-        Assert.Contains("scene Scenes_A18", Game.Lines);
+        Assert.DoesNotContain("scene Scenes_A18", Game.Lines);
+        Assert.Equal("ClassBtnSpr_Lock[1]", Game.Find("ClassBtn_1").GetComponent<Image>().sprite.name);
     }
 
     [Fact]
@@ -118,7 +121,8 @@ public class HallTests
         g.Do("call A18_MatheMatics A18_MatheMatics.TurnPage TurnRight");
         Assert.Equal("五、10以內的加法", h.ClassText[0].text);
         Assert.False(h.ClassBtn[1].activeSelf);
-        g.Do("call A18_MatheMatics A18_MatheMatics.ClickHomeworkBtn 0");
+        Click("HomeworkBtn[1]");   // hidden with its empty slot: no answer
+        Click("HomeworkBtn[0]");
         Assert.True(Saved("2005"));
         Assert.Equal("數學館", MainData.savedata.homeworkLists[0].items[0].lastname);
         g.Do("call A18_MatheMatics A18_MatheMatics.PlayVideo ClassBtn[0]");
@@ -127,17 +131,26 @@ public class HallTests
     }
 
     [Fact]
-    public void Job21_Pickers_GradeWithoutLessonsKeepsTheList_PublisherSwitches()
+    public void Jobs21_24_Pickers_EveryGradeAndPublisherShowsItsOwnLessons()
     {
-        using var g = Open("Scenes_A18");
-        var h = g.Get<A18_MatheMatics>();
-        g.Do("call A18_MatheMatics A18_MatheMatics.ChooseGrade 2");
-        Assert.Contains("查無資料", Game.Lines);
-        Assert.Equal(2, A18_MatheMatics.gradeIndex);
-        Assert.Equal("TypeBtnSpr_Lock[1]", h.TypeBtn[1].GetComponent<Image>().sprite.name);
-        g.Do("call A18_MatheMatics A18_MatheMatics.ChangeType 2");
-        Assert.Equal("TypeBtnSpr[1]", h.TypeBtn[1].GetComponent<Image>().sprite.name);
-        Assert.Equal("GradeTextSpr[1]", h.GradeText.GetComponent<Image>().sprite.name);
+        foreach (var (hall, subject, first) in new[] { ("A18_MatheMatics", 2, 1), ("A19_LifeStudies", 3, 1), ("A20_SocialStudies", 5, 1), ("A21_NaturalScienence", 4, 5) })
+        {
+            using var g = Open("Scenes_" + hall.Substring(0, 3));
+            void C(string r) => g.Do("call " + hall + " " + hall + "." + r);
+            for (int half = first; half <= 12; half++)
+                for (int type = 1; type <= 3; type++)
+                {
+                    C("ChooseGrade " + half);
+                    C("ChangeType " + type);
+                    C("TurnPage TurnRight");
+                    C("TurnPage FrontPage");
+                    var code = "p" + subject + type + half.ToString("00");
+                    Assert.Equal(MainData.GetTitleList(code)[0], Game.Find("ClassText[0]").GetComponent<TMPro.TMP_Text>().text);
+                    Assert.Equal(MainData.GetCourseGroup(code)[0], Game.Find("ClassBtn[0]").GetComponent<PlayVideo>().videoID);
+                    Assert.Equal("GradeTextSpr[" + (half - 1) + "]", Game.Find("GradeText").GetComponent<Image>().sprite.name);
+                }
+            Assert.DoesNotContain("查無資料", Game.Lines);
+        }
     }
 
     [Fact]
@@ -189,7 +202,8 @@ public class HallTests
         Assert.False(Game.Find("1").activeSelf);
         g.Do("call code braranoTextPage.homeworkSave homeworkSr[0]");
         Assert.True(Saved("2005"));
-        g.Do("call code braranoTextPage.changeBookCode 3");   // p2301: no lessons
+        MainData.data_groups = MainData.data_groups.Where(c => c.ID != "p2301").ToList();   // a catalogue without p2301
+        g.Do("call code braranoTextPage.changeBookCode 3");
         Assert.True(t.TextsNo.All(x => x.activeSelf));
         g.Do("call code braranoTextPage.changeBookCode 1");
         g.Do("call braranoBlackImgae braranoBlackImgae.endBlackGoVideoUseText 1");
@@ -301,6 +315,7 @@ public class HallTests
         g.Do("call A44_WordLearning A44_WordLearning.ChooseMenu 0");
         g.Do("call A44_WordLearning A44_WordLearning.EnterPlay 2");
         Assert.Equal("A44_8103", g.Get<A44_WordLearning>().ChangeS.ScenesID);
+        Assert.True(g.Until(() => Runtime.ActiveScene == "A44_8103", 2f));
     }
 
     [Fact]
@@ -326,8 +341,16 @@ public class HallTests
         g.Do("call A45_natureMenu A45_natureMenu.EnterHomeWork 0");
         Assert.True(Saved("8451A45"));
         g.Do("call A45_natureMenu A45_natureMenu.ChooseMenu 1");
-        Assert.False(Game.Find("MenuFrame[2]").activeSelf);
         g.Do("call A45_natureMenu A45_natureMenu.EnterPlay 1");
         Assert.Equal(("8552", "Scenes_A45_Control"), (A45_natureMenu.A45_TitleName, g.Get<A45_natureMenu>().ChangeS.ScenesID));
+        Assert.True(g.Until(() => Runtime.ActiveScene == "Scenes_A45_Control", 2f));
+        g.Wait(1f);
+        g.Do("call A45_natureControl A45_natureControl.Exit_Menu");
+        Assert.True(g.Until(() => Runtime.ActiveScene == "Scenes_A45", 2f));   // back on menu 1
+        g.Wait(1f);
+        Assert.Equal("8551", Sprite("MenuPic[0]"));
+        g.Do("call A45_natureMenu A45_natureMenu.Exit_Menu");
+        g.Wait(1f);
+        Assert.Contains("scene Scenes_A11", Game.Lines);
     }
 }

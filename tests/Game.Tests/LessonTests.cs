@@ -33,7 +33,7 @@ public class LessonTests
     {
         using var g = new Game();
         Homework("8001");
-        g.Open("A28_test");   // any scene with a lesson item in it
+        g.Open("test1");   // any scene with a lesson item in it
         var item = new GameObject("lesson").AddComponent<PlayVideo>();
         item.videoID = "8001"; item.exitScenesID = "MainLobby";
         VideoScene.mute = true;
@@ -120,12 +120,15 @@ public class LessonTests
         Assert.True(a.bigTextAnimator.GetBool("isOpen") && a.bigTextSr.sprite.name == "bigSprite[8]");
         g.Wait(1.1f);
         Assert.Equal("bigClip[2]", a.AudioVoc.clip.name);
+        Call(g, "braranoBlackImgae", "A28game01EndBlack");
+        Assert.True(Left(g));   // homework mode: back to the lobby
     }
 
     [Fact]
     public void Job31_ZhuyinTiles_PadReplay_AndPlayAllLeavesNoTileShrunk()
     {
         using var g = new Game();
+        HallTests.Catalogue();   // leaving lands on the unit list, which reads the catalogue
         void C(string r) => Call(g, "A28_02Game", r);
         g.Open("A28_3974");
         var a = g.Get<A28_02Game>();
@@ -142,6 +145,8 @@ public class LessonTests
         g.Wait(65f);
         Assert.Equal("bigSprite[36]", a.bigSr.sprite.name);
         Assert.All(a.objSr, r => Assert.Equal(1f, r.transform.localScale.x));
+        Call(g, "braranoBlackImgae", "A28_game02_back");
+        Assert.True(g.Until(() => Runtime.ActiveScene == "Scenes_A28", 2f));
     }
 
     [Fact]
@@ -253,19 +258,19 @@ public class LessonTests
         using var g = new Game();
         HallTests.Catalogue();   // leaving lands on the A33 menu, which reads the catalogue
         void C(string r) => Call(g, "A33_VideoScene", r);
-        A33_VideoScene.playVideoID = "7011"; A33_VideoScene.stepCount = 3;
+        A33_VideoScene.playVideoID = "7021"; A33_VideoScene.stepCount = 8;   // course 7021: 8 steps
         g.Open("A33_VideoScene");
         var v = g.Get<A33_VideoScene>();
         g.Wait(1f);
-        Assert.True(Opened("stream.media.example/streams/7011_0.m3u8"));
-        Assert.False(v.StepBtn[3].activeSelf);
+        Assert.True(Opened("stream.media.example/streams/7021_0.m3u8"));
+        Assert.False(v.StepBtn[8].activeSelf);
         C("ClickContinueBtn");
-        Assert.True(Opened("7011_1.m3u8"));
-        C("ClickStepBtn 2");
+        Assert.True(Opened("7021_1.m3u8"));
+        C("ClickStepBtn 7");
         Assert.False(v.ContinueBtn.activeSelf);
-        Assert.Equal("StepBtnSpr_Choose[2]", v.StepBtn[2].GetComponent<Image>().sprite.name);
+        Assert.Equal("StepBtnSpr_Choose[7]", v.StepBtn[7].GetComponent<Image>().sprite.name);
         C("ClickReplayBtn");
-        Assert.Equal(2, Game.Lines.Count(l => l.EndsWith("7011_2.m3u8")));
+        Assert.Equal(2, Game.Lines.Count(l => l.EndsWith("7021_7.m3u8")));
         C("LeaveScenes");
         g.Wait(1f);
         Assert.True(g.Until(() => Game.Lines.Contains("scene Scenes_A33"), 2f));   // back on the art menu
@@ -345,6 +350,10 @@ public class LessonTests
         C("PlayVideoClip 1");
         Assert.True(Opened("8111_02.m3u8"));
         Assert.DoesNotContain(Game.Lines, l => l.EndsWith("8111_06.m3u8"));
+        C("Test_Skip TestSkipBtn");
+        Assert.True(Opened("8111_03.m3u8") && !Game.Find("TestSkipBtn").GetComponent<Button>().enabled);
+        C("Test_SuperSkip TestSuperSkipBtn");
+        Assert.Equal(Color.green, Game.Find("TestSuperSkipBtn").GetComponentInChildren<TMPro.TMP_Text>().color);
         g.Wait(1.5f);
         C("LeaveScenes");
         Assert.True(Left(g));
@@ -357,17 +366,17 @@ public class LessonTests
         using var g = new Game();
         void C(string r) => Call(g, "A45_natureControl", r);
         MainLobby.HomeWorkFlag = true;
-        Homework("4511A45");
-        A45_natureMenu.A45_TitleName = "4511";
+        Homework("8551A45");
+        A45_natureMenu.A45_TitleName = "8551";   // the practice menu's first lesson: three sets
         g.Open("Scenes_A45_Control");
         var c = g.Get<A45_natureControl>();
-        Assert.False(Done("4511A45"));
+        Assert.False(Done("8551A45"));
         g.Wait(0.7f);
-        Assert.True(Done("4511A45"));
+        Assert.True(Done("8551A45"));
         C("PushTitleBtn 2");
         Assert.Equal("06", c.ExceptionBtn[2].sprite.name);   // Addressables names an asset after its file
         C("PlayTeaching 1");
-        Assert.Equal("4511_08", c.TopicVideo.clip.name);
+        Assert.Equal("8551_08", c.TopicVideo.clip.name);
         Assert.Equal("08", c.VOC_Player.clip.name);
         g.Wait(1.1f);
         Assert.True(c.ReplayBtn.activeSelf);
@@ -403,9 +412,10 @@ public class LessonTests
     {
         using var g = new Game();
         Homework("8001");
+        MainData.savedata = null;   // on disk only, as at a fresh start
         SystemData.homeworkSystem = true;
-        g.Open("A28_test");
+        g.Open("A28_3671");   // an A28 lesson: it loads the save
         g.Do("key F");
-        Assert.Equal(new[] { "讀功課表資料", "True", "8001" }, Game.Lines.Skip(1).Take(3));
+        Assert.Equal(new[] { "讀功課表資料", "True", "8001" }, Game.Lines.SkipWhile(l => l != "讀功課表資料").Take(3));
     }
 }
