@@ -10,6 +10,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Object = UnityEngine.Object;
+using Pointer = UnityEngine.StandIn.Pointer;
 
 public class Host
 {
@@ -27,8 +28,8 @@ public class Host
 
     /// <summary>
     /// One typed command: wait &lt;seconds&gt; | call &lt;object&gt; &lt;Component&gt;.&lt;Method&gt; [args] |
-    /// type &lt;object&gt; &lt;text&gt; | mouse down|move|up &lt;x&gt; &lt;y&gt; (world units) | key &lt;KeyCode&gt; |
-    /// show | quit. Returns what the command itself answers; changes print as they happen.
+    /// type &lt;object&gt; &lt;text&gt; | press &lt;object&gt; | mouse down|move|up &lt;x&gt; &lt;y&gt; (world units) |
+    /// key &lt;KeyCode&gt; | show | quit. Returns what the command itself answers; changes print as they happen.
     /// </summary>
     public List<string> Execute(string line)
     {
@@ -42,12 +43,13 @@ public class Host
                 case "wait": Runtime.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); break;
                 case "call": Call(parts[1], parts[2]); break;
                 case "type": Type(parts[1], parts.Length > 2 ? parts[2] : ""); break;
+                case "press": Press(parts[1]); break;
                 case "mouse": Mouse(parts[1], parts.Length > 2 ? parts[2] : "0 0"); break;
                 case "key": Input.Key((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); Runtime.Step(); break;
                 case "show": outp.AddRange(Show()); break;
                 case "quit": Runtime.QuitRequested = true; break;
                 case "touch": Touch(parts[1], parts.Length > 2 ? parts[2] : ""); break;
-                default: outp.Add("? commands: wait, call, type, mouse, key, show, quit"); break;
+                default: outp.Add("? commands: wait, call, type, press, mouse, key, show, quit"); break;
             }
         }
         catch (Exception e) when (!(e is TargetInvocationException)) { outp.Add("? " + e.Message); }
@@ -99,6 +101,14 @@ public class Host
         var g = FindObject(objectName) ?? throw new ArgumentException("no object " + objectName);
         var field = g.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name.EndsWith("InputField")) ?? throw new ArgumentException("no input field on " + objectName);
         field.GetType().GetProperty("text").SetValue(field, text);
+    }
+
+    /// <summary>A UI button (or other pointer handler) on the object pressed as the pointer would: down, up,
+    /// click; a hidden, disabled or non-interactable button does nothing.</summary>
+    public void Press(string objectName)
+    {
+        Pointer.Tap(FindObject(objectName) ?? throw new ArgumentException("no object " + objectName));
+        Runtime.Step();
     }
 
     GameObject pressed;

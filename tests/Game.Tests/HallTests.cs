@@ -25,18 +25,17 @@ public class HallTests
     }
     static string Sprite(string obj) { return Game.Find(obj).GetComponent<SpriteRenderer>().sprite?.name; }
     static bool Saved(string id) { MainData.savedata = null; return MainData.SearchHomework(id); }   // read back from the save
-    static void Click(string button) { Game.Find(button).GetComponent<Button>().OnPointerClick(null); }
 
     [Fact]
     public void Job13_Elementary_LockedButtonIsRefused_OpenButtonLoadsItsHall()
     {
         using var g = Open("Scenes_A09");
         Assert.Equal(6 + 2 * 3, g.Get<A09_Elementary>().ClassBtn.Count);   // looping: 3 copies at each end
-        Click("ClassBtn_5");
+        g.Do("press ClassBtn_5");
         g.Wait(1f);
         Assert.DoesNotContain("scene Scenes_A22", Game.Lines);
         Assert.Equal("ClassBtnSpr_Lock[5]", Game.Find("ClassBtn_5").GetComponent<Image>().sprite.name);
-        Click("ClassBtn_1");
+        g.Do("press ClassBtn_1");
         g.Wait(1f);
         Assert.Contains("scene Scenes_A18", Game.Lines);
     }
