@@ -8,6 +8,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using Object = UnityEngine.Object;
 using Pointer = UnityEngine.StandIn.Pointer;
@@ -112,18 +113,19 @@ public class Host
     }
 
     GameObject pressed;
-    /// <summary>The pointer at world (x, y): sets Input and sends OnMouseDown/Up to the collider under it.</summary>
+    /// <summary>The pointer at world (x, y): sets Input and sends OnMouseDown/Up/Drag and the EventSystem's
+    /// PointerDown/Up/Click/Drag to the collider under it (enter and exit go out each frame).</summary>
     public void Mouse(string action, string xy)
     {
         var v = xy.Split(' ');
         var world = new Vector3(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture), 0);
         var screen = Camera.main.WorldToScreenPoint(world);
-        var hit = Physics2D.OverlapPoint(world);
+        var hit = Pointer.Under(screen);
         if (action == "down")
         {
             Input.Press(screen);
-            pressed = hit == null ? null : hit.gameObject;
-            if (pressed != null) Runtime.Send(pressed, "OnMouseDown");
+            pressed = hit;
+            if (pressed != null) { Runtime.Send(pressed, "OnMouseDown"); Pointer.Send(pressed, EventTriggerType.PointerDown, screen); }
         }
         else if (action == "up")
         {
@@ -131,14 +133,15 @@ public class Host
             if (pressed != null)
             {
                 Runtime.Send(pressed, "OnMouseUp");
-                if (hit != null && hit.gameObject == pressed) Runtime.Send(pressed, "OnMouseUpAsButton");
+                Pointer.Send(pressed, EventTriggerType.PointerUp, screen);
+                if (hit == pressed) { Runtime.Send(pressed, "OnMouseUpAsButton"); Pointer.Send(pressed, EventTriggerType.PointerClick, screen); }
             }
             pressed = null;
         }
         else
         {
             Input.Move(screen);
-            if (pressed != null) Runtime.Send(pressed, "OnMouseDrag");
+            if (pressed != null) { Runtime.Send(pressed, "OnMouseDrag"); Pointer.Send(pressed, EventTriggerType.Drag, screen); }
         }
         Runtime.Step();
     }

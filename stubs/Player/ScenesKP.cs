@@ -32,6 +32,10 @@ public static partial class SceneTable
                 }
             });
             mainData.gameObject.AddComponent<DataUpdateDownload>().ErrorWindow = Page("ErrorWindow", -6);
+            // The camera renders every layer but 7, where the game puts what it hides (the explanation, ExWindow).
+            var cam = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            cam.transform.position = new Vector3(0, 0, -10);
+            cam.cullingMask = ~(1 << 7);
 
             // Start menu: start, ranking, help; the exit button sits on the top bar.
             var menu = s.Add<KP_StartMenuAni>(null, "MainMenu");

@@ -183,7 +183,8 @@ public static partial class SceneTable
                         Park1.Wire(drag, "MouseDown", () => { c.ClickCookie(shape); c.ClickCookieOS(shape); });
                         Park1.Wire(drag, "MouseUp", c.PutCookie);
                         var slot = Park1.Child(slots.transform, "PutArea" + shape, typeof(BoxCollider2D));
-                        slot.transform.position = new Vector3(3, 2 - k * 3, 0);
+                        // In front of the dragged cookie (z -1), so the pointer finds the slot; a placed cookie rests 2 behind it.
+                        slot.transform.position = new Vector3(3, 2 - k * 3, -2);
                         var put = slot.AddComponent<CookiePutObj>();
                         Park1.Wire(put, "MouseEnter", () => c.GetPutAreaIndex(shape));
                         Park1.Wire(put, "MouseExit", c.ClearPutAreaIndex);

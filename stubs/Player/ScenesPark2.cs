@@ -95,6 +95,7 @@ public static partial class SceneTable
                 Kids(m.VideoGroup, "Video", 2);
                 foreach (Transform v in m.VideoGroup.transform) Kids(v.gameObject, "VideoPlayer", 1, typeof(UnityEngine.Video.VideoPlayer));
                 With(m.DragObj, typeof(SpriteRenderer), typeof(BoxCollider2D));
+                for (int i = 0; i < m.DragObj.Length; i++) m.DragObj[i].transform.position = new Vector3(-3 + 2 * i, -4.5f, 0);   // below the rolling rows
                 With(m.PutArea, typeof(SpriteRenderer), typeof(BoxCollider2D));
                 SceneBuilder.Hide(m.TimeUI);
                 m.TimeUI = Number(m, "TimeUI"); m.ScoreUI = Number(m, "ScoreUI"); m.LevelUI = Number(m, "LevelUI");

@@ -147,13 +147,15 @@ namespace UnityEngine
     public static class Input
     {
         static bool held, down, up;
+        /// <summary>Whether the host has placed the pointer on the screen since the start.</summary>
+        internal static bool pointed;
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition;
-        internal static void Reset() { held = down = up = false; keysDown.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { held = down = up = pointed = false; keysDown.Clear(); mousePosition = Vector3.zero; }
         internal static void EndFrame() { down = up = false; keysDown.Clear(); }
-        public static void Press(Vector3 screen) { mousePosition = screen; held = true; down = true; }
-        public static void Move(Vector3 screen) { mousePosition = screen; }
-        public static void Release(Vector3 screen) { mousePosition = screen; held = false; up = true; }
+        public static void Press(Vector3 screen) { mousePosition = screen; held = true; down = true; pointed = true; }
+        public static void Move(Vector3 screen) { mousePosition = screen; pointed = true; }
+        public static void Release(Vector3 screen) { mousePosition = screen; held = false; up = true; pointed = true; }
         public static void Key(KeyCode k) { keysDown.Add(k); }
 
         public static bool GetMouseButton(int b) { return b == 0 && held; }
@@ -163,10 +165,12 @@ namespace UnityEngine
         public static float GetAxis(string axis) { return 0f; }
     }
 
-    /// <summary>An orthographic camera at the origin: 100 screen pixels a world unit, centred on a 1920×1080 screen.</summary>
+    /// <summary>An orthographic camera at the origin: 100 screen pixels a world unit, centred on a 1920×1080 screen.
+    /// It renders, and the pointer hits, only the layers in its culling mask.</summary>
     public class Camera : Behaviour
     {
         public float orthographicSize = 5.4f;
+        public int cullingMask = -1;
         public static Camera main
         {
             get

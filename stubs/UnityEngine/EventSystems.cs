@@ -78,6 +78,27 @@ namespace UnityEngine.StandIn
             return false;
         }
 
+        /// <summary>The object of the topmost collider under the screen point, on a layer the main camera renders.</summary>
+        public static GameObject Under(Vector3 screen)
+        {
+            var cam = Camera.main;
+            var hit = Physics2D.OverlapPoint(cam.ScreenToWorldPoint(screen), cam.cullingMask);
+            return hit == null ? null : hit.gameObject;
+        }
+
+        static GameObject over;
+        /// <summary>Each frame once the host has placed the pointer: when the object under it changes, the one it
+        /// left gets OnMouseExit and PointerExit, the one it is now over OnMouseEnter and PointerEnter.</summary>
+        internal static void Hover()
+        {
+            if (!Input.pointed) { over = null; return; }
+            var now = Under(Input.mousePosition);
+            if (now == over) return;
+            if (over != null && over.activeInHierarchy) { Runtime.Send(over, "OnMouseExit"); Send(over, EventTriggerType.PointerExit, Input.mousePosition); }
+            over = now;
+            if (now != null) { Runtime.Send(now, "OnMouseEnter"); Send(now, EventTriggerType.PointerEnter, Input.mousePosition); }
+        }
+
         /// <summary>A tap: down, up, then click, as a press and release on the same object gives.</summary>
         public static void Tap(GameObject target, Vector2 position = default(Vector2))
         {

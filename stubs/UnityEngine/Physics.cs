@@ -89,10 +89,10 @@ namespace UnityEngine
             Rigidbody2D.all.RemoveAll(rb => rb.destroyed);
             foreach (var rb in Rigidbody2D.all.ToList()) if (rb.gameObject != null) rb.Step();
         }
-        /// <summary>The topmost enabled collider under the point (a zero-length ray hits what contains its origin).</summary>
-        public static Collider2D OverlapPoint(Vector2 p)
+        /// <summary>The topmost enabled collider under the point on a layer of the mask (a zero-length ray hits what contains its origin).</summary>
+        public static Collider2D OverlapPoint(Vector2 p, int layerMask = -1)
         {
-            return Runtime.AllObjects().SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.OverlapPoint(p))
+            return Runtime.AllObjects().SelectMany(g => g.GetComponents<Collider2D>()).Where(c => (layerMask & 1 << c.gameObject.layer) != 0 && c.OverlapPoint(p))
                 .OrderBy(c => c.transform.position.z).FirstOrDefault();
         }
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return new RaycastHit2D { collider = OverlapPoint(origin), point = origin }; }

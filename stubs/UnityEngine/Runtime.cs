@@ -347,6 +347,7 @@ namespace UnityEngine.StandIn
                 if (!b.destroyed && b.isActiveAndEnabled && b.awoken && !b.started) { b.started = true; Call(b, "Start"); }
             foreach (var b in behaviours.ToList()) if (Live(b)) Call(b, "FixedUpdate");
             Physics2D.Step();
+            Pointer.Hover();
             foreach (var b in behaviours.ToList()) if (Live(b)) Call(b, "Update");
             foreach (var w in watches.ToList()) if (w.Key.destroyed || w.Value()) watches.Remove(w);
             foreach (var inv in invokes.Where(i => i.at <= TimeNow).ToList())

@@ -207,6 +207,8 @@ public class KPTests
         var c = Start(g, 1);
         Win(g, c);
         int score = c.score;
+        g.Do("mouse down 0 -4.5");                                     // the hidden explanation's end button takes no click
+        Assert.False(Game.Shown("ShowScoreDisplay"));
         Answer(g, c, false);
         Assert.True(c.ansBtn[(c.answer + 1) % 3].a_x.activeSelf);
         g.Wait(0.5f);

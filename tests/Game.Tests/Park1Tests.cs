@@ -228,9 +228,8 @@ public class Park1Tests
     }
     static void Drop(Game g, int cookie, int slot)
     {
-        g.Do("call Cookie" + cookie + " CookieDragObj.OnMouseDown");
-        g.Do("call PutArea" + slot + " CookiePutObj.OnMouseEnter");
-        g.Do("call Cookie" + cookie + " CookieDragObj.OnMouseUp");
+        Vector2 from = Game.Find("Cookie" + cookie).transform.position, to = Game.Find("PutArea" + slot).transform.position;
+        foreach (var (a, p) in new[] { ("down", from), ("move", to), ("up", to) }) g.Do(System.FormattableString.Invariant($"mouse {a} {p.x} {p.y}"));
     }
 
     [Fact]

@@ -119,9 +119,11 @@ public class Park2Tests
             {
                 int slot = right ? idx[i] : (idx[i] + 1) % 10;
                 if (!m.PutArea[row * 10 + slot].GetComponent<BoxCollider2D>().enabled) continue;
-                C(g, "MatchGameController", "ClickDragObj " + i);
-                C(g, "MatchGameController", "GetPutAreaIndex " + row + " " + slot);
-                C(g, "MatchGameController", "PutDragObj");
+                Vector2 from = m.DragObj[i].transform.position;
+                g.Do(FormattableString.Invariant($"mouse down {from.x} {from.y}"));
+                Vector2 to = m.PutArea[row * 10 + slot].transform.position;   // the rows roll: where the slot is now
+                g.Do(FormattableString.Invariant($"mouse move {to.x} {to.y}"));
+                g.Do(FormattableString.Invariant($"mouse up {to.x} {to.y}"));
                 return;
             }
     }
