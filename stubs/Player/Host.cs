@@ -240,9 +240,9 @@ public class SceneBuilder
                 {
                     var et = ft.GetElementType();
                     var a = (Array)v;
-                    if (a != null && a.Length > 0 && !lengths.ContainsKey(owner.GetType().Name + "." + f.Name)) continue;
-                    a = Array.CreateInstance(et, n);
-                    for (int i = 0; i < n; i++) a.SetValue(Element(et, f.Name + "[" + i + "]", parent, depth), i);
+                    // An array declared with a length keeps it (and its set elements); its empty slots are filled.
+                    if (a == null || a.Length == 0 || lengths.ContainsKey(owner.GetType().Name + "." + f.Name)) a = Array.CreateInstance(et, n);
+                    for (int i = 0; i < a.Length; i++) if (a.GetValue(i) == null) a.SetValue(Element(et, f.Name + "[" + i + "]", parent, depth), i);
                     f.SetValue(owner, a);
                 }
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))

@@ -153,6 +153,9 @@ public static partial class SceneTable
             // The wiring the scene holds, set once every field is filled (this is the last root added).
             var rank = s.Add<KP_Rank>(r =>
             {
+                // SpawnRankList makes the rows: the scene leaves the list's slots empty.
+                foreach (var placeholder in r.list) Park1.Drop(placeholder.gameObject);
+                r.list = new KP_RankList[r.list.Length];
                 var unit = menu.unitController;
                 spin.unitController = r.unitController = again.unitController = unit;
                 help.MainPageVoicePlayer = menu.GetComponent<AudioSource>();

@@ -81,6 +81,7 @@ public class Park2Tests
         while (!g.Until(() => m.gameOver.activeSelf || F<bool>(m, "canActive"), 60) || !m.gameOver.activeSelf) Tap(true);
         Assert.False(m.loseWindow.activeSelf);
         Assert.Equal(250 + 250 + 1050 + 2 * 350 + 2150 + 2 * 400 + 3200, F<int>(m, "score"));
+        Assert.Equal(new[] { "numbers[0]", "numbers[0]", "numbers[4]", "numbers[8]" }, m.scoreDisplay.display.Select(d => d.sprite?.name));   // 8400, ones first
         C(g, "G167_MainGame", "Replay");
         Assert.Equal(0, F<int>(m, "score"));
         Assert.Equal(0, F<int>(m, "level"));
