@@ -255,7 +255,8 @@ public static partial class SceneTable
                 // The pigs and the wolf play on page 2; the pigs are the controller's first three children.
                 p.transform.SetParent(page02.transform, false);
                 wolf.transform.SetParent(page02.transform, false);
-                foreach (var t in new[] { typeof(Animator), typeof(BoxCollider2D), typeof(AudioSource), typeof(g099_WolfController) }) wolf.AddComponent(t);
+                foreach (var t in new[] { typeof(Animator), typeof(BoxCollider2D), typeof(AudioSource) }) wolf.AddComponent(t);
+                s.AddTo<g099_WolfController>(wolf);   // its cries (wolfClips) filled
                 wolf.transform.localPosition = new Vector3(8, -1, 0);
                 wolf.GetComponent<Animator>().Play("02_wolf_walk");
             });

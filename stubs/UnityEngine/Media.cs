@@ -40,12 +40,13 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
         public bool loop, mute;
-        float startedAt = -1f, pausedAt = -1f;
+        float startedAt = -1f, pausedAt = -1f, oneShotUntil = -1f;
 
         public bool isPlaying
         {
             get
             {
+                if (pausedAt < 0 && Time.unscaledTime < oneShotUntil) return true;   // a one-shot plays for its clip's length
                 if (startedAt < 0 || pausedAt >= 0 || clip == null) return false;
                 return loop || Time.unscaledTime - startedAt < clip.length;
             }
@@ -60,9 +61,14 @@ namespace UnityEngine
             startedAt = Time.unscaledTime; pausedAt = -1f;
             if (clip != null) Runtime.Emit("sound " + name + ": " + clip.name);
         }
-        public void PlayOneShot(AudioClip c) { if (c != null) Runtime.Emit("sound " + name + ": " + c.name); }
+        public void PlayOneShot(AudioClip c)
+        {
+            if (c == null) return;
+            oneShotUntil = Mathf.Max(oneShotUntil, Time.unscaledTime + c.length);
+            Runtime.Emit("sound " + name + ": " + c.name);
+        }
         public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
-        public void Stop() { startedAt = -1f; pausedAt = -1f; }
+        public void Stop() { startedAt = -1f; pausedAt = -1f; oneShotUntil = -1f; }
         public void Pause() { if (isPlaying) pausedAt = Time.unscaledTime; }
     }
 

@@ -370,13 +370,13 @@ public class Park2Tests
         Drag("piece1(Clone)", new Vector2(3, 3));
         Assert.Equal(0, ThreePigsGame.score);
         Drag("Bomb", new Vector2(5, -2));
-        g.Do("touch wolf Bomb stay");
+        for (int i = 0; i < 3; i++) g.Do("touch wolf Bomb stay");   // reported while the wolf's cry plays: the bomb scores once
         Assert.Equal(200, ThreePigsGame.score);
         for (int level = 0; level < 3; level++)
         {
             var slots = F<List<Vector2[]>>(Game.Find("piece0(Clone)").GetComponent<g099_Drag>(), "stageTargetPoss")[level];
             for (int i = 0; i < slots.Length; i++) Drag("piece" + i + "(Clone)", slots[i] + new Vector2(0.5f, 0.5f));
-            g.Wait(0.5f);
+            g.Wait(1.5f);   // the stage voice ends first
         }
         Assert.Equal(200 + 12 * 300, ThreePigsGame.score);
         g.Wait(2);
