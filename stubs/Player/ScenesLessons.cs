@@ -83,7 +83,7 @@ public static partial class SceneTable
             var pad = s.Add<StrokeTracer>(p =>
             {
                 p.mouseObj.AddComponent<BoxCollider2D>().isTrigger = true;
-                p.mouseObj.AddComponent<Rigidbody2D>();
+                p.mouseObj.AddComponent<Rigidbody2D>().gravityScale = 0;   // the pen stays where it is put
                 for (int i = 0; i < p.littleObjSprite.Count; i++) new GameObject("letter" + i).AddComponent<SpriteRenderer>().sprite = p.littleObjSprite[i];
                 // Character 0: two strokes, start → middle → pause, then start → end, inside the bounds zone.
                 p.PadSteps[0].A28_3968_abcTriggers = new[]

@@ -83,7 +83,7 @@ public static partial class SceneTable
                 ToPark(new GameObject("Leave").transform);
             });
         },
-        ["g160"] = s => s.Add<G160_G2Player>(p => p.gameObject.AddComponent<Rigidbody2D>()),
+        ["g160"] = s => s.Add<G160_G2Player>(p => p.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0),   // seen from above
         ["MatchGameController"] = s =>
         {
             s.Length("MatchGameController.Stage", 5).Length("MatchGameController.DragObjSpr", 10).Length("MatchGameController.PutAreaSpr", 10)
@@ -209,6 +209,10 @@ public static partial class SceneTable
                 m.endFloor.name = "endFloor";
                 m.player.AddComponent<BoxCollider2D>();
                 var rig = m.player.AddComponent<Rigidbody2D>();
+                // The ground the player stands on (top at y -2.44, under the start at -1.94) and falls back to.
+                var ground = Child<BoxCollider2D>(m, "defloor");
+                ground.transform.position = new Vector3(0, -2.94f, 0);
+                ground.size = new Vector2(20, 1);
                 var feet = Child<SumBulletFeet>(m.player.transform, "feet");
                 feet.GameController = m; feet.player = m.player; feet.playerRig = rig; feet.XSpeed = 2; feet.YSpeed = 5;
                 feet.myBox = feet.gameObject.AddComponent<BoxCollider2D>();
@@ -240,6 +244,7 @@ public static partial class SceneTable
                     var a = (GameObject[])typeof(ThreePigsGame).GetField(stage, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(m);
                     for (int i = 0; i < a.Length; i++) { a[i].name = "piece" + i; a[i].transform.SetParent(prefabs.transform, false); }
                     With(a, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(AudioSource), typeof(g099_Drag));
+                    foreach (var piece in a) piece.GetComponent<Rigidbody2D>().gravityScale = 0;   // pieces stay where they are put; only the bomb falls
                 }
                 prefabs.SetActive(false);
                 var bomb = new GameObject("Bomb");
@@ -257,6 +262,7 @@ public static partial class SceneTable
                 wolf.transform.SetParent(page02.transform, false);
                 foreach (var t in new[] { typeof(Animator), typeof(BoxCollider2D), typeof(AudioSource) }) wolf.AddComponent(t);
                 s.AddTo<g099_WolfController>(wolf);   // its cries (wolfClips) filled
+                wolf.GetComponent<BoxCollider2D>().isTrigger = true;   // a bomb falls into it (OnTriggerStay2D)
                 wolf.transform.localPosition = new Vector3(8, -1, 0);
                 wolf.GetComponent<Animator>().Play("02_wolf_walk");
             });

@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine's 2D physics: colliders as plain shapes, Rigidbody2D velocity moving its
-// object each fixed step, and point queries. Contacts and triggers are delivered by the host's
-// commands, not simulated. Not Unity's code.
+// Stand-in for UnityEngine's 2D physics: colliders as plain shapes, Rigidbody2D velocity (with gravity)
+// moving its object each fixed step, a falling body landing on a solid collider, and point queries.
+// Contacts and triggers are delivered by the host's commands, not simulated. Not Unity's code.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.StandIn;
@@ -59,10 +59,33 @@ namespace UnityEngine
         internal void Step()
         {
             if (isKinematic || !gameObject.activeInHierarchy) return;
+            velocity += Physics2D.gravity * gravityScale * Time.fixedDeltaTime;
             var v = velocity;
             if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
             if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
             transform.position += (Vector3)(v * Time.fixedDeltaTime);
+            if (gravityScale != 0 && velocity.y < 0) Land();
+        }
+        /// <summary>A body falling with a solid collider of its own stops on the top of a solid collider that its
+        /// bottom has come down into (its middle still above that top).</summary>
+        void Land()
+        {
+            var mine = Runtime.Descendants(gameObject, true).ToList();
+            foreach (var own in GetComponents<Collider2D>().Where(c => c.enabled && !c.isTrigger))
+            {
+                var b = own.bounds;
+                foreach (var c in Runtime.AllObjects().Where(g => g.activeInHierarchy && !mine.Contains(g)).SelectMany(g => g.GetComponents<Collider2D>()))
+                {
+                    if (c.isTrigger || !c.enabled) continue;
+                    var top = c.bounds.max.y;
+                    if (b.min.y < top && b.center.y > top && b.min.x < c.bounds.max.x && b.max.x > c.bounds.min.x)
+                    {
+                        transform.position += new Vector3(0, top - b.min.y, 0);
+                        velocity.y = 0;
+                        return;
+                    }
+                }
+            }
         }
     }
 
@@ -84,6 +107,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
+        public static Vector2 gravity = new Vector2(0, -9.81f);
         internal static void Step()
         {
             Rigidbody2D.all.RemoveAll(rb => rb.destroyed);

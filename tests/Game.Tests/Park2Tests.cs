@@ -332,14 +332,22 @@ public class Park2Tests
         var pads = m.bulletDatasTop.Concat(m.bulletDatasUnder);
         var right = pads.First(d => d.myAnser == m.theAnser);
         var wrong = pads.First(d => d.myAnser != m.theAnser);
+        void Jump() { g.Do("call feet SumBulletFeet.movePlayerInputUp moveButton"); Assert.True(g.Until(() => rig.velocity.y < 0, 2)); }   // up, then falling
+        Jump();
         g.Do("touch feet " + right.name + " enter");
         Assert.True(right.correctAni.activeSelf);
+        g.Wait(1);
+        Assert.Equal(0, rig.velocity.y);                // it holds
+        Jump();
         g.Do("touch feet " + wrong.name + " enter");
         Assert.True(wrong.wrongAni.activeSelf);
-        Assert.True(rig.velocity.y > 0);
+        Assert.True(rig.velocity.y > 0);                // knocked up, then down to the ground
+        Assert.True(g.Until(() => rig.velocity.y < 0));
+        g.Do("touch feet defloor enter");
+        Assert.True(g.Until(() => rig.velocity.y == 0, 3));
         for (int point = 1; point <= 6; point++)
         {
-            rig.velocity = Vector2.zero;    // landed: gravity is the engine's part
+            Jump();
             g.Do("touch feet endFloor enter");
             Assert.Equal(point, m.playerPoint);
             g.Wait(4.5f);
