@@ -8,8 +8,10 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using Object = UnityEngine.Object;
+using Pointer = UnityEngine.StandIn.Pointer;
 
 public class Host
 {
@@ -27,8 +29,8 @@ public class Host
 
     /// <summary>
     /// One typed command: wait &lt;seconds&gt; | call &lt;object&gt; &lt;Component&gt;.&lt;Method&gt; [args] |
-    /// type &lt;object&gt; &lt;text&gt; | mouse down|move|up &lt;x&gt; &lt;y&gt; (world units) | key &lt;KeyCode&gt; |
-    /// show | quit. Returns what the command itself answers; changes print as they happen.
+    /// type &lt;object&gt; &lt;text&gt; | press &lt;object&gt; | mouse down|move|up &lt;x&gt; &lt;y&gt; (world units) |
+    /// key &lt;KeyCode&gt; | show | quit. Returns what the command itself answers; changes print as they happen.
     /// </summary>
     public List<string> Execute(string line)
     {
@@ -42,12 +44,13 @@ public class Host
                 case "wait": Runtime.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); break;
                 case "call": Call(parts[1], parts[2]); break;
                 case "type": Type(parts[1], parts.Length > 2 ? parts[2] : ""); break;
+                case "press": Press(parts[1]); break;
                 case "mouse": Mouse(parts[1], parts.Length > 2 ? parts[2] : "0 0"); break;
                 case "key": Input.Key((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); Runtime.Step(); break;
                 case "show": outp.AddRange(Show()); break;
                 case "quit": Runtime.QuitRequested = true; break;
                 case "touch": Touch(parts[1], parts.Length > 2 ? parts[2] : ""); break;
-                default: outp.Add("? commands: wait, call, type, mouse, key, show, quit"); break;
+                default: outp.Add("? commands: wait, call, type, press, mouse, key, show, quit"); break;
             }
         }
         catch (Exception e) when (!(e is TargetInvocationException)) { outp.Add("? " + e.Message); }
@@ -101,19 +104,28 @@ public class Host
         field.GetType().GetProperty("text").SetValue(field, text);
     }
 
+    /// <summary>A UI button (or other pointer handler) on the object pressed as the pointer would: down, up,
+    /// click; a hidden, disabled or non-interactable button does nothing.</summary>
+    public void Press(string objectName)
+    {
+        Pointer.Tap(FindObject(objectName) ?? throw new ArgumentException("no object " + objectName));
+        Runtime.Step();
+    }
+
     GameObject pressed;
-    /// <summary>The pointer at world (x, y): sets Input and sends OnMouseDown/Up to the collider under it.</summary>
+    /// <summary>The pointer at world (x, y): sets Input and sends OnMouseDown/Up/Drag and the EventSystem's
+    /// PointerDown/Up/Click/Drag to the collider under it (enter and exit go out each frame).</summary>
     public void Mouse(string action, string xy)
     {
         var v = xy.Split(' ');
         var world = new Vector3(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture), 0);
         var screen = Camera.main.WorldToScreenPoint(world);
-        var hit = Physics2D.OverlapPoint(world);
+        var hit = Pointer.Under(screen);
         if (action == "down")
         {
             Input.Press(screen);
-            pressed = hit == null ? null : hit.gameObject;
-            if (pressed != null) Runtime.Send(pressed, "OnMouseDown");
+            pressed = hit;
+            if (pressed != null) { Runtime.Send(pressed, "OnMouseDown"); Pointer.Send(pressed, EventTriggerType.PointerDown, screen); }
         }
         else if (action == "up")
         {
@@ -121,14 +133,15 @@ public class Host
             if (pressed != null)
             {
                 Runtime.Send(pressed, "OnMouseUp");
-                if (hit != null && hit.gameObject == pressed) Runtime.Send(pressed, "OnMouseUpAsButton");
+                Pointer.Send(pressed, EventTriggerType.PointerUp, screen);
+                if (hit == pressed) { Runtime.Send(pressed, "OnMouseUpAsButton"); Pointer.Send(pressed, EventTriggerType.PointerClick, screen); }
             }
             pressed = null;
         }
         else
         {
             Input.Move(screen);
-            if (pressed != null) Runtime.Send(pressed, "OnMouseDrag");
+            if (pressed != null) { Runtime.Send(pressed, "OnMouseDrag"); Pointer.Send(pressed, EventTriggerType.Drag, screen); }
         }
         Runtime.Step();
     }
@@ -227,9 +240,9 @@ public class SceneBuilder
                 {
                     var et = ft.GetElementType();
                     var a = (Array)v;
-                    if (a != null && a.Length > 0 && !lengths.ContainsKey(owner.GetType().Name + "." + f.Name)) continue;
-                    a = Array.CreateInstance(et, n);
-                    for (int i = 0; i < n; i++) a.SetValue(Element(et, f.Name + "[" + i + "]", parent, depth), i);
+                    // An array declared with a length keeps it (and its set elements); its empty slots are filled.
+                    if (a == null || a.Length == 0 || lengths.ContainsKey(owner.GetType().Name + "." + f.Name)) a = Array.CreateInstance(et, n);
+                    for (int i = 0; i < a.Length; i++) if (a.GetValue(i) == null) a.SetValue(Element(et, f.Name + "[" + i + "]", parent, depth), i);
                     f.SetValue(owner, a);
                 }
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))

@@ -32,6 +32,10 @@ public static partial class SceneTable
                 }
             });
             mainData.gameObject.AddComponent<DataUpdateDownload>().ErrorWindow = Page("ErrorWindow", -6);
+            // The camera renders every layer but 7, where the game puts what it hides (the explanation, ExWindow).
+            var cam = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            cam.transform.position = new Vector3(0, 0, -10);
+            cam.cullingMask = ~(1 << 7);
 
             // Start menu: start, ranking, help; the exit button sits on the top bar.
             var menu = s.Add<KP_StartMenuAni>(null, "MainMenu");
@@ -149,6 +153,9 @@ public static partial class SceneTable
             // The wiring the scene holds, set once every field is filled (this is the last root added).
             var rank = s.Add<KP_Rank>(r =>
             {
+                // SpawnRankList makes the rows: the scene leaves the list's slots empty.
+                foreach (var placeholder in r.list) Park1.Drop(placeholder.gameObject);
+                r.list = new KP_RankList[r.list.Length];
                 var unit = menu.unitController;
                 spin.unitController = r.unitController = again.unitController = unit;
                 help.MainPageVoicePlayer = menu.GetComponent<AudioSource>();

@@ -25,20 +25,19 @@ public class HallTests
     }
     static string Sprite(string obj) { return Game.Find(obj).GetComponent<SpriteRenderer>().sprite?.name; }
     static bool Saved(string id) { MainData.savedata = null; return MainData.SearchHomework(id); }   // read back from the save
-    static void Click(string button) { Game.Find(button).GetComponent<Button>().OnPointerClick(null); }
 
     [Fact]
     public void Job13_Elementary_OpenButtonLoadsItsHall_LockedButtonIsRefused()
     {
         using var g = Open("Scenes_A09");
         Assert.Equal(6 + 2 * 3, g.Get<A09_Elementary>().ClassBtn.Count);   // looping: 3 copies at each end
-        Click("ClassBtn_5");
+        g.Do("press ClassBtn_5");
         g.Wait(1f);
         Assert.Contains("scene Scenes_A22", Game.Lines);   // the exam
         Runtime.LoadScene("Scenes_A09");   // the hall again, its math button locked before the first frame
         g.Get<A09_Elementary>().classBtnActive[1] = false;
         g.Wait(1f);
-        Click("ClassBtn_1");
+        g.Do("press ClassBtn_1");
         g.Wait(1f);
         Assert.DoesNotContain("scene Scenes_A18", Game.Lines);
         Assert.Equal("ClassBtnSpr_Lock[1]", Game.Find("ClassBtn_1").GetComponent<Image>().sprite.name);
@@ -121,8 +120,8 @@ public class HallTests
         g.Do("call A18_MatheMatics A18_MatheMatics.TurnPage TurnRight");
         Assert.Equal("五、10以內的加法", h.ClassText[0].text);
         Assert.False(h.ClassBtn[1].activeSelf);
-        Click("HomeworkBtn[1]");   // hidden with its empty slot: no answer
-        Click("HomeworkBtn[0]");
+        g.Do("press HomeworkBtn[1]");   // hidden with its empty slot: no answer
+        g.Do("press HomeworkBtn[0]");
         Assert.True(Saved("2005"));
         Assert.Equal("數學館", MainData.savedata.homeworkLists[0].items[0].lastname);
         g.Do("call A18_MatheMatics A18_MatheMatics.PlayVideo ClassBtn[0]");

@@ -43,12 +43,12 @@ public class LessonTests
         g.Wait(0.2f);
         Assert.True(Opened("media.example/streams/8001.m3u8"));
         var b = v.ctrlBoard;
-        Pointer.Tap(b.ctrlBtn.PauseBtn.gameObject);
+        g.Do("press " + b.ctrlBtn.PauseBtn.name);
         double t = v.mediaPlayer.Control.GetCurrentTime();
         g.Wait(0.3f);
         Assert.Equal(t, v.mediaPlayer.Control.GetCurrentTime());
         Assert.True(b.ctrlBtn.PlayBtn.gameObject.activeSelf);
-        Pointer.Tap(b.ctrlBtn.PlayBtn.gameObject);
+        g.Do("press " + b.ctrlBtn.PlayBtn.name);
         Assert.True(v.mediaPlayer.AudioMuted && b.MuteBtn[1].activeSelf);
         b.ClickMuteBtn(false);
         Assert.False(VideoScene.mute || v.mediaPlayer.AudioMuted);
@@ -69,7 +69,7 @@ public class LessonTests
             SystemData.exhibitMode = exhibit;
             var v = Video(g, "8001", "MainLobby");
             g.Wait(0.2f);
-            Pointer.Tap(v.ctrlBoard.ctrlBtn.TimeForwardBtn.gameObject);
+            g.Do("press " + v.ctrlBoard.ctrlBtn.TimeForwardBtn.name);
             Assert.Equal(exhibit, v.mediaPlayer.Control.IsFinished());
         }
     }

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using Pointer = UnityEngine.StandIn.Pointer;
 using Xunit;
 
 public class Park2Tests
@@ -83,6 +81,7 @@ public class Park2Tests
         while (!g.Until(() => m.gameOver.activeSelf || F<bool>(m, "canActive"), 60) || !m.gameOver.activeSelf) Tap(true);
         Assert.False(m.loseWindow.activeSelf);
         Assert.Equal(250 + 250 + 1050 + 2 * 350 + 2150 + 2 * 400 + 3200, F<int>(m, "score"));
+        Assert.Equal(new[] { "numbers[0]", "numbers[0]", "numbers[4]", "numbers[8]" }, m.scoreDisplay.display.Select(d => d.sprite?.name));   // 8400, ones first
         C(g, "G167_MainGame", "Replay");
         Assert.Equal(0, F<int>(m, "score"));
         Assert.Equal(0, F<int>(m, "level"));
@@ -121,9 +120,11 @@ public class Park2Tests
             {
                 int slot = right ? idx[i] : (idx[i] + 1) % 10;
                 if (!m.PutArea[row * 10 + slot].GetComponent<BoxCollider2D>().enabled) continue;
-                C(g, "MatchGameController", "ClickDragObj " + i);
-                C(g, "MatchGameController", "GetPutAreaIndex " + row + " " + slot);
-                C(g, "MatchGameController", "PutDragObj");
+                Vector2 from = m.DragObj[i].transform.position;
+                g.Do(FormattableString.Invariant($"mouse down {from.x} {from.y}"));
+                Vector2 to = m.PutArea[row * 10 + slot].transform.position;   // the rows roll: where the slot is now
+                g.Do(FormattableString.Invariant($"mouse move {to.x} {to.y}"));
+                g.Do(FormattableString.Invariant($"mouse up {to.x} {to.y}"));
                 return;
             }
     }
@@ -187,13 +188,14 @@ public class Park2Tests
         void Play(bool right)
         {
             int page = F<int>(m, "PageIndex"), t = F<List<int>>(m, "TopicData")[F<int>(m, "GameIndex")], organ = right ? t : (t + 1) % (page == 2 ? 3 : 5);
-            g.Do("mouse down 0 0");
-            Pointer.Send(new[] { null, m.FaceQuiz, m.BodyQuiz, m.VisceraQuiz }[page][organ], EventTriggerType.PointerDown);
+            Tap("down", new[] { null, m.FaceQuiz, m.BodyQuiz, m.VisceraQuiz }[page][organ]);
             g.Do("touch " + new[] { "", "Face", "Body", "Viscera" }[page] + "Collider[" + t + "] 0" + (organ + 1) + new[] { "", "face", "body", "viscera" }[page] + "(Clone) stay");
-            g.Do("mouse up 0 0");
+            Tap("up", new[] { null, m.FaceQuiz, m.BodyQuiz, m.VisceraQuiz }[page][organ]);
         }
+        void Tap(string action, GameObject piece) { Vector2 p = piece.transform.position; g.Do(FormattableString.Invariant($"mouse {action} {p.x} {p.y}")); }
         g.Wait(6);
-        Pointer.Send(m.FaceQuiz[0], EventTriggerType.PointerDown);   // the intro page: the pieces lie on the game pages, out of reach
+        Tap("down", m.FaceQuiz[0]);   // the intro page: the pieces lie on the game pages, out of reach
+        Tap("up", m.FaceQuiz[0]);
         C(g, "OrganMatchGame", "ChangeGamePage");
         g.Wait(7);
         Assert.DoesNotContain("sound SE_Player: SE_Error", Game.Lines);
@@ -333,14 +335,22 @@ public class Park2Tests
         var pads = m.bulletDatasTop.Concat(m.bulletDatasUnder);
         var right = pads.First(d => d.myAnser == m.theAnser);
         var wrong = pads.First(d => d.myAnser != m.theAnser);
+        void Jump() { g.Do("call feet SumBulletFeet.movePlayerInputUp moveButton"); Assert.True(g.Until(() => rig.velocity.y < 0, 2)); }   // up, then falling
+        Jump();
         g.Do("touch feet " + right.name + " enter");
         Assert.True(right.correctAni.activeSelf);
+        g.Wait(1);
+        Assert.Equal(0, rig.velocity.y);                // it holds
+        Jump();
         g.Do("touch feet " + wrong.name + " enter");
         Assert.True(wrong.wrongAni.activeSelf);
-        Assert.True(rig.velocity.y > 0);
+        Assert.True(rig.velocity.y > 0);                // knocked up, then down to the ground
+        Assert.True(g.Until(() => rig.velocity.y < 0));
+        g.Do("touch feet defloor enter");
+        Assert.True(g.Until(() => rig.velocity.y == 0, 3));
         for (int point = 1; point <= 6; point++)
         {
-            rig.velocity = Vector2.zero;    // landed: gravity is the engine's part
+            Jump();
             g.Do("touch feet endFloor enter");
             Assert.Equal(point, m.playerPoint);
             g.Wait(4.5f);
@@ -371,13 +381,13 @@ public class Park2Tests
         Drag("piece1(Clone)", new Vector2(3, 3));
         Assert.Equal(0, ThreePigsGame.score);
         Drag("Bomb", new Vector2(5, -2));
-        g.Do("touch wolf Bomb stay");
+        for (int i = 0; i < 3; i++) g.Do("touch wolf Bomb stay");   // reported while the wolf's cry plays: the bomb scores once
         Assert.Equal(200, ThreePigsGame.score);
         for (int level = 0; level < 3; level++)
         {
             var slots = F<List<Vector2[]>>(Game.Find("piece0(Clone)").GetComponent<g099_Drag>(), "stageTargetPoss")[level];
             for (int i = 0; i < slots.Length; i++) Drag("piece" + i + "(Clone)", slots[i] + new Vector2(0.5f, 0.5f));
-            g.Wait(0.5f);
+            g.Wait(1.5f);   // the stage voice ends first
         }
         Assert.Equal(200 + 12 * 300, ThreePigsGame.score);
         g.Wait(2);
