@@ -107,7 +107,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0, -9.81f);
+        internal static readonly Vector2 gravity = new Vector2(0, -9.81f);
         internal static void Step()
         {
             Rigidbody2D.all.RemoveAll(rb => rb.destroyed);
