@@ -176,7 +176,7 @@ public static partial class SceneTable
         {
             int k = i;
             homeworkBtn[i].transform.SetParent(classBtn[i].transform, false);
-            homeworkBtn[i].AddComponent<Button>().onClick.AddListener(() => h.GetType().GetMethod("ClickHomeworkBtn").Invoke(h, new object[] { k }));
+            homeworkBtn[i].AddComponent<Button>().onClick.AddListener(() => ((dynamic)h).ClickHomeworkBtn(k));
         }
         gradeText.AddComponent<Image>();
     }
