@@ -30,7 +30,11 @@ public static partial class SceneTable
         {
             s.Add<Audio>();
             s.Add<ChangeScenes>(null, "ChangeS");
-            s.Add<A13_AmusementPark>(a => Comp<SpriteRenderer>(a.GamePic));
+            s.Add<A13_AmusementPark>(a =>
+            {
+                Comp<SpriteRenderer>(a.GamePic);
+                for (int i = 0; i < a.GamePic.Length; i++) a.GamePic[i].transform.SetParent(a.GameFrame[i].transform, false);   // each picture in its frame
+            });
         },
         ["Scenes_A18"] = s => SubjectHall<A18_MatheMatics>(s, "Scenes_A18"),
         ["Scenes_A19"] = s => SubjectHall<A19_LifeStudies>(s, "Scenes_A19"),

@@ -33,6 +33,7 @@ public static partial class SceneTable
                 hw.Curtain.AddComponent<Image>();
                 foreach (var st in hw.StampObj) st.AddComponent<Animator>();
                 Children(m.ThemeBtn, "High", "Lock");
+                foreach (var t in m.ThemeBtn) SceneBuilder.Hide(t.transform.GetChild(1));   // only the code locks an island
                 Children(m.Works, "New");
                 Children(m.Names, "Old", "New");
                 Children(m.GradeBtn, "High");

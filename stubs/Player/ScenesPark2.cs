@@ -47,6 +47,18 @@ public static partial class SceneTable
     {
         return Many<ImageNumber>(owner, name, 1, n => { n.numbers = Sprites("num", 10); n.display = new[] { Child<SpriteRenderer>(n, "d0"), Child<SpriteRenderer>(n, "d1"), Child<SpriteRenderer>(n, "d2"), Child<SpriteRenderer>(n, "d3") }; })[0];
     }
+    /// <summary>A g099 piece's pointer handlers, as its prefab's inspector holds them: PointerDown drags it, PointerUp drops it.</summary>
+    static void DragDrop(GameObject g)
+    {
+        var d = g.GetComponent<g099_Drag>();
+        var t = g.AddComponent<EventTrigger>();
+        foreach (var (id, call) in new[] { (EventTriggerType.PointerDown, (UnityEngine.Events.UnityAction)d.Drag), (EventTriggerType.PointerUp, d.Drop) })
+        {
+            var e = new EventTrigger.Entry { eventID = id };
+            UnityEditor.Events.UnityEventTools.AddVoidPersistentListener(e.callback, call);
+            t.triggers.Add(e);
+        }
+    }
     static void With(GameObject[] objs, params Type[] comps) { foreach (var g in objs) foreach (var t in comps) g.AddComponent(t); }
 
     static readonly Dictionary<string, Action<SceneBuilder>> park2 = new Dictionary<string, Action<SceneBuilder>>
@@ -59,8 +71,23 @@ public static partial class SceneTable
             {
                 ToPark(f);
                 Kids(f.Curtain.gameObject, "CurtainCollider", 1, typeof(BoxCollider2D));
-                Kids(f.DragObjGroup, "DragObj", 9, typeof(SpriteRenderer), typeof(BoxCollider2D));
-                Kids(f.PutAreaGroup, "PutArea", 9);
+                Kids(f.DragObjGroup, "DragObj", 9, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(FruitPuzzle_DragObj));
+                Kids(f.PutAreaGroup, "PutArea", 9, typeof(BoxCollider2D), typeof(FruitPuzzle_PutArea));
+                // The loose pieces lie right, the board left; its areas are in front of a dragged piece (z -1), so the pointer finds them.
+                f.DragObjGroup.transform.localPosition = new Vector3(4.5f, 0, 0);
+                f.PutAreaGroup.transform.localPosition = new Vector3(-4.5f, 0, -2);
+                for (int i = 0; i < 9; i++)
+                {
+                    int k = i;
+                    var drag = f.DragObjGroup.transform.GetChild(i).GetComponent<FruitPuzzle_DragObj>();
+                    Park1.Wire(drag, "MouseDown", () => f.ClickDragObj(k));
+                    Park1.Wire(drag, "MouseUp", f.PutDragObj);
+                    var put = f.PutAreaGroup.transform.GetChild(i);
+                    put.localPosition = new Vector3(-2.7f + 2.7f * (i % 3), 2.7f - 2.7f * (i / 3), 0);
+                    Park1.Wire(put.GetComponent<FruitPuzzle_PutArea>(), "MouseEnter", () => f.GetPutAreaIndex(k));
+                    Park1.Wire(put.GetComponent<FruitPuzzle_PutArea>(), "MouseExit", f.ClearPutAreaIndex);
+                }
+                Park1.Holder(f.Video_Clear.transform, "VideoHolder_Clear");
                 Kids(f.PutAreaAniGroup, "PutAreaAni", 9, typeof(Animator));
                 Kids(f.PutAreaEffectGroup, "PutAreaEffect", 9, typeof(Animator));
                 Kids(f.TimeUI, "Time", 3, typeof(SpriteRenderer));
@@ -132,6 +159,7 @@ public static partial class SceneTable
                     btn.AddComponent<SpriteRenderer>(); btn.AddComponent<BoxCollider2D>();
                     hint.AddComponent<SpriteRenderer>();
                 }
+                m.GameOver.transform.SetParent(m.GamePage[4].transform, false);   // shown on the end page
                 SceneBuilder.Hide(m.GameOver, m.WinEffect, m.FaceHint);
                 SceneBuilder.Hide(m.FaceAnswer); SceneBuilder.Hide(m.BodyAnswer); SceneBuilder.Hide(m.VisceraAnswer);
                 for (int i = 1; i < 5; i++) m.GamePage[i].SetActive(false);
@@ -165,7 +193,7 @@ public static partial class SceneTable
         ["PicnicCheeseGame"] = s =>
         {
             s.Length("PicnicCheeseGame.Stage", 3).Length("PicnicCheeseGame.Frame", 2).Length("PicnicCheeseGame.AnswerObjSpr", 2).Length("PicnicCheeseGame.Video_Clear", 2)
-             .Length("PicnicCheeseGame.StageSpr", 3).Length("PicnicCheeseGame.SE", 3);
+             .Length("PicnicCheeseGame.StageSpr", 3).Length("PicnicCheeseGame.SE", 3).Length("ImageNumber.display", 5);   // the score reaches 5 digits
             s.Add<PicnicCheeseGame>(m =>
             {
                 ToPark(m);
@@ -199,6 +227,8 @@ public static partial class SceneTable
                 }
                 // The box turns over, then rests on the side it turned to.
                 m.Box.exits["BtoG"] = "Idle_G"; m.Box.exits["GtoB"] = "Idle_B";
+                Park1.Holder(m.Video_Introduce.transform, "VideoHolder_Introduce");
+                Park1.Holder(m.Video_Clear.transform, "VideoHolder_Clear");
                 m.Stage[1].SetActive(false); m.Stage[2].SetActive(false);
             });
         },
@@ -257,7 +287,7 @@ public static partial class SceneTable
                     var a = (GameObject[])typeof(ThreePigsGame).GetField(stage, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(m);
                     for (int i = 0; i < a.Length; i++) { a[i].name = "piece" + i; a[i].transform.SetParent(prefabs.transform, false); }
                     With(a, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(AudioSource), typeof(g099_Drag));
-                    foreach (var piece in a) piece.GetComponent<Rigidbody2D>().gravityScale = 0;   // pieces stay where they are put; only the bomb falls
+                    foreach (var piece in a) { piece.GetComponent<Rigidbody2D>().gravityScale = 0; DragDrop(piece); }   // pieces stay where they are put; only the bomb falls
                 }
                 prefabs.SetActive(false);
                 var bomb = new GameObject("Bomb");
@@ -265,6 +295,7 @@ public static partial class SceneTable
                 bomb.transform.localPosition = new Vector3(5, 3, 0);
                 foreach (var t in new[] { typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(AudioSource), typeof(Animator), typeof(g099_Drag) }) bomb.AddComponent(t);
                 bomb.GetComponent<Rigidbody2D>().isKinematic = true;
+                DragDrop(bomb);
             });
             s.Add<g099_PigController>(p =>
             {

@@ -259,7 +259,9 @@ namespace UnityEngine.StandIn
                 foreach (var f in ty.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     var v = f.GetValue(c);
-                    if (v != null && v.GetType().Namespace == "UnityEngine.Events") f.SetValue(c, Activator.CreateInstance(v.GetType()));
+                    if (v is UnityEngine.Events.UnityEventBase ev && v.GetType().Namespace == "UnityEngine.Events") f.SetValue(c, ev.Copy(map));
+                    else if (v is List<EventSystems.EventTrigger.Entry> es)
+                        f.SetValue(c, es.Select(e => new EventSystems.EventTrigger.Entry { eventID = e.eventID, callback = (EventSystems.EventTrigger.TriggerEvent)e.callback.Copy(map) }).ToList());
                     else if (v is Object o) { if (map.TryGetValue(o, out var n)) f.SetValue(c, n); }
                     else if (v is Array a && !(v is string))
                     {

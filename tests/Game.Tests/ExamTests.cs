@@ -135,7 +135,7 @@ public class ExamTests
         Answer(g, a, 7);
         g.Do("call " + A + "EndExam");
         Assert.True(a.page_show.activeSelf && !a.page_exam.activeSelf);
-        Assert.Equal(70, a.showHandler.showScore.value);
+        Assert.Equal(new[] { "number0", "number7", "number0" }, a.showHandler.showScore.display.Select(d => d.sprite?.name));   // 70, ones first
         Assert.Equal("國語 翰翰 一上 第1課", a.showHandler.titleTxt.text);
         Assert.Equal("●表現不錯唷！", a.showHandler.reportTxt.text);
         Assert.Equal("voiceClips[3]", a.showHandler.osPlayer.clip.name);

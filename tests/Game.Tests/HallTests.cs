@@ -101,7 +101,7 @@ public class HallTests
         Assert.DoesNotContain("g160", shown);
         g.Do("call A13_AmusementPark A13_AmusementPark.LastPage");
         Assert.Equal(games[16], Sprite("GamePic[0]"));
-        Assert.False(Game.Shown("GameFrame[2]"));   // 18 games: the last page has 2
+        Assert.False(Game.Shown("GameFrame[2]") || Game.Shown("GamePic[2]"));   // 18 games: the last page has 2
         g.Do("call A13_AmusementPark A13_AmusementPark.PreviousPage");
         g.Do("call A13_AmusementPark A13_AmusementPark.EnterPlayGame 1");
         Assert.Equal(games[13], g.Get<A13_AmusementPark>().ChangeS.ScenesID);   // the game's own scene is another issue's

@@ -273,6 +273,7 @@ public class LobbyTests
         g.Do("call MainLobby MainLobby.ChooseTheme 5");
         Assert.True(m.ThemeBtn[0].transform.GetChild(0).gameObject.activeSelf);
         Assert.True(m.ThemeBtn[4].transform.GetChild(1).gameObject.activeSelf);   // locked
+        Assert.All(m.ThemeBtn.Take(4), t => Assert.False(t.transform.GetChild(1).gameObject.activeSelf));   // islands 0-3 show no lock
         g.Do("call MainLobby MainLobby.ChooseTheme 2");
         Assert.False(m.IntoTheme.activeSelf);
         Assert.True(m.ThemeBtn[2].transform.GetChild(0).gameObject.activeSelf);

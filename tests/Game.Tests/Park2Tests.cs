@@ -33,10 +33,15 @@ public class Park2Tests
         using var g = Park();
         void c(string m) => C(g, "FruitPuzzle", m);
         var f = Open<FruitPuzzle>(g, "FruitPuzzle", "水果拼拼樂");
-        void Put(int piece, int area) { c("ClickDragObj " + piece); c("GetPutAreaIndex " + area); c("PutDragObj"); }
+        var drag = F<List<GameObject>>(f, "DragObj");
+        void Put(int piece, int area)   // by mouse: press the piece, drag it onto the area, let go
+        {
+            Vector2 from = drag[piece].transform.position, to = F<List<GameObject>>(f, "PutArea")[area].transform.position;
+            foreach (var (a, p) in new[] { ("down", from), ("move", to), ("up", to) }) g.Do(FormattableString.Invariant($"mouse {a} {p.x} {p.y}"));
+        }
         c("GamePrepared");
         g.Wait(2);
-        var drag = F<List<GameObject>>(f, "DragObj");
+        Assert.Equal(Vector3.zero, f.transform.position);   // the clear video's holder moved off screen, not the game
         var before = drag[1].transform.position;
         Put(1, 2);
         Assert.Equal(before, drag[1].transform.position);
@@ -209,8 +214,9 @@ public class Park2Tests
         }
         Assert.All(m.VisceraAnswer, a => Assert.True(a.activeSelf));
         g.Wait(6);
-        Assert.True(m.GameOver.activeSelf);
+        Assert.True(m.GameOver.activeInHierarchy);
         C(g, "OrganMatchGame", "AgainGame");
+        Assert.False(m.GameOver.activeInHierarchy);   // the new game hides it
         C(g, "OrganMatchGame", "ChangeGamePage");
         g.Wait(1);
         Assert.Equal(1, F<int>(m, "PageIndex"));
@@ -275,6 +281,7 @@ public class Park2Tests
         Assert.Equal(950, F<int>(m, "score"));
         for (int i = 4; i < 45; i++) Click(0);
         Assert.True(g.Until(() => m.Stage[2].activeSelf, 20));
+        Assert.Equal(F<int>(m, "score").ToString(), string.Concat(m.ScoreImageNumber.display.Reverse().Select(d => d.sprite.name[8])));   // all five digits
         C(g, "PicnicCheeseGame", "PlayAgain");
         g.Wait(1);
         Assert.Equal(0, m.ScoreImageNumber.value);
@@ -308,6 +315,7 @@ public class Park2Tests
         c("ChangeIntroducePage 1");
         c("GamePrepared");
         g.Wait(1.5f);
+        Assert.Equal(Vector3.zero, m.transform.position);   // the intro video's holder moved off screen, not the game
         Round(4, 0);
         Assert.Equal(0, F<int>(m, "score"));
         Assert.Equal(1, F<int>(m, "level"));
@@ -373,9 +381,7 @@ public class Park2Tests
         {
             var at = Game.Find(piece).transform.position;
             g.Do(FormattableString.Invariant($"mouse down {at.x} {at.y}"));
-            g.Do("call " + piece + " g099_Drag.Drag");
             g.Do(FormattableString.Invariant($"mouse move {to.x} {to.y}"));
-            g.Do("call " + piece + " g099_Drag.Drop");
             g.Do(FormattableString.Invariant($"mouse up {to.x} {to.y}"));
         }
         Drag("piece1(Clone)", new Vector2(3, 3));
