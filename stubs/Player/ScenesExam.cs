@@ -2,7 +2,6 @@
 // the pooled objects its inspector and child lists hold, each its own object.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using TMPro;
 using UnityEngine;
 
@@ -53,7 +52,7 @@ public static partial class SceneTable
                 // The score on the result page is its own number display, not the question counter.
                 var n = a.showHandler.showScore = Part<ImageNumber>(a.showHandler.transform, "showScore");
                 n.display = new[] { Part<SpriteRenderer>(n.transform, "display0"), Part<SpriteRenderer>(n.transform, "display1"), Part<SpriteRenderer>(n.transform, "display2") };
-                n.numbers = Enumerable.Range(0, 10).Select(i => UnityEngine.StandIn.Assets.Load<Sprite>("number" + i)).ToArray();   // its ten digit sprites
+                n.numbers = DigitSprites();
                 a.showHandler.transform.SetParent(a.page_show.transform, false);
                 // The pieces of the test page and of the range page sit on their pages.
                 Under(a.page_exam, a.type1, a.type2, a.testcountnumber, a.pictureN, a.pictureL, a.basePosition, a.frame_1, a.frame_2, a.selectArrow, a.txt_examtitle,

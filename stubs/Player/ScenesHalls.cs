@@ -132,11 +132,13 @@ public static partial class SceneTable
     {
         return new[] { "CourseNum[0]", "CourseNum[1]" }.Select(n => Digits(Child(parent, n))).ToArray();
     }
+    /// <summary>The ten digit sprites, number0 to number9.</summary>
+    static Sprite[] DigitSprites() { return Enumerable.Range(0, 10).Select(i => UnityEngine.StandIn.Assets.Load<Sprite>("number" + i)).ToArray(); }
     /// <summary>An ImageNumber on g with the ten digit sprites and two digit renderers.</summary>
     static ImageNumber Digits(GameObject g)
     {
         var d = g.AddComponent<ImageNumber>();
-        d.numbers = Enumerable.Range(0, 10).Select(i => UnityEngine.StandIn.Assets.Load<Sprite>("number" + i)).ToArray();
+        d.numbers = DigitSprites();
         d.display = new[] { Child(g, "digit0").AddComponent<SpriteRenderer>(), Child(g, "digit1").AddComponent<SpriteRenderer>() };
         return d;
     }

@@ -47,17 +47,19 @@ public static partial class SceneTable
     {
         return Many<ImageNumber>(owner, name, 1, n => { n.numbers = Sprites("num", 10); n.display = new[] { Child<SpriteRenderer>(n, "d0"), Child<SpriteRenderer>(n, "d1"), Child<SpriteRenderer>(n, "d2"), Child<SpriteRenderer>(n, "d3") }; })[0];
     }
-    /// <summary>A g099 piece's pointer handlers, as its prefab's inspector holds them: PointerDown drags it, PointerUp drops it.</summary>
+    /// <summary>An EventTrigger entry as the inspector holds it: the pointer event on g calls the method.</summary>
+    static void OnPointer(GameObject g, EventTriggerType id, UnityEngine.Events.UnityAction call)
+    {
+        var e = new EventTrigger.Entry { eventID = id };
+        UnityEditor.Events.UnityEventTools.AddVoidPersistentListener(e.callback, call);
+        (g.GetComponent<EventTrigger>() ?? g.AddComponent<EventTrigger>()).triggers.Add(e);
+    }
+    /// <summary>A g099 piece's pointer handlers: PointerDown drags it, PointerUp drops it.</summary>
     static void DragDrop(GameObject g)
     {
         var d = g.GetComponent<g099_Drag>();
-        var t = g.AddComponent<EventTrigger>();
-        foreach (var (id, call) in new[] { (EventTriggerType.PointerDown, (UnityEngine.Events.UnityAction)d.Drag), (EventTriggerType.PointerUp, d.Drop) })
-        {
-            var e = new EventTrigger.Entry { eventID = id };
-            UnityEditor.Events.UnityEventTools.AddVoidPersistentListener(e.callback, call);
-            t.triggers.Add(e);
-        }
+        OnPointer(g, EventTriggerType.PointerDown, d.Drag);
+        OnPointer(g, EventTriggerType.PointerUp, d.Drop);
     }
     static void With(GameObject[] objs, params Type[] comps) { foreach (var g in objs) foreach (var t in comps) g.AddComponent(t); }
 
@@ -149,9 +151,7 @@ public static partial class SceneTable
                         int k = i;
                         quiz[i].name = "0" + (i + 1) + part;
                         quiz[i].transform.localPosition = new Vector3(-6 + 3 * i, -4, 0);
-                        var down = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
-                        down.callback.AddListener(_ => m.OrganTouchDown(k));
-                        quiz[i].AddComponent<EventTrigger>().triggers.Add(down);
+                        OnPointer(quiz[i], EventTriggerType.PointerDown, () => m.OrganTouchDown(k));
                     }
                     With(quiz, typeof(SpriteRenderer), typeof(BoxCollider2D));
                     foreach (var c in cols) { c.AddComponent<BoxCollider2D>(); c.AddComponent<OrganMatchGameCollide>().maingame = m; }
