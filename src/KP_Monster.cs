@@ -59,11 +59,10 @@ public class KP_Monster : MonoBehaviour
         bossUp = false;
         do
         {
-            // Picks a point in [0, allWeight) and walks the weights; with weights 3 and 5 a value
-            // of 4 leaves -1 after the second entry and picks index 1.
-            int randomValue = Random.Range(0, allWeight);
+            // Picks a point in [1, allWeight] and walks the weights; with weights 3 and 5 a value
+            // of 4 leaves -4 after the second entry and picks index 1.
+            int randomValue = Random.Range(1, allWeight + 1);
             int nowID = 0;
-            // A random value of exactly 0 skips the walk and keeps the previous nowMonsterID.
             while(randomValue > 0)
             {
                 randomValue -= monsterList.monsters[nowID].weight;

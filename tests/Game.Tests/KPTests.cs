@@ -127,6 +127,18 @@ public class KPTests
     }
 
     [Fact]
+    public void Job64_WeightedSpawn_TheLastMonsterOfWeightOneComesUp()
+    {
+        using var g = new Game();
+        var c = Start(g);
+        var m = g.Get<KP_Monster>();
+        c.topic = 45;                                                   // turn 46: monster 2 (weight 2) and monster 3 (weight 1)
+        var seen = Enumerable.Range(0, 60).Select(_ => { g.Do("call Monsters KP_Monster.RespawnMonster"); return m.nowMonster.name; }).ToList();
+        Assert.Contains("Monster3", seen);
+        Assert.Contains("Monster2", seen);
+    }
+
+    [Fact]
     public void Job64_BossAtTopic40_ItsKillScoresTheBossValue()
     {
         using var g = new Game();
