@@ -361,9 +361,9 @@ public class KP_GamePlayController : MonoBehaviour
                 {
                     SequentialPlayQuestVoice();
                     // voiceCount was just incremented, so voiceCount - 1 is the clip that started.
-                    // The next step waits for its length plus 0.5 seconds. A clip still loading is
-                    // null here and this line throws.
-                    questTimer = questVoice[voiceCount - 1].length + 0.5f;
+                    // The next step waits for its length plus 0.5 seconds; a clip still loading or
+                    // failed is null here and counts as no length.
+                    questTimer = (questVoice[voiceCount - 1] != null ? questVoice[voiceCount - 1].length : 0f) + 0.5f;
                 }
                 else if (voiceCount == 4)
                 {
