@@ -24,9 +24,7 @@ public class DataUpdateDownload : MonoBehaviour
 
     IEnumerator GetText()
     {
-        // Path.Combine joins with the platform separator, so the URL comes out with a backslash on
-        // Windows.
-        string url_d = System.IO.Path.Combine(url, "get.asp?naproduct=ukeg2403&unit=001");
+        string url_d = url + "/get.asp?naproduct=ukeg2403&unit=001";
         UnityWebRequest www = UnityWebRequest.Get(url_d);
         yield return www.SendWebRequest();
         Debug.Log(url_d);
@@ -58,7 +56,7 @@ public class DataUpdateDownload : MonoBehaviour
         form.AddField("no", rd.questCount.ToString());
         form.AddField("score", rd.score.ToString());
 
-        string url = System.IO.Path.Combine(this.url, "set.asp");
+        string url = this.url + "/set.asp";
         UnityWebRequest www = UnityWebRequest.Post(url, form);
         yield return www.SendWebRequest();
 
