@@ -86,13 +86,13 @@ public class KP_LuckySpinController : MonoBehaviour
             {
                 getRollValue += 360f;
             }
-            else if (getRollValue > 360f)
+            else if (getRollValue >= 360f)
             {
                 getRollValue -= 360f;
             }
-            // Each slot covers 360 divided by the slot count degrees, using integer division; with
-            // 8 slots a stop at 100 degrees gives slot 2.
-            ShowGatchaCard((int)(getRollValue / (360 / rollCardID.Length)));
+            // Each slot covers 360 divided by the slot count degrees; with 8 slots a stop at 100
+            // degrees gives slot 2.
+            ShowGatchaCard((int)(getRollValue / (360f / rollCardID.Length)));
         }
     }
 
