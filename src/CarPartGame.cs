@@ -298,6 +298,7 @@ public class CarPartGame : MonoBehaviour
         leftSR.sprite = cars[gameLevel].littlePart[playerPoint];
         righeSR.sprite = cars[gameLevel].rightCar[playerPoint];
         leftNumberSR.sprite = number[playerPoint];
+        leftSR.GetComponent<Collider2D>().enabled = true;
         VOC.clip = putVOC;
         VOC.Play();
         aboAni.Play("abo_talk");
@@ -320,6 +321,8 @@ public class CarPartGame : MonoBehaviour
             righeSR.sprite = cars[gameLevel].rightCar[playerPoint + 1];
             playerPoint++;
             yd.GetComponent<SpriteRenderer>().sprite = null;
+            // The placed part cannot be picked up again until the next placement page.
+            yd.GetComponent<Collider2D>().enabled = false;
             aboAni.Play("abo_yes");
             SE.clip = putClip;
             SE.Play();
@@ -358,7 +361,9 @@ public class CarPartGame : MonoBehaviour
 
     private void clearGameData()
     {
-        // Clearing gameLevel means the car must be chosen again before gameSet can run.
+        // Clearing gameLevel means the car must be chosen again before gameSet can run, so the
+        // rounds still scheduled for the old car are cancelled.
+        CancelInvoke();
         gameLevel = -1;
         theAnser = -1;
         playerPoint = 0;

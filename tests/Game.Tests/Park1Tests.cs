@@ -130,6 +130,30 @@ public class Park1Tests
         Left(g);
     }
 
+    [Fact]
+    public void Job47_CarAssembly_APlacedPartIsNotPlacedTwice_ReplayDropsTheRoundsStillScheduled()
+    {
+        using var g = Open("CarPartGame");
+        var c = g.Get<CarPartGame>();
+        void Right() { var right = c.topicSprite[Index(c.textSR.sprite)]; g.Do("call CarPartGame CarPartGame.chooseAnser topicSR[" + System.Array.FindIndex(c.topicSR, t => t.sprite == right) + "]"); }
+        g.Do("call CarPartGame CarPartGame.gameStartButton");
+        g.Do("call CarPartGame CarPartGame.chooseGameLevel 0");
+        g.Wait(1.2f);
+        Right();
+        g.Wait(2.5f);
+        Drag(g, c.cars[0].littlePosition[0].position);
+        g.Wait(0.3f);
+        Drag(g, c.cars[0].littlePosition[1].position);   // again during the pause: no part to place
+        Assert.Equal(c.cars[0].rightCar[1], c.righeSR.sprite);
+        g.Wait(2.8f);
+        Assert.Equal(1, Game.Lines.Count(l => l == "sound SE: putClip"));
+        Right();
+        g.Wait(0.1f);
+        g.Do("call CarPartGame CarPartGame.gameReplayButton");   // the placement page was still to come
+        g.Wait(2);
+        Assert.False(c.gamePage[3].activeSelf);
+    }
+
     static void Jump(Game g, int stone)
     {
         g.Do("touch cat Stone[" + stone + "] enter");
