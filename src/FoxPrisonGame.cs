@@ -952,9 +952,13 @@ public class FoxPrisonGame : MonoBehaviour
 
         Score.ValueOverride(0);
         WinCount.ValueOverride(0);
+        WinCount.gameObject.transform.localPosition = new Vector3(WinCountPos[0],
+          WinCount.gameObject.transform.localPosition.y, 0);
         FoxLiveCount = 4;
 
         FoxLive.GetComponent<SpriteRenderer>().sprite = FoxLiveSr[4 - FoxLiveCount];
+        // The last life's door event ended the game before an escape could clear the flag.
+        DoorOpenFlag = false;
 
         VOC_Player.clip = VOC_Help;
         VOC_Player.Play();

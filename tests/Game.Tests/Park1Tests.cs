@@ -381,6 +381,13 @@ public class Park1Tests
         Assert.Equal(0, f.Score.value);
         Assert.Equal(f.FoxLiveSr[0], f.FoxLive.GetComponent<SpriteRenderer>().sprite);
         Assert.True(f.HelpPage.activeSelf);
+        // The new game's first escape still waits at the gate for the door.
+        g.Do("call FoxPrisonGame FoxPrisonGame.GoBtn");
+        Assert.True(g.Until(() => Game.Lines.Count(l => l == "animation Door: trigger Open") == 5, 40));
+        g.Wait(2);
+        Assert.True(f.Fox.transform.localPosition.x >= 8);
+        g.Do("call Door g215Cage.CheckDoorOpen");
+        Assert.Equal(f.FoxLiveSr[1], f.FoxLive.GetComponent<SpriteRenderer>().sprite);
         g.Do("call FoxPrisonGame FoxPrisonGame.ExitGame");
         Left(g);
     }
