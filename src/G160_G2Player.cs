@@ -25,8 +25,8 @@ public class G160_G2Player : MonoBehaviour
     }
 
     /// <summary>
-    /// Velocity is replaced each physics step, not added to, and is scaled by the step length. With
-    /// a 0.02 s step and speed 3, it is 0.06 units per second.
+    /// Velocity is replaced each physics step, not added to, so the character moves speed units a
+    /// second (3 by default).
     /// </summary>
     void FixedUpdate()
     {
@@ -36,7 +36,7 @@ public class G160_G2Player : MonoBehaviour
             //移動フラグの上
             case 0:
                 //上に加速する
-                rb.velocity = Vector3.up * Time.fixedDeltaTime * speed;
+                rb.velocity = Vector3.up * speed;
                 //歩くアニメーションを再生
                 animator.SetBool("move", true);
 
@@ -47,7 +47,7 @@ public class G160_G2Player : MonoBehaviour
             //移動フラグの下
             case 1:
                 //下に加速する
-                rb.velocity = Vector3.down * Time.fixedDeltaTime * speed;
+                rb.velocity = Vector3.down * speed;
                 //歩くアニメーションを再生
                 animator.SetBool("move", true);
 
@@ -58,7 +58,7 @@ public class G160_G2Player : MonoBehaviour
             //移動フラグの左
             case 2:
                 //左に加速する
-                rb.velocity = Vector3.left * Time.fixedDeltaTime * speed;
+                rb.velocity = Vector3.left * speed;
 
                 //歩くアニメーションを再生
                 animator.SetBool("move", true);
@@ -75,7 +75,7 @@ public class G160_G2Player : MonoBehaviour
             //移動フラグの右
             case 3:
                 //右に加速する
-                rb.velocity = Vector3.right * Time.fixedDeltaTime * speed;
+                rb.velocity = Vector3.right * speed;
 
                 //歩くアニメーションを再生
                 animator.SetBool("move", true);

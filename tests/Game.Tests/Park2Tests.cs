@@ -105,7 +105,7 @@ public class Park2Tests
             var at = p.transform.position;
             g.Wait(1);
             var d = p.transform.position - at;
-            Assert.True(d.x * dir.x + d.y * dir.y > 0.05f, "move " + move);
+            Assert.True(d.x * dir.x + d.y * dir.y > p.speed / 2, "move " + move);   // about speed units a second
             Assert.True(p.walkSE.enabled && p.animator.GetBool("move"));
         }
         p.move = -1;
