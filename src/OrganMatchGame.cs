@@ -347,9 +347,10 @@ public class OrganMatchGame : MonoBehaviour
         }
         if (OrganUP)
         {
-            // Fill_index comes from the collision script. It is a position number 0 to 4 and is
-            // compared against the target topic index, not against the dragged piece.
-            if (Fill_index == TopicData[GameIndex])
+            // Fill_index comes from the collision script, 0 to 4 while the drop touches the
+            // target. The drop counts only when that is the asked target and the dragged piece is
+            // the asked one too.
+            if (Fill_index == TopicData[GameIndex] && GetOrganIndex == TopicData[GameIndex])
             {
                 if (PageIndex == 1)
                 {

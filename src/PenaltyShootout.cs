@@ -415,6 +415,8 @@ public class PenaltyShootout : MonoBehaviour
         GoodJob.GetComponent<Animator>().Play("Act");
         SE[0].clip = SE_Win;
         SE[0].Play();
+        // Play takes effect on the animator's next update, so the state is read from the next frame.
+        yield return null;
         while(GoodJob.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Act"))
         {
             yield return null;
