@@ -397,10 +397,10 @@ public class CandyTowerGame : MonoBehaviour
             hitIndex = index + 1;
         }
 
-        // The lollipop sprite changes only for colour indices 0 to 3.
-        if (hitIndex < 4)
+        // The lollipop shows the pressed colour; only colour buttons 0 to 3 change it.
+        if (index < 4)
         {
-            Lollipop.sprite = LollipopSpr[hitIndex];
+            Lollipop.sprite = LollipopSpr[index];
         }
 
         Girl.Play("Act");

@@ -324,13 +324,13 @@ public class CatCrossingGame : MonoBehaviour
             {
                 //更新"正確步數"
                 currentStoneIndex = ((currentStoneIndex + 1) % 3);
+                PlaySE(SE_Jump_Right);
             }
             else
             {
                 CatWrong();
             }
             PlaySE(SE_Click);
-            PlaySE(SE_Jump_Right);
         }
         else
         {
@@ -453,8 +453,8 @@ public class CatCrossingGame : MonoBehaviour
             }
             yield return null;
         }
-        // Adds a full unit of alpha so the cat ends visible whatever point the blink stopped at.
-        CatSprRen.color += new Color(0, 0, 0, 1);
+        // Sets alpha back to 1 so the cat ends fully visible whatever point the blink stopped at.
+        CatSprRen.color = new Color(CatSprRen.color.r, CatSprRen.color.g, CatSprRen.color.b, 1);
         Wrong.GetComponent<Animator>().Play("Idle");
         ResetCat();
         PlaySE(SE_Back);

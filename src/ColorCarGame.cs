@@ -379,9 +379,10 @@ public class ColorCarGame : MonoBehaviour
 
     private IEnumerator fuck()
     {
-        // Clears the clip after ten seconds, so later plays without a new clip produce no sound.
+        // Clears the clip after ten seconds, so later plays without a new clip produce no sound;
+        // once next has been pressed the voice playing is no longer this prompt and is kept.
         yield return new WaitForSeconds(10f);
-        VOC.clip = null;
+        if (!isfuck) VOC.clip = null;
     }
 
     private void clearGameData()

@@ -445,6 +445,7 @@ public class CookieGame : MonoBehaviour
     private IEnumerator RePlayGameSystem()
     {
         Curtain.enabled = true;
+        CurtainCollider.enabled = true;
         while (Curtain.color.a < 1f)
         {
             Curtain.color += new Color(0f, 0f, 0f, Time.deltaTime / fadeTime);
@@ -452,6 +453,7 @@ public class CookieGame : MonoBehaviour
         }
         // This reloads the game scene by its Addressables key, replacing the current one.
         AsyncOperationHandle<SceneInstance> asyncOperationHandle = Addressables.LoadSceneAsync("g261", LoadSceneMode.Single, true, 100);
+        yield return asyncOperationHandle;
         if (asyncOperationHandle.Status == AsyncOperationStatus.Failed)
         {
             Debug.LogError("場景加載異常: " + asyncOperationHandle.OperationException.ToString());

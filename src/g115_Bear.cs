@@ -122,6 +122,8 @@ public class g115_Bear : MonoBehaviour
         if (col.transform.name == "Cat")
         {
             isCat = false;
+            // The three seconds must be in one visit.
+            catTime = 0;
         }
     }
 }
