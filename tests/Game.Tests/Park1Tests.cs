@@ -130,6 +130,30 @@ public class Park1Tests
         Left(g);
     }
 
+    [Fact]
+    public void Job47_CarAssembly_APlacedPartIsNotPlacedTwice_ReplayDropsTheRoundsStillScheduled()
+    {
+        using var g = Open("CarPartGame");
+        var c = g.Get<CarPartGame>();
+        void Right() { var right = c.topicSprite[Index(c.textSR.sprite)]; g.Do("call CarPartGame CarPartGame.chooseAnser topicSR[" + System.Array.FindIndex(c.topicSR, t => t.sprite == right) + "]"); }
+        g.Do("call CarPartGame CarPartGame.gameStartButton");
+        g.Do("call CarPartGame CarPartGame.chooseGameLevel 0");
+        g.Wait(1.2f);
+        Right();
+        g.Wait(2.5f);
+        Drag(g, c.cars[0].littlePosition[0].position);
+        g.Wait(0.3f);
+        Drag(g, c.cars[0].littlePosition[1].position);   // again during the pause: no part to place
+        Assert.Equal(c.cars[0].rightCar[1], c.righeSR.sprite);
+        g.Wait(2.8f);
+        Assert.Equal(1, Game.Lines.Count(l => l == "sound SE: putClip"));
+        Right();
+        g.Wait(0.1f);
+        g.Do("call CarPartGame CarPartGame.gameReplayButton");   // the placement page was still to come
+        g.Wait(2);
+        Assert.False(c.gamePage[3].activeSelf);
+    }
+
     static void Jump(Game g, int stone)
     {
         g.Do("touch cat Stone[" + stone + "] enter");
@@ -357,6 +381,13 @@ public class Park1Tests
         Assert.Equal(0, f.Score.value);
         Assert.Equal(f.FoxLiveSr[0], f.FoxLive.GetComponent<SpriteRenderer>().sprite);
         Assert.True(f.HelpPage.activeSelf);
+        // The new game's first escape still waits at the gate for the door.
+        g.Do("call FoxPrisonGame FoxPrisonGame.GoBtn");
+        Assert.True(g.Until(() => Game.Lines.Count(l => l == "animation Door: trigger Open") == 5, 40));
+        g.Wait(2);
+        Assert.True(f.Fox.transform.localPosition.x >= 8);
+        g.Do("call Door g215Cage.CheckDoorOpen");
+        Assert.Equal(f.FoxLiveSr[1], f.FoxLive.GetComponent<SpriteRenderer>().sprite);
         g.Do("call FoxPrisonGame FoxPrisonGame.ExitGame");
         Left(g);
     }
