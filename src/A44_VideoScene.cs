@@ -57,9 +57,10 @@ public class A44_VideoScene : MonoBehaviour
 
     void Start()
     {
-        // Keeps the first four characters as the base ID. Remove(4) throws if the ID is shorter
-        // than 4, and null throws before CheckVideoID can reject it.
-        playVideoID = playVideoID.Remove(4);
+        // Keeps the first four characters as the base ID. A null or shorter ID is left as it is
+        // for CheckVideoID to reject.
+        if (playVideoID != null && playVideoID.Length > 4)
+            playVideoID = playVideoID.Remove(4);
         // Button data is looked up with the trimmed ID. If no entry matches, btnCount stays 0 and
         // no sub-clip buttons show.
         GetData();
@@ -262,9 +263,17 @@ public class A44_VideoScene : MonoBehaviour
             Curtain.color += new Color(0, 0, 0, Time.deltaTime / fadeTime);
             yield return null;
         }
-        // Waits under an opaque curtain until the new stream has video. This loop has no timeout.
+        // Waits under an opaque curtain until the new stream has video; as with the first load,
+        // 5 s without video fades out to exitScenesID.
+        float waitTimer = 0;
         while (mediaPlayer.Info.HasVideo() == false)
         {
+            waitTimer += Time.deltaTime;
+            if (waitTimer >= 5)
+            {
+                status = GameStatus.FADEOUT;
+                yield break;
+            }
             yield return null;
         }
         while (Curtain.color.a > 0)

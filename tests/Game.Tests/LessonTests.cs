@@ -86,6 +86,13 @@ public class LessonTests
             Assert.True(Left(g, 1f));
             Assert.DoesNotContain(Game.Lines, l => l.StartsWith("video "));
         }
+        using (var g = new Game())
+        {
+            HallTests.Catalogue();
+            A44_VideoScene.playVideoID = null; A44_VideoScene.exitScenesID = "Scenes_A44";
+            g.Open("Scenes_A44_Video");
+            Assert.True(g.Until(() => Game.Lines.Contains("scene Scenes_A44"), 1f));
+        }
     }
 
     // ---- A28 nursery games (jobs 30-34) ----
@@ -357,6 +364,20 @@ public class LessonTests
         g.Wait(1.5f);
         C("LeaveScenes");
         Assert.True(Left(g));
+    }
+
+    [Fact]
+    public void Job41_EnglishVideo_SubClipThatNeverLoads_LeavesAfterFiveSeconds()
+    {
+        using var g = new Game();
+        A44_VideoScene.playVideoID = "8111A44"; A44_VideoScene.exitScenesID = "MainLobby";
+        g.Open("Scenes_A44_Video");
+        var v = g.Get<A44_VideoScene>();
+        g.Wait(1.5f);
+        Call(g, "A44_VideoScene", "PlayVideoClip 1");
+        v.mediaPlayer.OpenMedia(new RenderHeads.Media.AVProVideo.MediaPath("https://media.invalid/8111_02.m3u8", RenderHeads.Media.AVProVideo.MediaPathType.AbsolutePathOrURL));   // the stream fails to load
+        Assert.False(Left(g, 4.5f));
+        Assert.True(Left(g, 2f));
     }
 
     // ---- A45 phonics lesson (job 44) ----
