@@ -368,7 +368,7 @@ public class A44_TopicWord : MonoBehaviour {
 				AutoStage = 0;
 				AutoIndex++;
 				if(AutoIndex >= BoardAnsSr.Length){
-					AutoIndex = 0;
+					AutoIndex = BoardAnsSr.Length - 1;	//EndAutoPlay 收的是目前頁上的最後一張卡
 					AutoPlayFlag = false;
 					EndAutoPlay();
 				}

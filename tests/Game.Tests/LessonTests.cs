@@ -334,6 +334,18 @@ public class LessonTests
         Assert.True(Left(g));
     }
 
+    [Fact]
+    public void Job40_WordCards_AutoPlayToTheLastCardOnPageTwo()
+    {
+        using var g = new Game();
+        g.Open("A44_8101");
+        var w = g.Get<A44_TopicWord>();
+        g.Wait(3.5f);
+        Call(g, "A44_TopicWord", "Clik_PlayBtn");
+        Assert.True(g.Until(() => !w.AutoBtnAni.activeSelf, 15f));
+        Assert.Equal(("PlayBtnSr[0]", "AnsBtnSr[6]"), (Spr(w.PlayBtn), Spr(w.AnsButton[1])));
+    }
+
     // ---- A44 video with sub-clips (job 41) ----
     [Fact]
     public void Job41_EnglishVideo_SubClipButtonsAfterTheMainClip_HomeworkOnFirstFinish()
