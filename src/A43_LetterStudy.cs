@@ -103,9 +103,9 @@ public class A43_LetterStudy : MonoBehaviour
     {
         if (LoadFlag) 
         {
-            // Assumes the current group has at least MenuPic.Length entries, otherwise indexing
-            // throws; ChangePage then redraws only the visible page.
-            for (int i = 0; i < MenuPic.Length; i++) 
+            // Fills the slots the current group has entries for; ChangePage then redraws only the
+            // visible page.
+            for (int i = 0; i < MenuPic.Length && i < MenuSprList[MenuIndex].Count; i++) 
             {
                 MenuPic[i].GetComponent<SpriteRenderer>().sprite = MenuSprList[MenuIndex][i];
             }

@@ -103,10 +103,10 @@ public class A44_WordLearning : MonoBehaviour
     {
         if (LoadFlag)
         {
-            for (int i = 0; i < MenuPic.Length; i++)
+            for (int i = 0; i < MenuPic.Length && i < MenuSprList[MenuIndex].Count; i++)
             {
-                // Assumes each group has at least MenuPic.Length courses; ChangePage then
-                // overwrites these per page.
+                // Only slots the group has courses for; ChangePage then overwrites these per
+                // page.
                 MenuPic[i].GetComponent<SpriteRenderer>().sprite = MenuSprList[MenuIndex][i];
             }
             // Ceiling division by 4, e.g. 9 courses give 3 pages, 8 give 2.

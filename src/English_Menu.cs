@@ -86,8 +86,8 @@ public class English_Menu : MonoBehaviour
     {
         if (LoadFlag)
         {
-            // Needs at least MenuPic.Length lessons, or MenuSprList[i] throws.
-            for (int i = 0; i < MenuPic.Length; i++)
+            // Fills the slots that have a lesson; ChangePage then draws the saved page.
+            for (int i = 0; i < MenuPic.Length && i < MenuSprList.Count; i++)
             {
                 MenuPic[i].GetComponent<SpriteRenderer>().sprite = MenuSprList[i];
             }

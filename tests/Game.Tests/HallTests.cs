@@ -333,6 +333,21 @@ public class HallTests
     }
 
     [Fact]
+    public void Jobs38_39_42_GroupOfThreeLessons_ShowsThemAndFadesIn()
+    {
+        foreach (var (scene, group) in new[] { ("Scenes_A43", "A43a"), ("Scenes_A44", "A44a"), ("Scenes_A47", "A47") })
+        {
+            using var g = new Game(server: false);
+            Catalogue();
+            MainData.GetCourseGroup(group).RemoveRange(3, 2);
+            g.Open(scene);
+            g.Wait(1f);
+            Assert.Equal((true, false), (Game.Shown("MenuFrame[2]"), Game.Shown("MenuFrame[3]")));
+            Assert.False(Game.Find("Curtain").GetComponent<Image>().enabled);
+        }
+    }
+
+    [Fact]
     public void Job43_Phonics_MenusFromInspectorList_HomeworkAndEnter()
     {
         using var g = Open("Scenes_A45");
