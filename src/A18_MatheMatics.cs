@@ -214,7 +214,7 @@ public class A18_MatheMatics : MonoBehaviour
 
         UpdateUsageHistory.UpdateData(new string[]
         {
-            "小學館" , "數學館" ,
+            "小學館" , subjectString ,
             data.title, gradeName[gradeIndex-1], typeName[typeIndex-1]
         });
         isQuit = false;
@@ -387,10 +387,12 @@ public class A18_MatheMatics : MonoBehaviour
 
         List<string> animation = MainData.GetCourseGroup(classCode);
 
-        // With no course group the previous lesson list and maxPage stay in place.
+        // With no course group the list is emptied, so no lesson of the previous group stays.
         if (animation == null)
         {
             Debug.Log("查無資料");
+            animationCode.Clear();
+            maxPage = 0;
             return;
         }
         //clear buffer

@@ -204,7 +204,7 @@ public class A19_LifeStudies : MonoBehaviour
 
         UpdateUsageHistory.UpdateData( new string[]
         {
-            "小學館" ,"生活館" ,
+            "小學館" ,subjectString ,
             data.title, gradeName[gradeIndex-1], typeName[typeIndex-1]
         });
         isQuit = false;
@@ -372,10 +372,12 @@ public class A19_LifeStudies : MonoBehaviour
 
         List<string> animation = MainData.GetCourseGroup(classCode);
 
-        // A missing group leaves the previous list and maxPage untouched.
+        // A missing group empties the list, so no lesson of the previous group is shown.
         if (animation == null)
         {
             Debug.Log("查無資料");
+            animationCode.Clear();
+            maxPage = 0;
             return;
         }
         //clear buffer

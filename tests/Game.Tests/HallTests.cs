@@ -153,6 +153,26 @@ public class HallTests
     }
 
     [Fact]
+    public void Jobs21_22_GradeWithoutLessons_ShowsNone_HallSetForAnotherSubject_RecordsThatHall()
+    {
+        foreach (var (hall, missing, subject, name) in new[] { ("A18_MatheMatics", "p2102", 3, "生活館"), ("A19_LifeStudies", "p3102", 2, "數學館") })
+        {
+            using var g = Open("Scenes_" + hall.Substring(0, 3));
+            void C(string r) => g.Do("call " + hall + " " + hall + "." + r);
+            MainData.data_groups = MainData.data_groups.Where(c => c.ID != missing).ToList();   // a catalogue without this grade
+            C("ChooseGrade 2");
+            C("TurnPage FrontPage");
+            Assert.False(Game.Find("ClassBtn[0]").activeSelf);
+            dynamic h = Object.FindObjectsOfType<MonoBehaviour>().First(c => c.GetType().Name == hall);
+            h.subject = subject;   // the scene's inspector subject
+            C("Start");
+            C("PlayVideo ClassBtn[0]");
+            var usage = BayatGames.SaveGameFree.SaveGame.Load<UpdateUsageHistory.UsageHistory>("UsageHistory", null);
+            Assert.Contains(" 小學館/" + name + "/", usage.records.Last());
+        }
+    }
+
+    [Fact]
     public void Job22_LifeStudies_NoContentLessonRefusesHomework()
     {
         using var g = Open("Scenes_A19");
