@@ -153,6 +153,26 @@ public class HallTests
     }
 
     [Fact]
+    public void Jobs21_22_GradeWithoutLessons_ShowsNone_HallSetForAnotherSubject_RecordsThatHall()
+    {
+        foreach (var (hall, missing, subject, name) in new[] { ("A18_MatheMatics", "p2102", 3, "生活館"), ("A19_LifeStudies", "p3102", 2, "數學館") })
+        {
+            using var g = Open("Scenes_" + hall.Substring(0, 3));
+            void C(string r) => g.Do("call " + hall + " " + hall + "." + r);
+            MainData.data_groups = MainData.data_groups.Where(c => c.ID != missing).ToList();   // a catalogue without this grade
+            C("ChooseGrade 2");
+            C("TurnPage FrontPage");
+            Assert.False(Game.Find("ClassBtn[0]").activeSelf);
+            dynamic h = Object.FindObjectsOfType<MonoBehaviour>().First(c => c.GetType().Name == hall);
+            h.subject = subject;   // the scene's inspector subject
+            C("Start");
+            C("PlayVideo ClassBtn[0]");
+            var usage = BayatGames.SaveGameFree.SaveGame.Load<UpdateUsageHistory.UsageHistory>("UsageHistory", null);
+            Assert.Contains(" 小學館/" + name + "/", usage.records.Last());
+        }
+    }
+
+    [Fact]
     public void Job22_LifeStudies_NoContentLessonRefusesHomework()
     {
         using var g = Open("Scenes_A19");
@@ -330,6 +350,21 @@ public class HallTests
         g.Do("call English_Menu English_Menu.Exit_Menu");
         g.Wait(1f);
         Assert.Contains("scene Scenes_A11", Game.Lines);
+    }
+
+    [Fact]
+    public void Jobs38_39_42_GroupOfThreeLessons_ShowsThemAndFadesIn()
+    {
+        foreach (var (scene, group) in new[] { ("Scenes_A43", "A43a"), ("Scenes_A44", "A44a"), ("Scenes_A47", "A47") })
+        {
+            using var g = new Game(server: false);
+            Catalogue();
+            MainData.GetCourseGroup(group).RemoveRange(3, 2);
+            g.Open(scene);
+            g.Wait(1f);
+            Assert.Equal((true, false), (Game.Shown("MenuFrame[2]"), Game.Shown("MenuFrame[3]")));
+            Assert.False(Game.Find("Curtain").GetComponent<Image>().enabled);
+        }
     }
 
     [Fact]
