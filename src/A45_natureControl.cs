@@ -153,15 +153,15 @@ public class A45_natureControl : MonoBehaviour
         for (int i = 1; i < max; i++)
         {
             AsyncOperationHandle<Sprite> aoh = Addressables.LoadAssetAsync<Sprite>(TitleName + AnsTxtPath + i.ToString() + ".png");
-            // Checked before waiting, so only a failure already reported at the start of the load
-            // returns to the menu scene.
+            // Checked after waiting, so a load that fails at once or along the way returns to the
+            // menu scene.
+            yield return aoh;
             if (aoh.Status == AsyncOperationStatus.Failed)
             {
                 SceneManager.LoadScene("Scenes_A45");
                 Debug.LogError(TitleName + "資料異常..");
                 yield break;
             }
-            yield return aoh;
             AnsTxtSr.Add(aoh.Result);
         }
     }
@@ -173,13 +173,13 @@ public class A45_natureControl : MonoBehaviour
             // Clip names are built as "_0" + index, so this works only while the index stays a
             // single digit.
             AsyncOperationHandle<VideoClip> aoh = Addressables.LoadAssetAsync<VideoClip>(TitleName + VideoClipPath + TitleName + "_0" + i.ToString() + ".mp4");
+            yield return aoh;
             if (aoh.Status == AsyncOperationStatus.Failed)
             {
                 SceneManager.LoadScene("Scenes_A45");
                 Debug.LogError(TitleName + "資料異常..");
                 yield break;
             }
-            yield return aoh;
             videoClipList.Add(aoh.Result);
         }
         // The video list completing is the sole signal that loading has finished.
@@ -193,13 +193,13 @@ public class A45_natureControl : MonoBehaviour
         for (int i = 0; i < max; i++)
         {
             AsyncOperationHandle<AudioClip> aoh = Addressables.LoadAssetAsync<AudioClip>(TitleName + OsPath + "0" + i.ToString() + ".mp3");
+            yield return aoh;
             if (aoh.Status == AsyncOperationStatus.Failed)
             {
                 SceneManager.LoadScene("Scenes_A45");
                 Debug.LogError(TitleName + "資料異常..");
                 yield break;
             }
-            yield return aoh;
             if (i == 0)
             {
                 PronounceOs = aoh.Result;
@@ -217,13 +217,13 @@ public class A45_natureControl : MonoBehaviour
         for (int i = 1; i <= 6; i++)
         {
             AsyncOperationHandle<Sprite> aoh = Addressables.LoadAssetAsync<Sprite>(TitleName + TitleBtnPath + "0" + i.ToString() + ".png");
+            yield return aoh;
             if (aoh.Status == AsyncOperationStatus.Failed)
             {
                 SceneManager.LoadScene("Scenes_A45");
                 Debug.LogError(TitleName + "資料異常..");
                 yield break;
             }
-            yield return aoh;
             TitleBtnSr.Add(aoh.Result);           
         }
         for (int i  = 0;i< 3; i++)
