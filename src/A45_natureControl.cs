@@ -182,7 +182,9 @@ public class A45_natureControl : MonoBehaviour
             }
             videoClipList.Add(aoh.Result);
         }
-        // The video list completing is the sole signal that loading has finished.
+        // The answer sprites load in their own coroutine; loading has finished once both lists
+        // are full.
+        yield return new WaitUntil(() => AnsTxtSr.Count == max - 1);
         LoadFlag = true;
     }
     IEnumerator LoadAudioOS()
