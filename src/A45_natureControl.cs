@@ -394,6 +394,9 @@ public class A45_natureControl : MonoBehaviour
     }
     public void Push_Replay()
     {
+        // Locked while the card is still coming down, as leaving that stage would keep the card's
+        // buttons locked.
+        if (ButtonFlag) { return; }
         TopicVideo.clip = videoClipList[ChooseTipIndex];
         TopicVideo.Play();
         VOC_Player.clip = videoOsList[ChooseTipIndex];

@@ -381,9 +381,11 @@ public class LessonTests
         g.Wait(1.1f);
         Assert.True(c.ReplayBtn.activeSelf);
         C("BaseFrameOpen");
+        C("Push_Replay");   // while the card is coming down
         g.Wait(1.1f);
         Assert.Equal("00", c.VOC_Player.clip.name);
         C("BaseFramePlay");
+        Assert.Contains("animation jump_anim(Clone): trigger Play", Game.Lines);
         C("BaseFrameClose");
         C("Exit_Menu");
         Assert.True(Left(g));
