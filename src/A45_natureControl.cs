@@ -139,7 +139,7 @@ public class A45_natureControl : MonoBehaviour
             // Only group 1 has the title buttons that pick between clip sets.
             StartCoroutine(LoadTitleBtn());
         }
-        // BaseFramePre stays null until this completes; the frame buttons use it without checking.
+        // BaseFramePre stays null until this completes; the card does not open before then.
         Addressables.LoadAssetAsync<GameObject>(TitleName + "/jump_anim.prefab").Completed += LoadAniPrefab;
         Addressables.LoadAssetAsync<Sprite>(TitleName + "/tip_txt.png").Completed += LoadtxtSprite;
         Stage = GameStatus.READY;
@@ -350,7 +350,7 @@ public class A45_natureControl : MonoBehaviour
     #region//Button event
     public void BaseFrameOpen()
     {
-        if (mainFrame[0].activeSelf == true) { return; }
+        if (mainFrame[0].activeSelf == true || BaseFramePre == null) { return; }
         BaseFrameAni.SetTrigger("Open");
         BaseFramePre.GetComponent<Animator>().SetTrigger("Open");
         TopicVideo.Pause();
