@@ -123,5 +123,8 @@ namespace UnityEngine.AddressableAssets
         {
             return new AsyncOperationHandle(Operation.Done(null));
         }
+
+        /// <summary>Nothing is held: the stand-in's assets are plain objects, so there is nothing to unload.</summary>
+        public static void Release(AsyncOperationHandle handle) { }
     }
 }
