@@ -19,6 +19,7 @@ public class A45_natureControl : MonoBehaviour
     private List<VideoClip> videoClipList = new List<VideoClip>();
     private List<AudioClip> videoOsList = new List<AudioClip>();
     private List<Sprite> TitleBtnSr = new List<Sprite>();
+    private List<AsyncOperationHandle> LoadHandles = new List<AsyncOperationHandle>();
     private string AnsTxtPath = "/ans_txt/ans_txt000";
     private string VideoClipPath = "/intro/";
     private string OsPath = "/OS/";
@@ -153,6 +154,7 @@ public class A45_natureControl : MonoBehaviour
         for (int i = 1; i < max; i++)
         {
             AsyncOperationHandle<Sprite> aoh = Addressables.LoadAssetAsync<Sprite>(TitleName + AnsTxtPath + i.ToString() + ".png");
+            LoadHandles.Add(aoh);
             // Checked after waiting, so a load that fails at once or along the way returns to the
             // menu scene.
             yield return aoh;
@@ -173,6 +175,7 @@ public class A45_natureControl : MonoBehaviour
             // Clip names are built as "_0" + index, so this works only while the index stays a
             // single digit.
             AsyncOperationHandle<VideoClip> aoh = Addressables.LoadAssetAsync<VideoClip>(TitleName + VideoClipPath + TitleName + "_0" + i.ToString() + ".mp4");
+            LoadHandles.Add(aoh);
             yield return aoh;
             if (aoh.Status == AsyncOperationStatus.Failed)
             {
@@ -195,6 +198,7 @@ public class A45_natureControl : MonoBehaviour
         for (int i = 0; i < max; i++)
         {
             AsyncOperationHandle<AudioClip> aoh = Addressables.LoadAssetAsync<AudioClip>(TitleName + OsPath + "0" + i.ToString() + ".mp3");
+            LoadHandles.Add(aoh);
             yield return aoh;
             if (aoh.Status == AsyncOperationStatus.Failed)
             {
@@ -219,6 +223,7 @@ public class A45_natureControl : MonoBehaviour
         for (int i = 1; i <= 6; i++)
         {
             AsyncOperationHandle<Sprite> aoh = Addressables.LoadAssetAsync<Sprite>(TitleName + TitleBtnPath + "0" + i.ToString() + ".png");
+            LoadHandles.Add(aoh);
             yield return aoh;
             if (aoh.Status == AsyncOperationStatus.Failed)
             {
@@ -243,11 +248,21 @@ public class A45_natureControl : MonoBehaviour
     }
     void LoadAniPrefab(AsyncOperationHandle<GameObject> asyncOperationHandle)
     {
+        LoadHandles.Add(asyncOperationHandle);
         BaseFramePre = Instantiate(asyncOperationHandle.Result);  
     }
     void LoadtxtSprite(AsyncOperationHandle<Sprite> asyncOperationHandle)
     {
+        LoadHandles.Add(asyncOperationHandle);
         Tip_Txt.sprite = asyncOperationHandle.Result;
+    }
+    void OnDestroy()
+    {
+        // The screen is done with what it loaded, so every load handle is released.
+        foreach (AsyncOperationHandle aoh in LoadHandles)
+        {
+            Addressables.Release(aoh);
+        }
     }
     #endregion
 
