@@ -1115,6 +1115,7 @@ public class A17_Mandarin : MonoBehaviour
         {
             prePageButton.SetActive(false);
         }
+        noUse = true;
         StartCoroutine(ShowCharacterWindowExp(saves[saveCount]));
     }
 }

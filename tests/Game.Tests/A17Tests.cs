@@ -95,7 +95,9 @@ public class A17Tests
         g.Do("call cell[0,1] A17Item_Character.Touch");
         Assert.True(g.Until(() => m.txt_no.text == "16"));
         g.Do("call A17_Mandarin A17_Mandarin.LastChar");
+        g.Do("call A17_Mandarin A17_Mandarin.LastChar");   // pressed again while the first is loading
         Assert.True(g.Until(() => m.txt_no.text == "3"));
+        Assert.True(m.prePageButton.activeSelf);   // one step back: the first entry is still behind
         g.Do("call A17_Mandarin A17_Mandarin.ChangeBackBlock");
         Assert.Equal("backBlock[1]", m.backBlockBase.sprite.name);
         g.Do("call A17_Mandarin A17_Mandarin.CharWindowExitButton");
