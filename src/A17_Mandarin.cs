@@ -1029,8 +1029,7 @@ public class A17_Mandarin : MonoBehaviour
                 searchCharBox[i].gameObject.transform.position = searchBoxBasePoint.position + v;
                 AsyncOperationHandle<BuildData_Character> dl = Addressables.LoadAssetAsync<BuildData_Character>(searchCharIDs[i]);
                 yield return dl;
-                // Only validity is checked here, not Status, unlike the load check in SetItem.
-                if (!dl.IsValid())
+                if (dl.Status != AsyncOperationStatus.Succeeded || !dl.IsValid())
                 {
                     loading.SetActive(false);
                     Debug.Log("LoadError");
