@@ -1409,10 +1409,14 @@ public class A22_ExamMainSystem : MonoBehaviour
 
     public void ResultMode(int index)
     {
-        // The current selection is saved so EndResultMode can put it back after a review.
-        sv_grade = gread;
-        sv_sub = sub;
-        sv_type = type;
+        // The current selection is saved so EndResultMode can put it back after a review; a
+        // further review from the result list keeps the one saved before the first.
+        if (!resultMode)
+        {
+            sv_grade = gread;
+            sv_sub = sub;
+            sv_type = type;
+        }
 
         // -1 reviews the test just taken, using the answers still in memory.
         if (index == -1)
@@ -1500,6 +1504,8 @@ public class A22_ExamMainSystem : MonoBehaviour
             sub = sv_sub;
             type = sv_type;
             gread = sv_grade;
+            sr_subIng.sprite = sp_sub[sub];
+            sr_gradeIng.sprite = sp_grade[gread];
 
             StartCoroutine(LoadQuestSet());
         }

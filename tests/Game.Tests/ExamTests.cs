@@ -267,10 +267,14 @@ public class ExamTests
         g.Do("call " + A + "ResultMode 0");
         g.Wait(0.1f);
         Assert.StartsWith("2101", a.useQuest[0].id);
+        g.Do("call " + A + "ButtonEvent_Changepage");   // back to the list, and the same result again
+        g.Do("call " + A + "ResultMode 0");
+        g.Wait(0.1f);
         g.Do("call " + A + "EndResultMode");
         g.Wait(0.1f);
         g.Do("call " + A + "StartExam");
         Assert.Equal(0, a.sub);
         Assert.All(a.useQuest, q => Assert.StartsWith("1101", q.id));
+        Assert.Equal("sp_sub[0]", a.sr_subIng.sprite.name);
     }
 }
