@@ -446,6 +446,12 @@ public class A22_ExamMainSystem : MonoBehaviour
             }
         }
 
+        // Ten questions are drawn, so titles holding fewer than ten start no test.
+        if (quests.Count < 10)
+        {
+            return;
+        }
+
         var sort = new int[quests.Count];
 
         for (var i = 0; i < sort.Length; i++)
@@ -462,7 +468,7 @@ public class A22_ExamMainSystem : MonoBehaviour
             sort[k] = temp;
         }
 
-        // This needs at least 10 matching questions. With fewer, quests[sort[i]] is out of range.
+        // The first 10 of the shuffled order; the check above keeps quests[sort[i]] in range.
         for (int i = 0; i < 10; i++)
         {
             useQuest.Add(quests[sort[i]]);

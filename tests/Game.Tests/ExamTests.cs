@@ -1,4 +1,5 @@
 // Jobs 25-26: the practice exam (A22_ExamMainSystem): range, ten-question test, scoring, saved results and review.
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -139,6 +140,31 @@ public class ExamTests
         Assert.Equal("國語 翰翰 一上 第1課", a.showHandler.titleTxt.text);
         Assert.Equal("●表現不錯唷！", a.showHandler.reportTxt.text);
         Assert.Equal("voiceClips[3]", a.showHandler.osPlayer.clip.name);
+    }
+
+    [Fact]
+    public void Job25_PracticeExam_LessonsWithFewerThanTenQuestionsStartNoTest()
+    {
+        using var g = new Game();
+        var a = Open(g);
+        string assets = Settings.AssetsPath, dir = Directory.CreateTempSubdirectory().FullName;
+        var exam = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(assets, "exam2101.json")));
+        exam["quests"].AsArray().RemoveAt(0);   // lesson 1 of subject 2 keeps nine questions
+        File.WriteAllText(Path.Combine(dir, "exam2101.json"), exam.ToJsonString());
+        Settings.AssetsPath = dir;
+        try
+        {
+            g.Do("call " + A + "ChangeSubject 1");
+            g.Wait(0.1f);
+            Exam(g, 0);
+            Assert.False(a.page_exam.activeSelf);
+            Assert.Empty(Runtime.Exceptions);
+            g.Do("call select1 A22_Select.SelectChange");
+            g.Do("call " + A + "StartExam");
+            Assert.True(a.page_exam.activeSelf);
+            Assert.Equal(10, a.useQuest.Count);
+        }
+        finally { Settings.AssetsPath = assets; Directory.Delete(dir, true); }
     }
 
     [Fact]
