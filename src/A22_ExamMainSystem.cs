@@ -446,6 +446,12 @@ public class A22_ExamMainSystem : MonoBehaviour
             }
         }
 
+        // Ten questions are drawn, so titles holding fewer than ten start no test.
+        if (quests.Count < 10)
+        {
+            return;
+        }
+
         var sort = new int[quests.Count];
 
         for (var i = 0; i < sort.Length; i++)
@@ -462,7 +468,7 @@ public class A22_ExamMainSystem : MonoBehaviour
             sort[k] = temp;
         }
 
-        // This needs at least 10 matching questions. With fewer, quests[sort[i]] is out of range.
+        // The first 10 of the shuffled order; the check above keeps quests[sort[i]] in range.
         for (int i = 0; i < 10; i++)
         {
             useQuest.Add(quests[sort[i]]);
@@ -1409,10 +1415,14 @@ public class A22_ExamMainSystem : MonoBehaviour
 
     public void ResultMode(int index)
     {
-        // The current selection is saved so EndResultMode can put it back after a review.
-        sv_grade = gread;
-        sv_sub = sub;
-        sv_type = type;
+        // The current selection is saved so EndResultMode can put it back after a review; a
+        // further review from the result list keeps the one saved before the first.
+        if (!resultMode)
+        {
+            sv_grade = gread;
+            sv_sub = sub;
+            sv_type = type;
+        }
 
         // -1 reviews the test just taken, using the answers still in memory.
         if (index == -1)
@@ -1500,6 +1510,8 @@ public class A22_ExamMainSystem : MonoBehaviour
             sub = sv_sub;
             type = sv_type;
             gread = sv_grade;
+            sr_subIng.sprite = sp_sub[sub];
+            sr_gradeIng.sprite = sp_grade[gread];
 
             StartCoroutine(LoadQuestSet());
         }

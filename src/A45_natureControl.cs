@@ -19,6 +19,7 @@ public class A45_natureControl : MonoBehaviour
     private List<VideoClip> videoClipList = new List<VideoClip>();
     private List<AudioClip> videoOsList = new List<AudioClip>();
     private List<Sprite> TitleBtnSr = new List<Sprite>();
+    private List<AsyncOperationHandle> LoadHandles = new List<AsyncOperationHandle>();
     private string AnsTxtPath = "/ans_txt/ans_txt000";
     private string VideoClipPath = "/intro/";
     private string OsPath = "/OS/";
@@ -139,7 +140,7 @@ public class A45_natureControl : MonoBehaviour
             // Only group 1 has the title buttons that pick between clip sets.
             StartCoroutine(LoadTitleBtn());
         }
-        // BaseFramePre stays null until this completes; the frame buttons use it without checking.
+        // BaseFramePre stays null until this completes; the card does not open before then.
         Addressables.LoadAssetAsync<GameObject>(TitleName + "/jump_anim.prefab").Completed += LoadAniPrefab;
         Addressables.LoadAssetAsync<Sprite>(TitleName + "/tip_txt.png").Completed += LoadtxtSprite;
         Stage = GameStatus.READY;
@@ -153,15 +154,16 @@ public class A45_natureControl : MonoBehaviour
         for (int i = 1; i < max; i++)
         {
             AsyncOperationHandle<Sprite> aoh = Addressables.LoadAssetAsync<Sprite>(TitleName + AnsTxtPath + i.ToString() + ".png");
-            // Checked before waiting, so only a failure already reported at the start of the load
-            // returns to the menu scene.
+            LoadHandles.Add(aoh);
+            // Checked after waiting, so a load that fails at once or along the way returns to the
+            // menu scene.
+            yield return aoh;
             if (aoh.Status == AsyncOperationStatus.Failed)
             {
                 SceneManager.LoadScene("Scenes_A45");
                 Debug.LogError(TitleName + "資料異常..");
                 yield break;
             }
-            yield return aoh;
             AnsTxtSr.Add(aoh.Result);
         }
     }
@@ -173,16 +175,19 @@ public class A45_natureControl : MonoBehaviour
             // Clip names are built as "_0" + index, so this works only while the index stays a
             // single digit.
             AsyncOperationHandle<VideoClip> aoh = Addressables.LoadAssetAsync<VideoClip>(TitleName + VideoClipPath + TitleName + "_0" + i.ToString() + ".mp4");
+            LoadHandles.Add(aoh);
+            yield return aoh;
             if (aoh.Status == AsyncOperationStatus.Failed)
             {
                 SceneManager.LoadScene("Scenes_A45");
                 Debug.LogError(TitleName + "資料異常..");
                 yield break;
             }
-            yield return aoh;
             videoClipList.Add(aoh.Result);
         }
-        // The video list completing is the sole signal that loading has finished.
+        // The answer sprites load in their own coroutine; loading has finished once both lists
+        // are full.
+        yield return new WaitUntil(() => AnsTxtSr.Count == max - 1);
         LoadFlag = true;
     }
     IEnumerator LoadAudioOS()
@@ -193,13 +198,14 @@ public class A45_natureControl : MonoBehaviour
         for (int i = 0; i < max; i++)
         {
             AsyncOperationHandle<AudioClip> aoh = Addressables.LoadAssetAsync<AudioClip>(TitleName + OsPath + "0" + i.ToString() + ".mp3");
+            LoadHandles.Add(aoh);
+            yield return aoh;
             if (aoh.Status == AsyncOperationStatus.Failed)
             {
                 SceneManager.LoadScene("Scenes_A45");
                 Debug.LogError(TitleName + "資料異常..");
                 yield break;
             }
-            yield return aoh;
             if (i == 0)
             {
                 PronounceOs = aoh.Result;
@@ -217,13 +223,14 @@ public class A45_natureControl : MonoBehaviour
         for (int i = 1; i <= 6; i++)
         {
             AsyncOperationHandle<Sprite> aoh = Addressables.LoadAssetAsync<Sprite>(TitleName + TitleBtnPath + "0" + i.ToString() + ".png");
+            LoadHandles.Add(aoh);
+            yield return aoh;
             if (aoh.Status == AsyncOperationStatus.Failed)
             {
                 SceneManager.LoadScene("Scenes_A45");
                 Debug.LogError(TitleName + "資料異常..");
                 yield break;
             }
-            yield return aoh;
             TitleBtnSr.Add(aoh.Result);           
         }
         for (int i  = 0;i< 3; i++)
@@ -241,11 +248,21 @@ public class A45_natureControl : MonoBehaviour
     }
     void LoadAniPrefab(AsyncOperationHandle<GameObject> asyncOperationHandle)
     {
+        LoadHandles.Add(asyncOperationHandle);
         BaseFramePre = Instantiate(asyncOperationHandle.Result);  
     }
     void LoadtxtSprite(AsyncOperationHandle<Sprite> asyncOperationHandle)
     {
+        LoadHandles.Add(asyncOperationHandle);
         Tip_Txt.sprite = asyncOperationHandle.Result;
+    }
+    void OnDestroy()
+    {
+        // The screen is done with what it loaded, so every load handle is released.
+        foreach (AsyncOperationHandle aoh in LoadHandles)
+        {
+            Addressables.Release(aoh);
+        }
     }
     #endregion
 
@@ -348,7 +365,7 @@ public class A45_natureControl : MonoBehaviour
     #region//Button event
     public void BaseFrameOpen()
     {
-        if (mainFrame[0].activeSelf == true) { return; }
+        if (mainFrame[0].activeSelf == true || BaseFramePre == null) { return; }
         BaseFrameAni.SetTrigger("Open");
         BaseFramePre.GetComponent<Animator>().SetTrigger("Open");
         TopicVideo.Pause();
@@ -392,6 +409,9 @@ public class A45_natureControl : MonoBehaviour
     }
     public void Push_Replay()
     {
+        // Locked while the card is still coming down, as leaving that stage would keep the card's
+        // buttons locked.
+        if (ButtonFlag) { return; }
         TopicVideo.clip = videoClipList[ChooseTipIndex];
         TopicVideo.Play();
         VOC_Player.clip = videoOsList[ChooseTipIndex];
