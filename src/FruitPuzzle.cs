@@ -256,8 +256,8 @@ public class FruitPuzzle : MonoBehaviour
 
                 Curtain.enabled = true;
                 CurtainCollider.enabled = true;
-                // Stopping the voice here also ends any wait in LevelEnd that loops on
-                // OS.isPlaying.
+                // PlayAgain and LeaveGame have already stopped LevelEnd and LevelClear, so only
+                // the voice is left to silence.
                 OS.Stop();
                 // Fades in over fadeTime; only once the screen is fully covered does it leave the
                 // scene or reset, so the swap is hidden.
@@ -301,11 +301,13 @@ public class FruitPuzzle : MonoBehaviour
     public void PlayAgain()
     {
         isQuit = false;
+        StopAllCoroutines();
         status = GameStatus.EXIT;
     }
     public void LeaveGame()
     {
         isQuit = true;
+        StopAllCoroutines();
         status = GameStatus.EXIT;
     }
 
@@ -313,6 +315,7 @@ public class FruitPuzzle : MonoBehaviour
     {
         levelIndex = 0;
         score = 0;
+        putObjCount = 0;
         UpdateUI();
         ChangeStage(0);
         RandomTopic();
@@ -466,6 +469,8 @@ public class FruitPuzzle : MonoBehaviour
     {
         //不在遊戲進行中（遊戲未開始&遊戲已結束）確認要拿起物件搬運，則不執行任何事情
         if (status != GameStatus.START) { return; }
+        //沒有拿起物件（例如在Ready動畫時按下）就放開，則不執行任何事情
+        if (!isClick) { return; }
         //確認物件滑鼠相交的鎖放開
         isClick = false;
         //比對當前選擇的物件和找到的放置區域是否符合

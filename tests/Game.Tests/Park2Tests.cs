@@ -63,6 +63,30 @@ public class Park2Tests
     }
 
     [Fact]
+    public void Job53_FruitPuzzle_AgainMidRoundOrAtTheRoundsEnd_StartsAfresh()
+    {
+        using var g = Park();
+        void c(string m) => C(g, "FruitPuzzle", m);
+        var f = Open<FruitPuzzle>(g, "FruitPuzzle", "水果拼拼樂");
+        void Put(int from, int to) { for (int i = from; i < to; i++) { c("ClickDragObj " + i); c("GetPutAreaIndex " + i); c("PutDragObj"); } }
+        c("GamePrepared");
+        g.Wait(2);
+        Put(0, 4);
+        c("PlayAgain");
+        g.Wait(1);
+        c("GamePrepared");
+        g.Wait(2);
+        Put(0, 5);
+        Assert.Equal("START", F<object>(f, "status").ToString());   // five of nine placed: the round goes on
+        Put(5, 9);
+        c("PlayAgain");                                               // while the round's end plays
+        g.Wait(10);
+        Assert.Equal("INTRODUCE", F<object>(f, "status").ToString());
+        Assert.Equal(0, F<int>(f, "levelIndex"));
+        Assert.True(f.Stage[0].activeSelf);
+    }
+
+    [Fact]
     public void Job54_G167_RightTapsScoreAndHit_WrongTapHurts_ThreeStagesWin_Replay()
     {
         using var g = Park();
