@@ -237,6 +237,7 @@ public class PicnicCheeseGame : MonoBehaviour
 	public void PlayAgain()
 	{
 		isQuit = false;
+		StopAllCoroutines();
 		status = GameStatus.EXIT;
 	}
 

@@ -318,6 +318,25 @@ public class Park2Tests
     }
 
     [Fact]
+    public void Job59_Cheese_AgainWhileTheClearPlays_StaysOnTheIntro()
+    {
+        using var g = Park();
+        var m = Open<PicnicCheeseGame>(g, "PicnicCheeseGame", "森林野餐趣");
+        C(g, "PicnicCheeseGame", "GamePrepared");
+        g.Wait(1.5f);
+        for (int i = 0; i < 45; i++)
+        {
+            C(g, "PicnicCheeseGame", "ClickFrame 0");
+            g.Until(() => F<object>(m, "status").ToString() is "START" or "CLEAR", 20);
+        }
+        Assert.Equal("CLEAR", F<object>(m, "status").ToString());
+        C(g, "PicnicCheeseGame", "PlayAgain");
+        g.Wait(8);
+        Assert.True(m.Stage[0].activeSelf);
+        Assert.False(m.Stage[2].activeSelf);
+    }
+
+    [Fact]
     public void Job60_Socks_AllShownScore_WrongEndsTheRound_LevelsEndOnTime_ClearAgainLeave()
     {
         using var g = Park();
