@@ -147,13 +147,13 @@ public class SockFindingGame : MonoBehaviour
 				}
 				break;
 			case GameStatus.READY:
-				// This check is not an else, so the normalizedTime test also runs in the same
-				// frame Act is started; it reads the state from before the Play call.
+				// The normalizedTime test waits for the frame after Act is started, since in that
+				// frame the state info is still the one from before the Play call.
 				if (!Ready.GetCurrentAnimatorStateInfo(0).IsName("Act"))
 				{
 					Ready.Play("Act");
 				}
-				if (Ready.GetCurrentAnimatorStateInfo(0).normalizedTime >= 0.95f)
+				else if (Ready.GetCurrentAnimatorStateInfo(0).normalizedTime >= 0.95f)
 				{
 					TopicStage();
 					status = GameStatus.TOPIC;
@@ -241,6 +241,7 @@ public class SockFindingGame : MonoBehaviour
 		maxTime = 60;
 		level = 0;
 		score = 0;
+		reCheck = false;
 		ChangeStage(0);
 		ChangeIntroducePage(0);
 		CallVideo("null");

@@ -364,6 +364,11 @@ public class Park2Tests
         Assert.Equal(1, F<int>(m, "level"));
         Round(0, 1);
         Assert.Equal(3000, F<int>(m, "score"));
+        g.Wait(60);
+        c("ChangeBox false");
+        g.Wait(1.1f);
+        c("HelpBtn");                                   // a second look before the last answer: the box turns back
+        g.Wait(1.1f);
         Round(0, 1, 2);
         Assert.Equal(6000, F<int>(m, "score"));
         g.Wait(6);
@@ -372,6 +377,7 @@ public class Park2Tests
         g.Wait(1);
         Assert.Equal(0, F<int>(m, "score"));
         Assert.Equal(0, F<int>(m, "level"));
+        Assert.Equal(1, m.Socks_Topic.Count(t => t.activeSelf));   // a new game shows one sock again
         LeavesToPark(g, "call SockFindingGame SockFindingGame.LeaveGame");
     }
 
