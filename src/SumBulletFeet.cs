@@ -59,6 +59,8 @@ public class SumBulletFeet : MonoBehaviour
         // Gravity is turned back on and the collider made a trigger, so the player falls through
         // the pads back to defloor.
         playerRig.gravityScale = 1;
+        // Knocked off the pad, so the bound check above does not hit again on later frames.
+        nowBullet = null;
 
         player.GetComponent<BoxCollider2D>().isTrigger = true;
         playerRig.velocity = new Vector2(face, 1f);

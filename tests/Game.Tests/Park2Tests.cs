@@ -421,6 +421,23 @@ public class Park2Tests
     }
 
     [Fact]
+    public void Job61_SumPads_CarriedPastTheEdge_IsKnockedOffOnce()
+    {
+        using var g = Park();
+        var m = Open<SumBulletGame>(g, "SumBulletGame", "數學宇宙船");
+        var rig = m.player.GetComponent<Rigidbody2D>();
+        m.bulletSpeed = 0.195f;                          // the pads glide 0.2 a frame
+        C(g, "SumBulletGame", "startButton");
+        g.Wait(1.5f);
+        g.Do("call feet SumBulletFeet.movePlayerInputUp moveButton");
+        Assert.True(g.Until(() => rig.velocity.y < 0, 2));
+        g.Do("touch feet " + m.bulletDatasTop.First(d => d.myAnser == m.theAnser).name + " enter");
+        Assert.True(g.Until(() => Game.Lines.Contains("sound VOC: noOS"), 10));   // the top pad carries the player past the right edge
+        g.Wait(1);
+        Assert.Single(Game.Lines, l => l == "sound VOC: noOS");
+    }
+
+    [Fact]
     public void Job62_ThreePigs_PieceNearSlotScores_BombHitsWolf_ThreeHousesWin_WolfLoses()
     {
         using var g = Park();
