@@ -63,6 +63,30 @@ public class Park2Tests
     }
 
     [Fact]
+    public void Job53_FruitPuzzle_AgainMidRoundOrAtTheRoundsEnd_StartsAfresh()
+    {
+        using var g = Park();
+        void c(string m) => C(g, "FruitPuzzle", m);
+        var f = Open<FruitPuzzle>(g, "FruitPuzzle", "水果拼拼樂");
+        void Put(int from, int to) { for (int i = from; i < to; i++) { c("ClickDragObj " + i); c("GetPutAreaIndex " + i); c("PutDragObj"); } }
+        c("GamePrepared");
+        g.Wait(2);
+        Put(0, 4);
+        c("PlayAgain");
+        g.Wait(1);
+        c("GamePrepared");
+        g.Wait(2);
+        Put(0, 5);
+        Assert.Equal("START", F<object>(f, "status").ToString());   // five of nine placed: the round goes on
+        Put(5, 9);
+        c("PlayAgain");                                               // while the round's end plays
+        g.Wait(10);
+        Assert.Equal("INTRODUCE", F<object>(f, "status").ToString());
+        Assert.Equal(0, F<int>(f, "levelIndex"));
+        Assert.True(f.Stage[0].activeSelf);
+    }
+
+    [Fact]
     public void Job54_G167_RightTapsScoreAndHit_WrongTapHurts_ThreeStagesWin_Replay()
     {
         using var g = Park();
@@ -294,6 +318,25 @@ public class Park2Tests
     }
 
     [Fact]
+    public void Job59_Cheese_AgainWhileTheClearPlays_StaysOnTheIntro()
+    {
+        using var g = Park();
+        var m = Open<PicnicCheeseGame>(g, "PicnicCheeseGame", "森林野餐趣");
+        C(g, "PicnicCheeseGame", "GamePrepared");
+        g.Wait(1.5f);
+        for (int i = 0; i < 45; i++)
+        {
+            C(g, "PicnicCheeseGame", "ClickFrame 0");
+            g.Until(() => F<object>(m, "status").ToString() is "START" or "CLEAR", 20);
+        }
+        Assert.Equal("CLEAR", F<object>(m, "status").ToString());
+        C(g, "PicnicCheeseGame", "PlayAgain");
+        g.Wait(8);
+        Assert.True(m.Stage[0].activeSelf);
+        Assert.False(m.Stage[2].activeSelf);
+    }
+
+    [Fact]
     public void Job60_Socks_AllShownScore_WrongEndsTheRound_LevelsEndOnTime_ClearAgainLeave()
     {
         using var g = Park();
@@ -321,6 +364,11 @@ public class Park2Tests
         Assert.Equal(1, F<int>(m, "level"));
         Round(0, 1);
         Assert.Equal(3000, F<int>(m, "score"));
+        g.Wait(60);
+        c("ChangeBox false");
+        g.Wait(1.1f);
+        c("HelpBtn");                                   // a second look before the last answer: the box turns back
+        g.Wait(1.1f);
         Round(0, 1, 2);
         Assert.Equal(6000, F<int>(m, "score"));
         g.Wait(6);
@@ -329,6 +377,7 @@ public class Park2Tests
         g.Wait(1);
         Assert.Equal(0, F<int>(m, "score"));
         Assert.Equal(0, F<int>(m, "level"));
+        Assert.Equal(1, m.Socks_Topic.Count(t => t.activeSelf));   // a new game shows one sock again
         LeavesToPark(g, "call SockFindingGame SockFindingGame.LeaveGame");
     }
 
@@ -369,6 +418,23 @@ public class Park2Tests
         Assert.False(m.batteryAni[1].activeSelf);
         C(g, "SumBulletGame", "stopAllAudio");
         LeavesToPark(g, "call Leave ChangeScenes.GoScene");
+    }
+
+    [Fact]
+    public void Job61_SumPads_CarriedPastTheEdge_IsKnockedOffOnce()
+    {
+        using var g = Park();
+        var m = Open<SumBulletGame>(g, "SumBulletGame", "數學宇宙船");
+        var rig = m.player.GetComponent<Rigidbody2D>();
+        m.bulletSpeed = 0.195f;                          // the pads glide 0.2 a frame
+        C(g, "SumBulletGame", "startButton");
+        g.Wait(1.5f);
+        g.Do("call feet SumBulletFeet.movePlayerInputUp moveButton");
+        Assert.True(g.Until(() => rig.velocity.y < 0, 2));
+        g.Do("touch feet " + m.bulletDatasTop.First(d => d.myAnser == m.theAnser).name + " enter");
+        Assert.True(g.Until(() => Game.Lines.Contains("sound VOC: noOS"), 10));   // the top pad carries the player past the right edge
+        g.Wait(1);
+        Assert.Single(Game.Lines, l => l == "sound VOC: noOS");
     }
 
     [Fact]
