@@ -117,14 +117,14 @@ public class braranoBlackImgae : MonoBehaviour
 			}
 			else
 			{
-				string[] info2 = new string[3] { "幼兒園", "語文碰碰車", courseContent.title };
+				string[] info2 = new string[3] { "幼兒園", "語文碰碰車", courseContent?.title };
 				UpdateUsageHistory.UpdateData(info2);
 				StartCoroutine(A28game01LoadBlack(playVideo.GetComponent<SpriteRenderer>().sprite.name));
 			}
 		}
 		else
 		{
-			string[] info3 = new string[3] { braranoPage2.chineseName, braranoPage2.units[braranoPage2.playerNowUnit].unitChineseName, courseContent.title };
+			string[] info3 = new string[3] { braranoPage2.chineseName, braranoPage2.units[braranoPage2.playerNowUnit].unitChineseName, courseContent?.title };
 			UpdateUsageHistory.UpdateData(info3);
 			if (braranoPage2.units[braranoPage2.playerNowUnit].dataCode == "A28b")
 			{
@@ -164,7 +164,7 @@ public class braranoBlackImgae : MonoBehaviour
 		// Usage is recorded a second time here, with a fixed first field instead of the page's
 		// chineseName.
 		Data_ClassContent courseContent = MainData.GetCourseContent(playVideo.GetComponent<SpriteRenderer>().sprite.name);
-		string[] infoSave = new string[3] { "幼兒園", braranoPage2.units[braranoPage2.playerNowUnit].unitChineseName, courseContent.title };
+		string[] infoSave = new string[3] { "幼兒園", braranoPage2.units[braranoPage2.playerNowUnit].unitChineseName, courseContent?.title };
 		UpdateUsageHistory.UpdateData(infoSave);
 		// Saves the page and sets the return flag before leaving, so this screen reopens on the
 		// same unit and page.

@@ -121,9 +121,9 @@ public class braranoPage2 : MonoBehaviour
 			if (courseGroup == null)
 			{
 				Debug.Log("沒有資料，終止");
-				// A unit with no course group stops loading for it and every later unit, leaving
-				// their page counts at 0.
-				break;
+				// A unit with no course group keeps no codes and a page count of 0; loading goes on
+				// with the later units.
+				continue;
 			}
 			Debug.Log("讀取:" + u.dataCode);
 			Debug.Log("有:" + courseGroup.Count + "筆資料");
@@ -137,9 +137,9 @@ public class braranoPage2 : MonoBehaviour
 				if (courseContent == null)
 				{
 					Debug.Log("沒有資料，終止");
-					// A missing course returns from the whole method, so this unit and all later
-					// units keep no page count.
-					return;
+					// A missing course ends the check of this unit's codes; its page count and the
+					// later units still load.
+					break;
 				}
 				if (courseContent.noContent)
 				{
@@ -190,9 +190,10 @@ public class braranoPage2 : MonoBehaviour
 	{
 		units[playerNowUnit].playerNowPage = whichPage;
 		int num;
-		// A last page with a remainder shows only that many thumbnails. The four-slot loop assumes
-		// littlePicCount is 4 and that ButMask and showSr each hold at least four entries.
-		if (whichPage == units[playerNowUnit].totalPage && units[playerNowUnit].lastPageLittlePicCount != 0)
+		// A last page with a remainder shows only that many thumbnails, and a unit with no codes
+		// shows every slot blank. The four-slot loop assumes littlePicCount is 4 and that ButMask
+		// and showSr each hold at least four entries.
+		if (whichPage == units[playerNowUnit].totalPage && (units[playerNowUnit].lastPageLittlePicCount != 0 || units[playerNowUnit].videoCodes.Count == 0))
 		{
 			num = units[playerNowUnit].lastPageLittlePicCount;
 			for (int i = 0; i < 4; i++)
@@ -373,8 +374,10 @@ public class braranoPage2 : MonoBehaviour
 		units[playerNowUnit].unitButtonSR.sprite = units[playerNowUnit].unitButtonSROff;
 		playerNowUnit = x;
 		units[playerNowUnit].unitButtonSR.sprite = units[playerNowUnit].unitButtonSROn;
-		// Unlike backFromVideo, this does not check unitTitleSR for null.
-		units[playerNowUnit].unitTitleSR.sprite = units[playerNowUnit].unitTitle;
+		if (units[playerNowUnit].unitTitleSR != null)
+		{
+			units[playerNowUnit].unitTitleSR.sprite = units[playerNowUnit].unitTitle;
+		}
 		showPage(0);
 		Debug.Log("切換成功");
 	}
@@ -393,30 +396,30 @@ public class braranoPage2 : MonoBehaviour
 				if (units[playerNowUnit].dataCode == "A28a")
 				{
 					Debug.Log("是A28a");
-					Debug.Log("標題:" + MainData.GetCourseContent(text).title);
+					Debug.Log("標題:" + MainData.GetCourseContent(text)?.title);
 					x.sprite = homeworkOn;
-					MainData.CreateHomework(text + "A28_" + text, chineseName, units[playerNowUnit].unitChineseName, MainData.GetCourseContent(text).title);
+					MainData.CreateHomework(text + "A28_" + text, chineseName, units[playerNowUnit].unitChineseName, MainData.GetCourseContent(text)?.title);
 					MainData.SaveAll();
 				}
 				else if (units[playerNowUnit].dataCode == "A28b")
 				{
 					Debug.Log("是A28b");
 					x.sprite = homeworkOn;
-					MainData.CreateHomework(text + "video", chineseName, units[playerNowUnit].unitChineseName, MainData.GetCourseContent(text).title);
+					MainData.CreateHomework(text + "video", chineseName, units[playerNowUnit].unitChineseName, MainData.GetCourseContent(text)?.title);
 					MainData.SaveAll();
 				}
 				else if (units[playerNowUnit].dataCode == "A28c")
 				{
 					Debug.Log("是A28c");
 					x.sprite = homeworkOn;
-					MainData.CreateHomework(text + "video", chineseName, units[playerNowUnit].unitChineseName, MainData.GetCourseContent(text).title);
+					MainData.CreateHomework(text + "video", chineseName, units[playerNowUnit].unitChineseName, MainData.GetCourseContent(text)?.title);
 					MainData.SaveAll();
 				}
 				else if (units[playerNowUnit].dataCode == "A28d")
 				{
 					Debug.Log("是A28d");
 					x.sprite = homeworkOn;
-					MainData.CreateHomework(text + "video", chineseName, units[playerNowUnit].unitChineseName, MainData.GetCourseContent(text).title);
+					MainData.CreateHomework(text + "video", chineseName, units[playerNowUnit].unitChineseName, MainData.GetCourseContent(text)?.title);
 					MainData.SaveAll();
 				}
 				else

@@ -238,6 +238,26 @@ public class HallTests
     }
 
     [Fact]
+    public void Job28_AUnitWithoutData_ACourseWithoutRecord_AndNoTitle_LeaveTheOtherUnitsWhole()
+    {
+        using var g = new Game(server: false);
+        Catalogue();
+        MainData.data_groups = MainData.data_groups.Where(c => c.ID != "A28b").ToList();   // A28b not downloaded
+        MainData.data_class = MainData.data_class.Where(c => c.Id != "6012").ToList();     // an A28c course without its record
+        g.Open("Scenes_A28"); g.Wait(1f);
+        g.Get<braranoPage2>().units[3].unitTitleSR = null;   // A28d has no title renderer
+        g.Do("call code braranoPage2.changeUnit 3");
+        Assert.Equal("6021", Sprite("showSr[0]"));
+        g.Do("call code braranoPage2.changeUnit 1");
+        Assert.Null(Sprite("showSr[0]"));   // the unit without data shows blank slots
+        g.Do("call code braranoPage2.changeUnit 2");
+        g.Do("call code braranoPage2.homeworkSave showSr[1]/homework");
+        Assert.True(Saved("6012video"));
+        g.Do("call braranoBlackImgae braranoBlackImgae.endBlackGoVideo showSr[1]");
+        Assert.Equal("6012A28", A28_VideoScene.playVideoID);
+    }
+
+    [Fact]
     public void Job29_A30Titles_List_MaskedLaterPage_VideoAndExit()
     {
         using var g = Open("Scenes_A30");
