@@ -65,6 +65,7 @@ public class A33_ArtCoffeeCup : MonoBehaviour
     public static int currentPage;
     //
     private List<List<string>> clsaaStringList = new List<List<string>>();
+    private int[] failedCount = new int[3];
     //--------------------
     void Start()
     {
@@ -96,8 +97,8 @@ public class A33_ArtCoffeeCup : MonoBehaviour
             // SortClassBtnSpr restores the list order afterwards.
             Addressables.LoadAssetAsync<Sprite>("Assets/Images/A33_ArtCoffeeCup/ClassImage/" + clsaaStringList[0][i] + ".png").Completed += (Sprite) =>
             {
-                // A missing image is only logged, so that list stays short and the wait loop in
-                // CheckResourceWasLoaded never ends.
+                // A missing image is logged and counted, so the wait loop in CheckResourceWasLoaded
+                // still ends; that course is then left out of the menu.
                 if(Sprite.Result != null)
                 {
                     ClassBtnSpr[0].Add(Sprite.Result);
@@ -105,6 +106,7 @@ public class A33_ArtCoffeeCup : MonoBehaviour
                 else
                 {
                     Debug.Log("無對應ID之圖片");
+                    failedCount[0]++;
                 }
             };
         }
@@ -119,6 +121,7 @@ public class A33_ArtCoffeeCup : MonoBehaviour
                 else
                 {
                     Debug.Log("無對應ID之圖片");
+                    failedCount[1]++;
                 }
             };
         }
@@ -133,6 +136,7 @@ public class A33_ArtCoffeeCup : MonoBehaviour
                 else
                 {
                     Debug.Log("無對應ID之圖片");
+                    failedCount[2]++;
                 }
             };
         }
@@ -144,11 +148,12 @@ public class A33_ArtCoffeeCup : MonoBehaviour
         do
         {
             count = 0;
-            // Each list counts as ready only when its sprite count equals its ID count. The loop
-            // yields a frame for every list still short and repeats until all three are full.
+            // Each list counts as ready only when its sprites and failed loads add up to its ID
+            // count. The loop yields a frame for every list still short and repeats until all
+            // three are done.
             for(int i = 0; i < ClassBtnSpr.Count; i++)
             {
-                if(ClassBtnSpr[i].Count == clsaaStringList[i].Count)
+                if(ClassBtnSpr[i].Count + failedCount[i] == clsaaStringList[i].Count)
                 {
                     count++;
                 }
@@ -158,6 +163,11 @@ public class A33_ArtCoffeeCup : MonoBehaviour
                 }
             }
         } while (count!= ClassBtnSpr.Count);
+        // IDs whose image failed are dropped, so the sort and the pages see only loaded courses.
+        for (int i = 0; i < clsaaStringList.Count; i++)
+        {
+            clsaaStringList[i] = clsaaStringList[i].FindAll(id => ClassBtnSpr[i].Exists(spr => spr.name == id));
+        }
         //
         SortClassBtnSpr();
         Destroy(LoadingObject);
