@@ -399,9 +399,10 @@ public class CtrlBoard : MonoBehaviour
             }
         }
 
-        // Pushes the restored slider value into the player even when no trigger was set up.
-        OnVolumeSliderDrag();
-        ClickMuteBtn(AVProPlayer.AudioMuted); //呼叫靜音功能
+        // Pushes the restored slider value into the player even when no trigger was set up; with
+        // no slider the player keeps its volume, and the stored mute state still applies.
+        if (VolumeSlider != null) OnVolumeSliderDrag();
+        ClickMuteBtn(VideoScene.mute); //呼叫靜音功能
     }
 
     void OnVolumeSliderDrag() //當音量條位置有改變

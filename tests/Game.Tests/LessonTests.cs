@@ -75,6 +75,21 @@ public class LessonTests
     }
 
     [Fact]
+    public void Job37_NoVolumeSlider_BoardStillSetsUp_AndKeepsTheMute()
+    {
+        using var g = new Game();
+        g.Open("test1");
+        VideoScene.playVideoID = "8001"; VideoScene.exitScenesID = "MainLobby"; VideoScene.mute = true;
+        Runtime.LoadScene("VideoScene");
+        var b = g.Get<CtrlBoard>();
+        b.VolumeSlider = null;   // a video scene without a volume slider, before its first frame
+        g.Wait(0.2f);
+        Assert.True(b.MuteBtn[1].activeSelf && g.Get<VideoScene>().mediaPlayer.AudioMuted);
+        g.Do("press " + b.ctrlBtn.PauseBtn.name);
+        Assert.True(b.ctrlBtn.PlayBtn.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void Jobs34_37_41_AnIdNotFourDigits_LeavesEachVideoSceneWithoutAVideo()
     {
         foreach (var key in new[] { "VideoScene", "Scenes_A28_Video", "Scenes_A44_Video" })
