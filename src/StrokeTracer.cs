@@ -118,9 +118,11 @@ public class StrokeTracer : MonoBehaviour
     public void closePad()
     {
         padAni.SetBool("isOpen", false);
-        // The open coroutine is stopped so a pad closed mid-intro does not re-enable the mouse or
-        // swap sprites afterwards.
+        // The open and replay coroutines are stopped so a pad closed mid-intro or mid-replay does
+        // not re-enable the mouse or swap sprites afterwards.
         StopCoroutine(tempPad2);
+        if (padReplay2 != null)
+            StopCoroutine(padReplay2);
         VOC.Stop();
 
         canUseMouse = false;

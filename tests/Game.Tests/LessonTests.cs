@@ -243,6 +243,20 @@ public class LessonTests
     }
 
     [Fact]
+    public void Job33_StrokePad_ClosedDuringReplay_StaysClosed()
+    {
+        using var g = new Game();
+        var p = Pad(g);
+        Call(g, "StrokeTracer", "padReplay letter0");
+        Call(g, "StrokeTracer", "closePad");
+        g.Wait(1.1f);
+        Assert.True(p.PadSteps[0].Anim.enabled);   // the replay's end does not swap the closed pad's sprite
+        g.Do("mouse move 3 3");
+        g.Wait(0.1f);
+        Assert.NotEqual(3f, p.mouseObj.transform.position.x);   // nor turn the pen back on
+    }
+
+    [Fact]
     public void Job33_StrokePad_EachWrongCase()
     {
         using var g = new Game();
