@@ -545,6 +545,10 @@ public class A28_01Game : MonoBehaviour
     public void playAllButtonDown(Transform t)
     {
         stopPlayAll();
+        if (A28playBigTextClip != null)
+        {
+            StopCoroutine(A28playBigTextClip);
+        }
         A28playAllCorintine = StartCoroutine(playAllOsAndTextGored(tragetData));
         t.localScale = new Vector2(0.9f, 0.9f);
 

@@ -208,6 +208,7 @@ public class A28_02Game : MonoBehaviour
         {
             StopCoroutine(playOsOne);
         }
+        playOsOne = null;
 
         isPlayAll = false;
         padPanel.GetComponent<Animator>().SetBool("isOpen", false);

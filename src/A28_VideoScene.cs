@@ -448,8 +448,8 @@ public class A28_VideoScene : MonoBehaviour
     /*--------休息--------*/
     private void RestEyesSystem()
     {
-        // While eye rest is on, each frame rewinds to the start and pauses; isRest is never
-        // cleared, so after rest ends Play is called every frame.
+        // While eye rest is on, each frame rewinds to the start and pauses; when rest ends, Play
+        // is called once.
         if (SystemData.eyeSystem)
         {
             isRest = true;
@@ -460,6 +460,7 @@ public class A28_VideoScene : MonoBehaviour
         {
             if (isRest)
             {
+                isRest = false;
                 mediaPlayer.Play();
             }
         }

@@ -13,8 +13,8 @@ public class A28_test : MonoBehaviour
         {
             Debug.Log("讀功課表資料");
             Debug.Log(SystemData.homeworkSystem);
-            // The player index is used as both the list index and the item index.
-            Debug.Log(MainData.savedata.homeworkLists[MainData.usePlayer].items[MainData.usePlayer].id);
+            // The player index picks the list; the first item's ID is logged.
+            Debug.Log(MainData.savedata.homeworkLists[MainData.usePlayer].items[0].id);
         }
     }
 }

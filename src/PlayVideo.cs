@@ -60,9 +60,12 @@ public class PlayVideo : MonoBehaviour
 
     IEnumerator LoadScene()
     {
-        // Loads with priority 100 and activates on load. Status is checked right away, so this
-        // catches only a failure reported immediately.
+        // Loads with priority 100 and activates on load. Status is checked once the load is done.
         var handle = Addressables.LoadSceneAsync("VideoScene", LoadSceneMode.Single, true, 100);
+        while (!handle.IsDone)
+        {
+            yield return null;
+        }
         if (handle.Status == AsyncOperationStatus.Failed)
         {
             Debug.LogError("場景加載異常: " + handle.OperationException);

@@ -59,8 +59,9 @@ public class braranoBlackImgae : MonoBehaviour
 
 	public void endBlack(ChangeScenes ChangeScenes)
 	{
-		if (isWaitSec)
+		if (isWaitSec && !isChangeing)
 		{
+			isChangeing = true;
 			if (braranoTextPage != null)
 			{
 				braranoTextPage.isComeBackFromVideo = false;
@@ -188,8 +189,9 @@ public class braranoBlackImgae : MonoBehaviour
 
 	public void A28game01EndBlack()
 	{
-		if (isWaitSec)
+		if (isWaitSec && !isChangeing)
 		{
+			isChangeing = true;
 			StartCoroutine(A28game01EndBlack2());
 		}
 	}
@@ -229,8 +231,9 @@ public class braranoBlackImgae : MonoBehaviour
 
 	public void A28_game02_back()
 	{
-		if (isWaitSec)
+		if (isWaitSec && !isChangeing)
 		{
+			isChangeing = true;
 			StartCoroutine(A28_game02_back2());
 		}
 	}

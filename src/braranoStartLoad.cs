@@ -95,11 +95,11 @@ public class braranoStartLoad : MonoBehaviour
 			{
 				text = i.ToString();
 			}
+			int slot = i - 1;
 			Addressables.LoadAssetAsync<AudioClip>(sceneCode + "OS" + text).Completed += delegate(AsyncOperationHandle<AudioClip> asd)
 			{
-				// tempC counts completions, so clips are stored in the order they finish loading,
-				// which may differ from their numbers.
-				braranoAudioControl.OS[tempC] = asd.Result;
+				// Each clip goes to the slot of its number; tempC counts completions.
+				braranoAudioControl.OS[slot] = asd.Result;
 				tempC++;
 				if (tempC == count)
 				{
