@@ -75,6 +75,21 @@ public class LessonTests
     }
 
     [Fact]
+    public void Job37_NoVolumeSlider_BoardStillSetsUp_AndKeepsTheMute()
+    {
+        using var g = new Game();
+        g.Open("test1");
+        VideoScene.playVideoID = "8001"; VideoScene.exitScenesID = "MainLobby"; VideoScene.mute = true;
+        Runtime.LoadScene("VideoScene");
+        var b = g.Get<CtrlBoard>();
+        b.VolumeSlider = null;   // a video scene without a volume slider, before its first frame
+        g.Wait(0.2f);
+        Assert.True(b.MuteBtn[1].activeSelf && g.Get<VideoScene>().mediaPlayer.AudioMuted);
+        g.Do("press " + b.ctrlBtn.PauseBtn.name);
+        Assert.True(b.ctrlBtn.PlayBtn.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void Jobs34_37_41_AnIdNotFourDigits_LeavesEachVideoSceneWithoutAVideo()
     {
         foreach (var key in new[] { "VideoScene", "Scenes_A28_Video", "Scenes_A44_Video" })
@@ -232,6 +247,20 @@ public class LessonTests
         Assert.False(p.PadSteps[0].Anim.enabled);
         C("replayUp letter0");
         Assert.Equal(1f, Game.Find("letter0").transform.localScale.x);
+    }
+
+    [Fact]
+    public void Job33_StrokePad_ClosedDuringReplay_StaysClosed()
+    {
+        using var g = new Game();
+        var p = Pad(g);
+        Call(g, "StrokeTracer", "padReplay letter0");
+        Call(g, "StrokeTracer", "closePad");
+        g.Wait(1.1f);
+        Assert.True(p.PadSteps[0].Anim.enabled);   // the replay's end does not swap the closed pad's sprite
+        g.Do("mouse move 3 3");
+        g.Wait(0.1f);
+        Assert.NotEqual(3f, p.mouseObj.transform.position.x);   // nor turn the pen back on
     }
 
     [Fact]
