@@ -84,10 +84,10 @@ public class A13_AmusementPark : MonoBehaviour //大廳的遊戲列表
     {
         if (LoadFlag)
         {
-            for (int i = 0; i < GamePic.Length; i++)
+            for (int i = 0; i < GamePic.Length && i < GameSprList.Count; i++)
             {
                 // Fills the pictures from the start of the list before ChangePage sets the saved
-                // page.
+                // page; a list shorter than the slots fills only its own games.
                 GamePic[i].GetComponent<SpriteRenderer>().sprite = GameSprList[i];
             }
             // Rounds the game count up to whole pages of four, e.g. 9 games give 3 pages and 8

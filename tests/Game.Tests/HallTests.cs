@@ -112,6 +112,22 @@ public class HallTests
     }
 
     [Fact]
+    public void Job18_AmusementPark_FewerGamesThanPictures_PageStillOpens()
+    {
+        using var g = new Game(server: false);
+        Catalogue();
+        var games = MainData.data_gamelist[0].games.Take(3).ToList();
+        MainData.data_gamelist[0].games = games;   // three games, four picture slots
+        g.Open("Scenes_A13");
+        g.Wait(1.5f);
+        Assert.Equal(games[2], Sprite("GamePic[2]"));
+        Assert.False(Game.Shown("GameFrame[3]"));
+        Assert.False(g.Get<A13_AmusementPark>().Curtain.enabled);   // the fade-in ended
+        g.Do("call A13_AmusementPark A13_AmusementPark.EnterPlayGame 1");
+        Assert.Equal(games[1], g.Get<A13_AmusementPark>().ChangeS.ScenesID);
+    }
+
+    [Fact]
     public void Job21_Math_LessonsFourAPage_HomeworkSaved_VideoRecordsAndLoads()
     {
         using var g = Open("Scenes_A18");
