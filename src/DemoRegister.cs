@@ -554,9 +554,11 @@ public class DemoRegister : MonoBehaviour
                             activing = false;
                             break;
                         }
-                    // An unrecognised first item leaves the loading overlay showing and activing
-                    // set.
+                    // An unrecognised first item (an HTTP error page, say) hides the loading
+                    // overlay as a connection error does, so the check can be tried again.
                     default:
+                        loading.SetActive(false);
+                        activing = false;
                         break;
                 }
             }

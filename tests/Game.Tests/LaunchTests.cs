@@ -44,6 +44,18 @@ public class LaunchTests
     }
 
     [Fact]
+    public void Job1_AnErrorPageInsteadOfAnAnswerHidesTheLoader()
+    {
+        using var g = new Game();
+        SystemData.mainURL = "https://portal.example/moved/";   // the server answers 404 "not found"
+        var d = Launch(g);
+        Assert.Contains("not found", Game.Lines);
+        Assert.False(d.loading.activeSelf);
+        Assert.NotEqual(-1, SystemData.deviceCheckState);
+        Assert.DoesNotContain("scene MainLobby", Game.Lines);
+    }
+
+    [Fact]
     public void Job2_SerialCode_EmptyLightsTheFieldAndSendsNothing_AWrongCodeIsRefused()
     {
         using var g = new Game();
