@@ -111,7 +111,7 @@ public class HomeWork : MonoBehaviour
             {
                 // A lesson that was finished but not yet stamped is marked as animated in the save
                 // data first. Then the stamp is played once.
-                if (HomeWorkList[H_PlayvideoIndex].finish == true && HomeWorkList[H_PlayvideoIndex].finishAnimation == true)
+                if (H_PlayvideoIndex < HomeWorkList.Count && HomeWorkList[H_PlayvideoIndex].finish == true && HomeWorkList[H_PlayvideoIndex].finishAnimation == true)
                 {
                     MainData.SetHomeworkAnimationDone(HomeWorkList[H_PlayvideoIndex].id);
                     MainData.SaveAll();
@@ -495,6 +495,8 @@ public class HomeWork : MonoBehaviour
         // saved data. The current page number is kept while that page still exists.
         MainData.DeleteHomework(MainData.usePlayer, HomeWorkList[H_NowPage * 4 + index].id);
         MainData.SaveAll();
+        // The lesson played last moves up one place when an item before it is deleted.
+        if (H_NowPage * 4 + index < H_PlayvideoIndex) H_PlayvideoIndex--;
 
         HomeWorkInit();
     }

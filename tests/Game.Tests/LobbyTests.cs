@@ -232,6 +232,27 @@ public class LobbyTests
     }
 
     [Fact]
+    public void Job8_BackFromAnUnfinishedLesson_DeletesKeepTheStampOffOtherItems()
+    {
+        using var g = new Game();
+        var h = OpenHomework(g, "1000", "1001", "1002", "1003");
+        g.Do("call myHomeWork HomeWork.ClickPlayVideo 2");   // 1001, left unfinished
+        g.Wait(1f);
+        MainData.SetHomeworkDone("1000");      // finished elsewhere, its stamp still to come
+        SceneManager.LoadScene(VideoScene.exitScenesID);
+        g.Wait(3f);
+        h = g.Get<MainLobby>().myHomeWork;
+        g.Do("call myHomeWork HomeWork.DeleteList 0");   // 1003: 1001 moves up, 1000 takes its old place
+        g.Wait(2.5f);
+        Assert.True(MainData.savedata.homeworkLists[0].items.Single(i => i.id == "1000").finishAnimation);
+        Assert.DoesNotContain(h.StampObj, s => s.activeSelf);
+        g.Do("call myHomeWork HomeWork.DeleteList 2");   // 1000
+        g.Do("call myHomeWork HomeWork.DeleteList 1");   // 1001 itself, the last item
+        g.Wait(0.5f);
+        Assert.Equal(new[] { "課1002", "", "", "" }, h.Course.Select(c => c.text));
+    }
+
+    [Fact]
     public void Job8_DeletingTheOnlyItemOfTheLastPageShowsThePageBefore()   // slip S9
     {
         using var g = new Game();
