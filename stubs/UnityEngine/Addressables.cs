@@ -123,5 +123,9 @@ namespace UnityEngine.AddressableAssets
         {
             return new AsyncOperationHandle(Operation.Done(null));
         }
+
+        /// <summary>Nothing is held, so a release frees nothing.</summary>
+        public static void Release(AsyncOperationHandle handle) { }
+        public static void Release<TObject>(AsyncOperationHandle<TObject> handle) { }
     }
 }
