@@ -663,7 +663,8 @@ public class MainLobby : MonoBehaviour
         LoadingMovePos[1].position = new Vector3(pval / 4 * 0.30f, LoadingMovePos[1].position.y, 0);
         AsyncOperationHandle<IList<IResourceLocation>> handle = Addressables.LoadResourceLocationsAsync(Gname);
         yield return handle;
-        resourceLocations = handle.Result;
+        // A failed lookup has no locations to hand on, so the group then downloads nothing.
+        resourceLocations = (handle.Status == AsyncOperationStatus.Succeeded) ? handle.Result : new List<IResourceLocation>();
 
         AsyncOperationHandle downloadHandle = Addressables.DownloadDependenciesAsync(resourceLocations, false);
         long totM = downloadHandle.GetDownloadStatus().TotalBytes;
@@ -690,6 +691,10 @@ public class MainLobby : MonoBehaviour
         
         Debug.Log("index ==" + index);
         Debug.Log("M_GroupsIndex ==" + M_GroupsIndex);
+        // The downloaded bundles stay in the cache once the handles are let go; a download cut at
+        // the cap is still under way and is not released.
+        if (downloadHandle.IsDone) Addressables.Release(downloadHandle);
+        Addressables.Release(handle);
         LoagStage[index] = 2;
     }
 
