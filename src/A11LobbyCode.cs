@@ -48,11 +48,12 @@ public class A11LobbyCode : MonoBehaviour
         string fileType = ".png";
         foreach (var x in A_11LittlePicObjs[0].objName)
         {
-            // Loaded sprites are only logged here, not assigned to anything.
+            // Loaded sprites are only logged here, not assigned to anything, and then let go.
             Addressables.LoadAssetAsync<Sprite>
                       (folderSide + x.name + fileType).Completed += temp =>
                       {
                           Debug.Log(x + "讀取成功");
+                          Addressables.Release(temp);
                       };
 
 
@@ -66,6 +67,7 @@ public class A11LobbyCode : MonoBehaviour
                       (folderSide + x.name + fileType).Completed += temp =>
                       {
                           Debug.Log(x + "讀取成功");
+                          Addressables.Release(temp);
                       };
 
 
