@@ -169,9 +169,9 @@ public class DemoRegister : MonoBehaviour
                 case string s when s.Length >= 5 && s.Substring(0, 5) == "error":
                     loading.SetActive(false);
                     SetMessageBox("序號輸入錯誤");
-                    // Reading items 1 to 3 needs at least four comma-separated items in the reply,
-                    // or the array index throws.
-                    if (trims[1] == "8")
+                    // A bare "error" has no item 1. Reading items 2 and 3 needs at least four
+                    // comma-separated items in the reply, or the array index throws.
+                    if (trims.Length > 1 && trims[1] == "8")
                     {
                         SystemData.demo_phone = trims[2];
                         SystemData.demo_name = trims[3];
@@ -311,12 +311,10 @@ public class DemoRegister : MonoBehaviour
                     activing = false;
                     break;
                 // The wait time starts after the 8-character prefix "error:9:", e.g. "error:9:30"
-                // shows 30 seconds.
-                case string s when s.Length >= 7 && s.Substring(0, 7) == "error:9":
+                // shows 30 seconds. A bare "error:9" has no wait time and falls to the default.
+                case string s when s.Length >= 8 && s.Substring(0, 7) == "error:9":
                     loading.SetActive(false);
                     activing = false;
-                    // A reply of exactly "error:9" is 7 characters long, so Substring(8, ...)
-                    // throws here.
                     string sec = dealstr.Substring(8, dealstr.Length - 8);
                     SetMessageBox($"請過{sec}秒後再試");
                     break;
