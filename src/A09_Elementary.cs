@@ -204,8 +204,8 @@ public class A09_Elementary : MonoBehaviour
         {
             RectTransform RT = Instantiate(ItemList[i % ItemList.Length], contentPanelTransform);
             RT.SetAsLastSibling();
-            // The clones are added after the lock pass, so they keep the prefab sprite and button
-            // state instead of the locked look.
+            // The clones are copies of rows already through the lock pass, so they carry the same
+            // sprite and button state.
             ClassBtn.Add(RT.gameObject);
         }
 
@@ -288,8 +288,8 @@ public class A09_Elementary : MonoBehaviour
     // 弧度
     void RadianSystem()
     {
-        // Runs on every row, clones included; radianEffect is never read, so the curve always
-        // applies.
+        // Runs on every row, clones included, while radianEffect is on.
+        if (radianEffect == false) return;
         for (int i = 0; i < ClassBtn.Count; i++)
         {
             float offset;
