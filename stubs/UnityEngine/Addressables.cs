@@ -124,7 +124,8 @@ namespace UnityEngine.AddressableAssets
             return new AsyncOperationHandle(Operation.Done(null));
         }
 
-        /// <summary>Nothing is held: the stand-in's assets are plain objects, so there is nothing to unload.</summary>
+        /// <summary>Nothing is held, so a release frees nothing.</summary>
         public static void Release(AsyncOperationHandle handle) { }
+        public static void Release<TObject>(AsyncOperationHandle<TObject> handle) { }
     }
 }
