@@ -187,9 +187,9 @@ public class A20_SocialStudies : MonoBehaviour
         //分類文字的資訊
         string[] grade = new string[] { "一年級上", "一年級下", "二年級上", "二年級下", "三年級上", "三年級下", "四年級上", "四年級下", "五年級上", "五年級下", "六年級上", "六年級下" };
         string[] type = new string[] { "翰林", "南一", "康軒" };
-        // gradeIndex and typeIndex are 1-based, hence the -1; the hall name sent here is always
-        // the social-studies one, whatever subject is.
-        UpdateUsageHistory.UpdateData(new string[] { "小學館", "社會館", content.title, grade[gradeIndex - 1], type[typeIndex - 1] });
+        // gradeIndex and typeIndex are 1-based, hence the -1; the hall name is the one subject
+        // picks.
+        UpdateUsageHistory.UpdateData(new string[] { "小學館", subjectString, content.title, grade[gradeIndex - 1], type[typeIndex - 1] });
         isQuit = false;
         status = GameStatus.EXIT;
     }
@@ -338,10 +338,12 @@ public class A20_SocialStudies : MonoBehaviour
         // gives "p5207".
         classCode = "p" + subject.ToString() + typeIndex.ToString() + gradeIndex.ToString().PadLeft(2, '0');
         List<string> temp = MainData.GetCourseGroup(classCode);
-        // When no group is found the old list and maxPage stay in place.
+        // When no group is found the list is emptied, so no lesson of the previous group stays.
         if (temp == null)
         {
             Debug.Log("查無資料");
+            animationCode.Clear();
+            maxPage = 0;
             return;
         }
         animationCode.Clear();

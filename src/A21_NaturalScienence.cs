@@ -300,10 +300,12 @@ public class A21_NaturalScienence : MonoBehaviour
         // The code is "p4", publisher and a two-digit term; publisher 1, term 5 gives "p4105".
         classCode = "p" + subject.ToString() + typeIndex.ToString() + gradeIndex.ToString().PadLeft(2, '0');
         List<string> temp = MainData.GetCourseGroup(classCode);
-        // When no group is found the old list and maxPage stay in place.
+        // When no group is found the list is emptied, so no lesson of the previous group stays.
         if (temp == null)
         {
             Debug.Log("查無資料");
+            animationCode.Clear();
+            maxPage = 0;
             return;
         }
         animationCode.Clear();

@@ -171,7 +171,7 @@ public class HallTests
     [Fact]
     public void Jobs21_22_GradeWithoutLessons_ShowsNone_HallSetForAnotherSubject_RecordsThatHall()
     {
-        foreach (var (hall, missing, subject, name) in new[] { ("A18_MatheMatics", "p2102", 3, "生活館"), ("A19_LifeStudies", "p3102", 2, "數學館") })
+        foreach (var (hall, missing, subject, name) in new[] { ("A18_MatheMatics", "p2102", 3, "生活館"), ("A19_LifeStudies", "p3102", 2, "數學館"), ("A20_SocialStudies", "p5102", 3, "生活館") })
         {
             using var g = Open("Scenes_" + hall.Substring(0, 3));
             void C(string r) => g.Do("call " + hall + " " + hall + "." + r);
